@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+
+namespace Burst.System
+{
+    /// <summary>
+    /// Reuses objects of T instead of allocating new ones. Removed objects are kept on a free stack
+    /// and handed out again as they are.
+    /// </summary>
+    public class TObjectPool<T>
+        where T:new()
+    {
+        List<T> mObjects = new List<T>();
+        Stack<T> mFreeObjects = new Stack<T>();
+
+        public TObjectPool()
+        {
+        }
+
+        public T CreateObject()
+        {
+            if (mFreeObjects.Count > 0)
+            {
+                // A reused object keeps its old state; the caller must reset it.
+                return mFreeObjects.Pop();
+            }
+
+            T obj = new T();
+            mObjects.Add(obj);
+            return obj;
+        }
+
+        public void RemoveObject(T obj)
+        {
+            // The object leaves the active list, so ActiveObjectCount no longer counts it.
+            mObjects.Remove(obj);
+            mFreeObjects.Push(obj);
+        }
+
+        public int ActiveObjectCount
+        {
+            get { return mObjects.Count; }
+        }
+
+        public int FreeObjectCount
+        {
+            get { return mFreeObjects.Count; }
+        }
+    }
+}
