@@ -20,6 +20,17 @@ namespace Bowling
 		}
 
 		/// <summary>
+		/// The program argument "physics" opens the physics sandbox instead of the title.
+		/// </summary>
+		public MainGame(string windowTitle, string[] args)
+		:this(windowTitle)
+		{
+			mIsPhysicsStart = args.Length > 0 && args[0] == "physics";
+		}
+
+		private bool mIsPhysicsStart;
+
+		/// <summary>
 		/// Allows the game to perform any initialization it needs to before starting to run.
 		/// This is where it can query for any required services and load any non-graphic
 		/// related content.  Calling base.Initialize will enumerate through any components
@@ -31,7 +42,14 @@ namespace Bowling
 			// title state is set.
 			base.Initialize();
 			// Start with title
-			mGameStateManager.SetActiveGameState(new TTitleState());
+			if (mIsPhysicsStart)
+			{
+				mGameStateManager.SetActiveGameState(new TOopsPhysicsState());
+			}
+			else
+			{
+				mGameStateManager.SetActiveGameState(new TTitleState());
+			}
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace Bowling
         /// </summary>
         static void Main(string[] args)
         {
-            using (MainGame game = new MainGame("Bowling"))
+            using (MainGame game = new MainGame("Bowling", args))
             {
                 game.Run();
             }

@@ -10,15 +10,12 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Oops.Xna.Framework;
 using Oops.Xna.Framework.Physics;
-using Oops.Xna.Framework.Graphics;
 
 using Burst;
 using Burst.GUI;
 using Burst.Game;
 using Burst.Game.Oops;
-using Burst.FSM;
 using Burst.Scene;
-using Burst.Model;
 using Burst.Audio;
 using Burst.Graphics;
 
@@ -211,7 +208,7 @@ namespace Bowling.Game
             mThrowPositionRange.Y = 143f;
 
             // calcuate rectangles used on the top of screen
-            Rectangle[] topRects = TRect.sRects[(int)TRect.TRectsType.BlackBar];
+            Rectangle[] topRects = TRect.sRects[(int)TRect.TRectsType.BlackBowlingBar];
             Rectangle[] bottomRects = TRect.sRects[(int)TRect.TRectsType.WhiteBar];
             // The top bars are laid out from a point 520 px left of and 300 px above the screen
             // centre.
@@ -1076,11 +1073,6 @@ namespace Bowling.Game
                 SetCameraPosition(3);
             }
 
-            if (keyboardState.IsKeyDown(Keys.D5))
-            {
-                SetCameraPosition(4);
-            }
-
             // skip current state
             if (inputManager.HasKeyPressed(Keys.Enter))
             {
@@ -1272,7 +1264,7 @@ namespace Bowling.Game
             Texture2D skin = GUIManager.GetSkin(0);
             SpriteFont font = GUIManager.Font;
 
-            Rectangle rect = TRect.sRect[(int)TRect.TRectsType.PinBar];
+            Rectangle rect = TRect.sRect[(int)TRect.TRectType.Circle];
             Vector2 offset = new Vector2(26.0f, 15.0f);
             for (int i = 0; i < 10; i++)
             {
@@ -1318,7 +1310,7 @@ namespace Bowling.Game
             Color onColor = new Color(Color.White, factor);
 
             batch.Draw(skin, mPlayerNameRects[0], 
-                TRect.sRects[(int)TRect.TRectsType.BlackBar][0], onColor);
+                TRect.sRects[(int)TRect.TRectsType.BlackBowlingBar][0], onColor);
 
             for (int i = 1; i < 3; i++)
             {
@@ -1418,7 +1410,7 @@ namespace Bowling.Game
             // start from center
             float top = mCenter.Y + 30;
             float left = mCenter.X - 508;
-            batch.Draw(skin, new Vector2(left, top), TRect.sRect[(int)TRect.TRectsType.HookKeyboardBackground], mainColor);
+            batch.Draw(skin, new Vector2(left, top), TRect.sRect[(int)TRect.TRectType.ControlBar], mainColor);
             
             // draw hooking bar
             float hook = ActiveController.Hook;
@@ -1450,30 +1442,30 @@ namespace Bowling.Game
             float baseTop = mCenter.Y + 230;            
             // The power outline rises 105 px as power goes from 0 to 1.
             batch.Draw(skin, new Vector2(mCenter.X - 392, baseTop - 105f * power),
-                TRect.sRect[(int)TRect.TRectsType.PowerBarOutBorder], mainColor);
+                TRect.sRect[(int)TRect.TRectType.PowerBarOutBorder], mainColor);
             
             // The help images change with the power value. A positive power shows the set of
             // prompts drawn in this branch.
             if (power > 0f) // throw up
             {
                 left = mCenter.X + 300;
-                batch.Draw(skin, new Vector2(left, top - 100), TRect.sRect[(int)TRect.TRectsType.DownKeyboard], mainColor);
-                batch.Draw(skin, new Vector2(left - 30, top - 40), TRect.sRect[(int)TRect.TRectsType.DownShape1], mainColor);
-                batch.Draw(skin, new Vector2(left, top + 30), TRect.sRect[(int)TRect.TRectsType.UpKeyboard], mainColor);
-                batch.Draw(skin, new Vector2(left - 10, top + 120), TRect.sRect[(int)TRect.TRectsType.UpShape], mainColor);
+                batch.Draw(skin, new Vector2(left, top - 100), TRect.sRect[(int)TRect.TRectType.DownKeyboard], mainColor);
+                batch.Draw(skin, new Vector2(left - 30, top - 40), TRect.sRect[(int)TRect.TRectType.DownShape1], mainColor);
+                batch.Draw(skin, new Vector2(left, top + 30), TRect.sRect[(int)TRect.TRectType.UpKeyboard], mainColor);
+                batch.Draw(skin, new Vector2(left - 10, top + 120), TRect.sRect[(int)TRect.TRectType.UpShape], mainColor);
             }
             else // throw down
             {
                 top = mCenter.Y - 50;
                 left = mCenter.X + 300;
-                batch.Draw(skin, new Vector2(left, top), TRect.sRect[(int)TRect.TRectsType.UpKeyboardBackground], mainColor);
-                batch.Draw(skin, new Vector2(left + 55, top), TRect.sRect[(int)TRect.TRectsType.UpKeyboardBar], mainColor);
-                batch.Draw(skin, new Vector2(left, top + 46), TRect.sRect[(int)TRect.TRectsType.DownKeyboardBackground], mainColor);
-                batch.Draw(skin, new Vector2(left + 55, top + 46), TRect.sRect[(int)TRect.TRectsType.DownKeyboardBar], mainColor);
-                batch.Draw(skin, new Vector2(left, top + 90), TRect.sRect[(int)TRect.TRectsType.LeftArrow], mainColor);
-                batch.Draw(skin, new Vector2(left + 55, top + 90), TRect.sRect[(int)TRect.TRectsType.RightArrow], mainColor);
-                batch.Draw(skin, new Vector2(left, top + 150), TRect.sRect[(int)TRect.TRectsType.UpKeyboard], mainColor);
-                batch.Draw(skin, new Vector2(left - 30, top + 230), TRect.sRect[(int)TRect.TRectsType.DownShape2], mainColor);
+                batch.Draw(skin, new Vector2(left, top), TRect.sRect[(int)TRect.TRectType.UpKeyboardBackground], mainColor);
+                batch.Draw(skin, new Vector2(left + 55, top), TRect.sRect[(int)TRect.TRectType.UpKeyboardBar], mainColor);
+                batch.Draw(skin, new Vector2(left, top + 46), TRect.sRect[(int)TRect.TRectType.DownKeyboardBackground], mainColor);
+                batch.Draw(skin, new Vector2(left + 55, top + 46), TRect.sRect[(int)TRect.TRectType.DownKeyboardBar], mainColor);
+                batch.Draw(skin, new Vector2(left, top + 90), TRect.sRect[(int)TRect.TRectType.LeftArrow], mainColor);
+                batch.Draw(skin, new Vector2(left + 55, top + 90), TRect.sRect[(int)TRect.TRectType.RightArrow], mainColor);
+                batch.Draw(skin, new Vector2(left, top + 150), TRect.sRect[(int)TRect.TRectType.UpKeyboard], mainColor);
+                batch.Draw(skin, new Vector2(left - 30, top + 230), TRect.sRect[(int)TRect.TRectType.DownShape2], mainColor);
             }
         }
 
@@ -1537,7 +1529,7 @@ namespace Bowling.Game
         /// <param name="frameIndex">frame index</param>
         private void DrawScoreSmall(SpriteBatch spriteBath, Texture2D skin, SpriteFont font, Vector2 leftTop, TScoreCalculator score, int frameIndex, Color color)
         {
-            spriteBath.Draw(skin, leftTop, TRect.sRect[(int)TRect.TRectsType.SmallScoreBar], color);
+            spriteBath.Draw(skin, leftTop, TRect.sRect[(int)TRect.TRectType.SmallScoreBoard], color);
 
             float lineTop = 7;
             // draw special
@@ -1979,14 +1971,14 @@ namespace Bowling.Game
 
             guiManager.TextOffset = new Vector2(-10, -15);
             guiManager.AddButtonBound("WhiteBowlingBar", TRect.sRects[(int)TRect.TRectsType.WhiteBar]);
-            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[(int)TRect.TRectsType.BlackBar]);
+            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[(int)TRect.TRectsType.BlackBowlingBar]);
             
             // add normal mode controls
             mPauseMenuLayout = new TGUILayout(guiManager);
 
             // The pause panel is inset by one tenth of the viewport on each side.
             Point margin = new Point(mViewport.Width / 10, mViewport.Height / 10);
-            mPauseMenuLayout.AddBackgroundImage(new TBackgroundImage(TRect.sRect[(int)TRect.TRectsType.GrayBox],
+            mPauseMenuLayout.AddBackgroundImage(new TBackgroundImage(TRect.sRect[(int)TRect.TRectType.GraySquare],
                 new Rectangle(margin.X, margin.Y, mViewport.Width - margin.X * 2, mViewport.Height - margin.Y * 2), 0));
             TButtonGroup buttonGroup = new TButtonGroup(guiManager);
             mPauseMenuLayout.AddButtonGroup(buttonGroup);

@@ -157,13 +157,17 @@ namespace Bowling.Game
 		}
 		
 		/// <summary>
-		/// Only gamepad input is read; ProcessKeyboardInput is never called from here.
+		/// The player's gamepad is read; with no gamepad connected at all, the keyboard is read.
 		/// </summary>
 		public void Update(float dt, TInputManager inputManager)
 		{
 			if (inputManager.IsGamePadConnected(mPlayerIndex))
 			{
 				ProcessGamePadInput(inputManager);
+			}
+			else if (inputManager.GetConnectedGamePadCount() == 0)
+			{
+				ProcessKeyboardInput(inputManager);
 			}
 		}
 		

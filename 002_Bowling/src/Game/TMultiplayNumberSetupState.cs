@@ -100,12 +100,12 @@ namespace Bowling.Game
             if (inputManager.HasKeyPressed(Keys.Enter))
             {
                 ToNextState();
-                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.GameSoundIndex.buttonPress]);
+                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Confirm]);
             }
             if (inputManager.HasKeyPressed(Keys.Escape))
             {
                 ToPreviousState();
-                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.GameSoundIndex.buttonCancel]);
+                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Cancel]);
             }
         }
 
@@ -149,12 +149,12 @@ namespace Bowling.Game
             if (inputManager.HasButtonPressedForAll(Buttons.A))
             {
                 ToNextState();
-                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.GameSoundIndex.buttonPress]);
+                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Confirm]);
             }
             if (inputManager.HasButtonPressedForAll(Buttons.B))
             {
                 ToPreviousState();
-                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.GameSoundIndex.buttonCancel]);
+                TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Cancel]);
             }
         }
 
@@ -172,7 +172,7 @@ namespace Bowling.Game
 
             spriteBatch.Begin();
             spriteBatch.Draw(mBackgroundTexture, Vector2.Zero, Color.White);
-            spriteBatch.Draw(skinTexture, mFrameDestRect, TRect.sRect[(int)TRect.TRectsType.GrayBorder], Color.Black);
+            spriteBatch.Draw(skinTexture, mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], Color.Black);
 
             // Layout offsets are fixed pixels around the centre. The 800-wide title bar is 400
             // each side of centre, so it fits only on viewports at least 800 wide.
@@ -186,17 +186,17 @@ namespace Bowling.Game
             start = new Point(mCenter.X + 100, mCenter.Y - 47);
             length = new Point(100, 60);
             TDrawHelper.DrawBar(spriteBatch, skinTexture, TRect.TRectsType.SmallBlackFrame, ref start, ref length, Color.White);
-            spriteBatch.Draw(skinTexture, new Vector2(start.X - 35, start.Y + 5), TRect.sRect[(int)TRect.TRectsType.LeftArrow], Color.White);
-            spriteBatch.Draw(skinTexture, new Vector2(start.X + length.X - 16, start.Y + 5), TRect.sRect[(int)TRect.TRectsType.RightArrow], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(start.X - 35, start.Y + 5), TRect.sRect[(int)TRect.TRectType.LeftArrow], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(start.X + length.X - 16, start.Y + 5), TRect.sRect[(int)TRect.TRectType.RightArrow], Color.White);
             // Invariant formatting keeps the digit the same whatever the system culture is.
             spriteBatch.DrawString(spriteFont, TempData.PlayerNumber.ToString(CultureInfo.InvariantCulture.NumberFormat), new Vector2(start.X + 38, start.Y + 5), Color.White);
 
-            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X - 70, mCenter.Y + 100), TRect.sRect[(int)TRect.TRectsType.KeyBckSpace], Color.White);
-            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X - 20, mCenter.Y + 105), TRect.sRect[(int)TRect.TRectsType.KeyEsc], Color.White);
-            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 100, mCenter.Y + 100), TRect.sRect[(int)TRect.TRectsType.Key1], Color.White);
-            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 150, mCenter.Y + 105), TRect.sRect[(int)TRect.TRectsType.KeyReturn], Color.White);
-            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 230, mCenter.Y + 100), TRect.sRect[(int)TRect.TRectsType.Key2], Color.White);
-            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 280, mCenter.Y + 105), TRect.sRect[(int)TRect.TRectsType.KeyLeftRight], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X - 70, mCenter.Y + 100), TRect.sRect[(int)TRect.TRectType.KeyBckSpace], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X - 20, mCenter.Y + 105), TRect.sRect[(int)TRect.TRectType.KeyEsc], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 100, mCenter.Y + 100), TRect.sRect[(int)TRect.TRectType.Key1], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 150, mCenter.Y + 105), TRect.sRect[(int)TRect.TRectType.KeyReturn], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 230, mCenter.Y + 100), TRect.sRect[(int)TRect.TRectType.Key2], Color.White);
+            spriteBatch.Draw(skinTexture, new Vector2(mCenter.X + 280, mCenter.Y + 105), TRect.sRect[(int)TRect.TRectType.KeyLeftRight], Color.White);
             spriteBatch.End();
         }
 
@@ -207,7 +207,7 @@ namespace Bowling.Game
             guiManager.LoadFont("Arial");
             guiManager.TextOffset = new Vector2(-10, -10);
             guiManager.AddButtonBound("WhiteBowlingBar", TRect.sRects[(int)TRect.TRectsType.WhiteBar]);
-            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[(int)TRect.TRectsType.BlackBar]);
+            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[(int)TRect.TRectsType.BlackBowlingBar]);
         }
 
         /// <summary>

@@ -7,9 +7,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xna = Microsoft.Xna.Framework;
 using Burst.Game;
-using Burst.Event;
 using Burst.Audio;
-using Burst.Collision;
 using Burst.GUI;
 
 namespace Bowling.Game

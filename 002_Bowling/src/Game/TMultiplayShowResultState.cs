@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 using Burst.Game;
-using Burst.Diag;
 using Burst.Graphics;
 using Burst.Audio;
 
@@ -157,15 +156,15 @@ namespace Bowling.Game
                     // be empty and are checked first.
                     if (totalScore == mChampions[0].Score.GetTotalScore(9))
                     {
-                        spriteBatch.Draw(skin, new Vector2(center.X + 450, scoreTopLeft.Y), TRect.sRect[(int)TRect.TRectsType.WhiteChampion], whiteColor);
+                        spriteBatch.Draw(skin, new Vector2(center.X + 450, scoreTopLeft.Y), TRect.sRect[(int)TRect.TRectType.GoldPrize], whiteColor);
                     }
                     else if (mFirstRunners.Count > 0 && totalScore == mFirstRunners[0].Score.GetTotalScore(9))
                     {
-                        spriteBatch.Draw(skin, new Vector2(center.X + 450, scoreTopLeft.Y), TRect.sRect[(int)TRect.TRectsType.WhiteFirstRunner], whiteColor);
+                        spriteBatch.Draw(skin, new Vector2(center.X + 450, scoreTopLeft.Y), TRect.sRect[(int)TRect.TRectType.SilverPrize], whiteColor);
                     }
                     else if (mSecondRunners.Count > 0 && totalScore == mSecondRunners[0].Score.GetTotalScore(9))
                     {
-                        spriteBatch.Draw(skin, new Vector2(center.X + 450, scoreTopLeft.Y), TRect.sRect[(int)TRect.TRectsType.WhiteSecondRunner], whiteColor);
+                        spriteBatch.Draw(skin, new Vector2(center.X + 450, scoreTopLeft.Y), TRect.sRect[(int)TRect.TRectType.BronzePrize], whiteColor);
                     }
                 }
 
@@ -173,21 +172,21 @@ namespace Bowling.Game
                 // row, which is why offsetY is multiplied by 4.
                 if (mSortedControllers.Count > mMaxShowCount)
                 {
-                    spriteBatch.Draw(skin, new Vector2(center.X - 430, center.Y - 190), TRect.sRect[(int)TRect.TRectsType.WhiteScrollUp], whiteColor);
+                    spriteBatch.Draw(skin, new Vector2(center.X - 430, center.Y - 190), TRect.sRect[(int)TRect.TRectType.UpArrow], whiteColor);
 
-                    spriteBatch.Draw(skin, new Vector2(center.X - 430, topLeft.Y + offsetY * 4 + 10), TRect.sRect[(int)TRect.TRectsType.WhiteScrollDown], whiteColor);
+                    spriteBatch.Draw(skin, new Vector2(center.X - 430, topLeft.Y + offsetY * 4 + 10), TRect.sRect[(int)TRect.TRectType.DownArrow], whiteColor);
                 }
 
                 spriteBatch.Draw(skin, new Vector2(center.X + 280, center.Y + 200), TRect.sRect[24], whiteColor);
 
-                spriteBatch.Draw(skin, new Vector2(center.X + 330, center.Y + 205), TRect.sRect[(int)TRect.TRectsType.WhiteResult], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X + 330, center.Y + 205), TRect.sRect[(int)TRect.TRectType.Next], whiteColor);
             }
             else
             {
                 whiteColor = Color.White;
                 blackColor = Color.Black;
 
-                spriteBatch.Draw(skin, new Vector2(center.X - 100, center.Y - 200), TRect.sRect[(int)TRect.TRectsType.WhiteRanking], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X - 100, center.Y - 200), TRect.sRect[(int)TRect.TRectType.WhiteRanking], whiteColor);
 
                 int top = center.Y - 150;
 
@@ -218,7 +217,7 @@ namespace Bowling.Game
 
                 top = center.Y + 220;
 
-                spriteBatch.Draw(skin, new Vector2(center.X - 300, top), TRect.sRect[(int)TRect.TRectsType.WhiteExit], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X - 300, top), TRect.sRect[(int)TRect.TRectType.ButtonX], whiteColor);
 
                 spriteBatch.Draw(skin, new Vector2(center.X - 250, top + 5), TRect.sRect[50], whiteColor);
 
@@ -226,7 +225,7 @@ namespace Bowling.Game
 
                 spriteBatch.Draw(skin, new Vector2(center.X + 10, top + 5), TRect.sRect[49], whiteColor);
 
-                spriteBatch.Draw(skin, new Vector2(center.X + 200, top), TRect.sRect[(int)TRect.TRectsType.WhiteContinue], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X + 200, top), TRect.sRect[(int)TRect.TRectType.ButtonB], whiteColor);
 
                 spriteBatch.Draw(skin, new Vector2(center.X + 250, top + 5), TRect.sRect[48], whiteColor);
             }
@@ -515,8 +514,8 @@ namespace Bowling.Game
             Color blackColor = Color.Black;
 
             spriteBatch.Draw(skin, new Vector2(
-                centerTop.X - TRect.sRect[(int)TRect.TRectsType.WhiteChampionPrize].Width / 2, centerTop.Y),
-                TRect.sRect[(int)TRect.TRectsType.WhiteChampionPrize], whiteColor);
+                centerTop.X - TRect.sRect[(int)TRect.TRectType.Champion].Width / 2, centerTop.Y),
+                TRect.sRect[(int)TRect.TRectType.Champion], whiteColor);
 
             // Shows the group's shared score once, above its name bars.
             TDrawHelper.DrawNumberBig(spriteBatch, skin, new Vector2(centerTop.X, centerTop.Y + 110), whiteColor, mChampions[0].Score.Frames[9].TotalScore);
@@ -567,8 +566,8 @@ namespace Bowling.Game
             Color blackColor = Color.Black;
 
             spriteBatch.Draw(skin, new Vector2(
-                 centerTop.X - TRect.sRect[(int)TRect.TRectsType.WhiteFristRunnerPrize].Width / 2, centerTop.Y),
-                TRect.sRect[(int)TRect.TRectsType.WhiteFristRunnerPrize], whiteColor);
+                 centerTop.X - TRect.sRect[(int)TRect.TRectType.FirstRunnerUp].Width / 2, centerTop.Y),
+                TRect.sRect[(int)TRect.TRectType.FirstRunnerUp], whiteColor);
 
             TDrawHelper.DrawNumberSmall(spriteBatch, skin, new Vector2(centerTop.X, centerTop.Y + 110), whiteColor, mFirstRunners[0].Score.Frames[9].TotalScore);
 
@@ -614,8 +613,8 @@ namespace Bowling.Game
             Color blackColor = Color.Black;
 
             spriteBatch.Draw(skin, new Vector2(
-                centerTop.X - TRect.sRect[(int)TRect.TRectsType.WhiteSecondRunnerPrize].Width / 2, centerTop.Y),
-               TRect.sRect[(int)TRect.TRectsType.WhiteSecondRunnerPrize], whiteColor);
+                centerTop.X - TRect.sRect[(int)TRect.TRectType.SecondRunnerUp].Width / 2, centerTop.Y),
+               TRect.sRect[(int)TRect.TRectType.SecondRunnerUp], whiteColor);
 
             TDrawHelper.DrawNumberSmall(spriteBatch, skin, new Vector2(centerTop.X, centerTop.Y + 110), whiteColor, mSecondRunners[0].Score.Frames[9].TotalScore);
 

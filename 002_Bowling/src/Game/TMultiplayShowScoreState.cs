@@ -105,7 +105,7 @@ namespace Bowling.Game
             Color colorWhite = new Color(Color.White, stateFactor);
             Color colorBlack = new Color(Color.Black, stateFactor);
 
-            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[(int)TRect.TRectType.kFrameWideBack], colorBlack);
+            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], colorBlack);
 
             TDrawHelper.DrawTitleBar(spriteBatch, skin, font, new Point(center.X - 400, center.Y - 280), new Point(800, 50), "", stateFactor);
             spriteBatch.DrawString(font, player.Name, new Vector2(center.X - 200, center.Y - 260), colorBlack);
@@ -132,19 +132,19 @@ namespace Bowling.Game
             int currentIndex = mGameState.ActivePlayerIndex - mShowIndex;
             if (currentIndex >= 0 && currentIndex < mMaxShowCount)
             {
-                spriteBatch.Draw(skin, new Vector2(startScorePosition.X - 30, startScorePosition.Y + scoreHeight * currentIndex + 30), TRect.sRect[(int)TRect.TRectType.kArrowRight], colorWhite);
+                spriteBatch.Draw(skin, new Vector2(startScorePosition.X - 30, startScorePosition.Y + scoreHeight * currentIndex + 30), TRect.sRect[(int)TRect.TRectType.RightArrow], colorWhite);
             }
 
             // The scroll arrows appear only when the list is longer than the window can show.
             if (controllers.Count > mMaxShowCount)
             {
-                spriteBatch.Draw(skin, new Vector2(center.X - 430, center.Y - 190), TRect.sRect[(int)TRect.TRectType.kArrowUp], colorWhite);
-                spriteBatch.Draw(skin, new Vector2(center.X - 430, startScorePosition.Y + scoreHeight * mMaxShowCount + 10), TRect.sRect[(int)TRect.TRectType.kArrowDown], colorWhite);
+                spriteBatch.Draw(skin, new Vector2(center.X - 430, center.Y - 190), TRect.sRect[(int)TRect.TRectType.UpArrow], colorWhite);
+                spriteBatch.Draw(skin, new Vector2(center.X - 430, startScorePosition.Y + scoreHeight * mMaxShowCount + 10), TRect.sRect[(int)TRect.TRectType.DownArrow], colorWhite);
             }
 
             // Help pane
             spriteBatch.Draw(skin, new Vector2(center.X + 100, center.Y + 200), TRect.sRect[(int)TRect.TRectType.kGamepadControl], Color.White);
-            spriteBatch.Draw(skin, new Vector2(center.X + 150, center.Y + 205), TRect.sRect[(int)TRect.TRectType.kButtonA], Color.White);
+            spriteBatch.Draw(skin, new Vector2(center.X + 150, center.Y + 205), TRect.sRect[(int)TRect.TRectType.ButtonA], Color.White);
             spriteBatch.Draw(skin, new Vector2(center.X + 300, center.Y + 200), TRect.sRect[(int)TRect.TRectType.kKeyboardControl], Color.White);
             spriteBatch.Draw(skin, new Vector2(center.X + 350, center.Y + 205), TRect.sRect[(int)TRect.TRectType.kKeyEnter], Color.White);
         }

@@ -21,6 +21,15 @@ namespace Bowling.Game
     /// </summary>
     public class TPinCollisionCallback : ICollisionCallback
     {
+        /// <summary>
+        /// The values stored in CollisionShape.UserIndex.
+        /// </summary>
+        public enum TCollisionType
+        {
+            Pin = 1,
+            Ball = 2,
+        }
+
         private TBowlingState mGameState;
         private Random mRandom;
 

@@ -98,13 +98,13 @@ namespace Bowling.Game
             Color whiteColor = new Color(Color.White, factor);
             Color blackColor = new Color(Color.Black, factor);
 
-            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[(int)TRect.TRectsType.BlackFrame], blackColor);
+            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], blackColor);
 
             // Draw Info
             TDrawHelper.DrawTitleBar(spriteBatch, skin, font, new Point(center.X - 300, center.Y - 280), new Point(600, 50), "Ten Pin Bowling    Result", factor);
 
             // Draw Sore
-            spriteBatch.Draw(skin, new Vector2(center.X - 100, center.Y - 180), TRect.sRect[(int)TRect.TRectsType.MyScore], whiteColor);
+            spriteBatch.Draw(skin, new Vector2(center.X - 100, center.Y - 180), TRect.sRect[(int)TRect.TRectType.TotalScore], whiteColor);
             TScoreCalculator scoreCalculator = mGameState.ActiveController.Score;
             int score = scoreCalculator.Frames[scoreCalculator.Frames.Length - 1].TotalScore;
             TDrawHelper.DrawNumberBig(spriteBatch, skin, new Vector2((float)center.X, (float)center.Y - 80), whiteColor, score);
@@ -112,7 +112,7 @@ namespace Bowling.Game
             // draw new Record Logo
             if (mIsNewRecord)
             {
-                spriteBatch.Draw(skin, new Vector2(center.X - 210.0f, center.Y - 30.0f), TRect.sRect[(int)TRect.TRectsType.NewRecord], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X - 210.0f, center.Y - 30.0f), TRect.sRect[(int)TRect.TRectType.MakeNewRecord], whiteColor);
             }
 
             // Draw Score Mark Graph
@@ -142,8 +142,8 @@ namespace Bowling.Game
             }
 
             // Draw Control Button
-            spriteBatch.Draw(skin, new Vector2(center.X + 110.0f, center.Y + 210.0f), TRect.sRect[(int)TRect.TRectsType.ButtonB], whiteColor);
-            spriteBatch.Draw(skin, new Vector2(center.X + 160.0f, center.Y + 215.0f), TRect.sRect[(int)TRect.TRectsType.Back], whiteColor);
+            spriteBatch.Draw(skin, new Vector2(center.X + 110.0f, center.Y + 210.0f), TRect.sRect[(int)TRect.TRectType.ButtonB], whiteColor);
+            spriteBatch.Draw(skin, new Vector2(center.X + 160.0f, center.Y + 215.0f), TRect.sRect[(int)TRect.TRectType.Back], whiteColor);
         }
 
         public override void Update(float dt)

@@ -122,7 +122,7 @@ namespace Bowling.Game
             {
                 this.mStates[this.mState].OnStartState();
             }
-            else if (this.mStates[this.mState].TransitionState == TState.TTransitionState.Active)
+            else if (this.mStates[this.mState].TransitionState == TState.TTransitionState.Normal)
             {
                 this.mStates[this.mState].ToNextState();
             }

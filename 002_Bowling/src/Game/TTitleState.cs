@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Burst;
 using Burst.Audio;
@@ -209,7 +208,7 @@ namespace Bowling.Game
             // Index 4 is the credits text, which gets an extra image below it.
             if (mCurrentDescriptionIndex == 4)
             {
-                spriteBatch.Draw(GUIManager.GetSkin(0), new Rectangle((int)mDescriptionLeftTop.X + 85, (int)mDescriptionLeftTop.Y + 144, 100, 30), TRect.sRect[(int)TRect.TRectType.YYK], Color.White);
+                spriteBatch.Draw(GUIManager.GetSkin(0), new Rectangle((int)mDescriptionLeftTop.X + 85, (int)mDescriptionLeftTop.Y + 144, 100, 30), TRect.sRect[(int)TRect.TRectType.LinYuk], Color.White);
             }
             else if (mCurrentDescriptionIndex == 1 && Guide.IsTrialMode == true)
             {

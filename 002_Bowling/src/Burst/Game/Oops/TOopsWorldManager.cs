@@ -57,7 +57,7 @@ namespace Burst.Game.Oops
             mPhysics.AsyncEnabled = false;
 
             // 초기 Gabage 를 수집한다.
-            System.GC.Collect();
+            global::System.GC.Collect();
         }
 
         /// <summary>

@@ -1,0 +1,9 @@
+namespace Oops.Xna.Framework.Viewpoint
+{
+    /// <summary>
+    /// The registered cameras, the type of <see cref="IViewpointService.Cameras"/>.
+    /// </summary>
+    public class CameraCollection
+    {
+    }
+}

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
+using Burst.Render3D;
+
+namespace Burst.Graphics
+{
+	/// <summary>
+	/// Loads effects once per ID and binds the per-frame values every material shares: camera,
+	/// ambient, sun and point lights.
+	/// </summary>
+	public class TEffectManager
+	{
+		/// <summary>
+		/// Effect of every material, by material key. Materials clone the effects handed out here,
+		/// so the clones are registered by the material itself; a material built again under the
+		/// same key replaces the old entry.
+		/// </summary>
+		private static Dictionary<string, Effect> sMaterialEffects = new Dictionary<string, Effect>();
+
+		protected ContentManager mContentManager;
+		protected GraphicsDevice mGraphicsDevice;
+		protected TRenderManager mRenderManager;
+		private Dictionary<string, Effect> mEffectMap = new Dictionary<string, Effect>();
+
+		public TEffectManager(ContentManager contentManager, GraphicsDevice graphicsDevice)
+		{
+			mContentManager = contentManager;
+			mGraphicsDevice = graphicsDevice;
+		}
+
+		/// <summary>
+		/// The same effect object is returned for the same ID; "Effect//X" and "Effect/X" are two
+		/// IDs.
+		/// </summary>
+		public Effect GetEffect(string effectFileID)
+		{
+			if (!mEffectMap.ContainsKey(effectFileID))
+			{
+				mEffectMap.Add(effectFileID, mContentManager.Load<Effect>(effectFileID));
+			}
+
+			return mEffectMap[effectFileID];
+		}
+
+		internal static void RegisterMaterialEffect(string materialKey, Effect effect)
+		{
+			sMaterialEffects[materialKey] = effect;
+		}
+
+		/// <summary>
+		/// Sets the shared values on every material's effect. A parameter an effect does not
+		/// declare is skipped, since not every effect uses all of them.
+		/// </summary>
+		public void BindSharedParameters(ref Matrix view, ref Matrix projection, Vector3 cameraPosition,
+			Color ambientColor, Vector3 sunDirection, Color sunColor, TPointLight[] pointLights)
+		{
+			Vector3[] lightPositions = new Vector3[pointLights.Length];
+			Vector4[] lightColors = new Vector4[pointLights.Length];
+
+			for (int i = 0; i < pointLights.Length; ++i)
+			{
+				lightPositions[i] = pointLights[i].Position;
+				lightColors[i] = pointLights[i].Color.ToVector4();
+			}
+
+			foreach (Effect effect in sMaterialEffects.Values)
+			{
+				EffectParameterCollection parameters = effect.Parameters;
+
+				if (parameters["View"] != null) parameters["View"].SetValue(view);
+				if (parameters["Projection"] != null) parameters["Projection"].SetValue(projection);
+				if (parameters["CameraPosition"] != null) parameters["CameraPosition"].SetValue(cameraPosition);
+				if (parameters["AmbientColor"] != null) parameters["AmbientColor"].SetValue(ambientColor.ToVector4());
+				if (parameters["SunDirection"] != null) parameters["SunDirection"].SetValue(sunDirection);
+				if (parameters["SunColor"] != null) parameters["SunColor"].SetValue(sunColor.ToVector4());
+				if (parameters["PointLightCount"] != null) parameters["PointLightCount"].SetValue(pointLights.Length);
+
+				// An empty array is not set: the shader keeps its old values and the count is 0.
+				if (pointLights.Length > 0)
+				{
+					if (parameters["PointLightPositions"] != null) parameters["PointLightPositions"].SetValue(lightPositions);
+					if (parameters["PointLightColors"] != null) parameters["PointLightColors"].SetValue(lightColors);
+				}
+			}
+		}
+
+		public TRenderManager RenderManager
+		{
+			set
+			{
+				mRenderManager = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-in for XNA Framework 3.1: Microsoft.Xna.Framework.Graphics.VertexElement.
+namespace Microsoft.Xna.Framework.Graphics
+{
+	/// <summary>
+	/// One element of a vertex format.
+	/// </summary>
+	public struct VertexElement
+	{
+		public short Stream;
+		public short Offset;
+		public VertexElementFormat VertexElementFormat;
+		public VertexElementMethod VertexElementMethod;
+		public VertexElementUsage VertexElementUsage;
+		public byte UsageIndex;
+
+		public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod,
+			VertexElementUsage elementUsage, byte usageIndex)
+		{
+			Stream = stream;
+			Offset = offset;
+			VertexElementFormat = elementFormat;
+			VertexElementMethod = elementMethod;
+			VertexElementUsage = elementUsage;
+			UsageIndex = usageIndex;
+		}
+	}
+}

@@ -1,0 +1,32 @@
+// Stand-in for XNA Framework 3.1: Microsoft.Xna.Framework.Graphics.VertexPositionColorTexture.
+namespace Microsoft.Xna.Framework.Graphics
+{
+	/// <summary>
+	/// A vertex with position, colour and texture coordinate.
+	/// </summary>
+	public struct VertexPositionColorTexture
+	{
+		public Vector3 Position;
+		public Color Color;
+		public Vector2 TextureCoordinate;
+
+		public static readonly VertexElement[] VertexElements = new VertexElement[]
+		{
+			new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
+			new VertexElement(0, 12, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0),
+			new VertexElement(0, 16, VertexElementFormat.Vector2, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0),
+		};
+
+		public VertexPositionColorTexture(Vector3 position, Color color, Vector2 textureCoordinate)
+		{
+			Position = position;
+			Color = color;
+			TextureCoordinate = textureCoordinate;
+		}
+
+		public static int SizeInBytes
+		{
+			get { return 24; }
+		}
+	}
+}

@@ -1,0 +1,151 @@
+// Stand-in for XNA Framework 3.1: Microsoft.Xna.Framework.Vector2.
+using System;
+
+namespace Microsoft.Xna.Framework
+{
+	/// <summary>
+	/// A vector with two components.
+	/// </summary>
+	[Serializable]
+	public struct Vector2 : IEquatable<Vector2>
+	{
+		public float X;
+		public float Y;
+
+		public Vector2(float x, float y)
+		{
+			X = x;
+			Y = y;
+		}
+
+		public Vector2(float value)
+		{
+			X = value;
+			Y = value;
+		}
+
+		public static Vector2 Zero
+		{
+			get { return new Vector2(); }
+		}
+
+		public static Vector2 One
+		{
+			get { return new Vector2(1f, 1f); }
+		}
+
+		public static Vector2 UnitX
+		{
+			get { return new Vector2(1f, 0f); }
+		}
+
+		public static Vector2 UnitY
+		{
+			get { return new Vector2(0f, 1f); }
+		}
+
+		public float Length()
+		{
+			return (float)Math.Sqrt(X * X + Y * Y);
+		}
+
+		public float LengthSquared()
+		{
+			return X * X + Y * Y;
+		}
+
+		public void Normalize()
+		{
+			float inv = 1f / (float)Math.Sqrt(X * X + Y * Y);
+			X *= inv;
+			Y *= inv;
+		}
+
+		public static Vector2 Normalize(Vector2 value)
+		{
+			value.Normalize();
+			return value;
+		}
+
+		public static float Dot(Vector2 value1, Vector2 value2)
+		{
+			return value1.X * value2.X + value1.Y * value2.Y;
+		}
+
+		public static float Distance(Vector2 value1, Vector2 value2)
+		{
+			return (value1 - value2).Length();
+		}
+
+		public static Vector2 Lerp(Vector2 value1, Vector2 value2, float amount)
+		{
+			return new Vector2(value1.X + (value2.X - value1.X) * amount, value1.Y + (value2.Y - value1.Y) * amount);
+		}
+
+		public bool Equals(Vector2 other)
+		{
+			return X == other.X && Y == other.Y;
+		}
+
+		public override bool Equals(object obj)
+		{
+			return obj is Vector2 && Equals((Vector2)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return X.GetHashCode() + Y.GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return "{X:" + X + " Y:" + Y + "}";
+		}
+
+		public static Vector2 operator -(Vector2 value)
+		{
+			return new Vector2(-value.X, -value.Y);
+		}
+
+		public static Vector2 operator +(Vector2 value1, Vector2 value2)
+		{
+			return new Vector2(value1.X + value2.X, value1.Y + value2.Y);
+		}
+
+		public static Vector2 operator -(Vector2 value1, Vector2 value2)
+		{
+			return new Vector2(value1.X - value2.X, value1.Y - value2.Y);
+		}
+
+		public static Vector2 operator *(Vector2 value1, Vector2 value2)
+		{
+			return new Vector2(value1.X * value2.X, value1.Y * value2.Y);
+		}
+
+		public static Vector2 operator *(Vector2 value, float scaleFactor)
+		{
+			return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
+		}
+
+		public static Vector2 operator *(float scaleFactor, Vector2 value)
+		{
+			return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
+		}
+
+		public static Vector2 operator /(Vector2 value, float divider)
+		{
+			float inv = 1f / divider;
+			return new Vector2(value.X * inv, value.Y * inv);
+		}
+
+		public static bool operator ==(Vector2 value1, Vector2 value2)
+		{
+			return value1.Equals(value2);
+		}
+
+		public static bool operator !=(Vector2 value1, Vector2 value2)
+		{
+			return !value1.Equals(value2);
+		}
+	}
+}
