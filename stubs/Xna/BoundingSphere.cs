@@ -97,39 +97,6 @@ namespace Microsoft.Xna.Framework
 			return new BoundingSphere(center, radius);
 		}
 
-		public static BoundingSphere CreateFromBoundingBox(BoundingBox box)
-		{
-			return new BoundingSphere((box.Min + box.Max) * 0.5f, Vector3.Distance(box.Min, box.Max) * 0.5f);
-		}
-
-		public bool Intersects(BoundingSphere sphere)
-		{
-			float r = Radius + sphere.Radius;
-			return Vector3.DistanceSquared(Center, sphere.Center) <= r * r;
-		}
-
-		public bool Intersects(BoundingBox box)
-		{
-			return box.Intersects(this);
-		}
-
-		public ContainmentType Contains(Vector3 point)
-		{
-			return Vector3.DistanceSquared(point, Center) <= Radius * Radius ? ContainmentType.Contains : ContainmentType.Disjoint;
-		}
-
-		/// <summary>
-		/// The sphere moved by the matrix; the radius grows by the largest axis scale.
-		/// </summary>
-		public BoundingSphere Transform(Matrix matrix)
-		{
-			float x = matrix.M11 * matrix.M11 + matrix.M12 * matrix.M12 + matrix.M13 * matrix.M13;
-			float y = matrix.M21 * matrix.M21 + matrix.M22 * matrix.M22 + matrix.M23 * matrix.M23;
-			float z = matrix.M31 * matrix.M31 + matrix.M32 * matrix.M32 + matrix.M33 * matrix.M33;
-			float scale = (float)Math.Sqrt(Math.Max(x, Math.Max(y, z)));
-			return new BoundingSphere(Vector3.Transform(Center, matrix), Radius * scale);
-		}
-
 		public bool Equals(BoundingSphere other)
 		{
 			return Center == other.Center && Radius == other.Radius;

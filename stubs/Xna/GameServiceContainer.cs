@@ -16,11 +16,6 @@ namespace Microsoft.Xna.Framework
 			mServices.Add(type, provider);
 		}
 
-		public void RemoveService(Type type)
-		{
-			mServices.Remove(type);
-		}
-
 		public object GetService(Type serviceType)
 		{
 			object service;

@@ -48,10 +48,5 @@ namespace Microsoft.Xna.Framework
 			get { return mElapsedGameTime; }
 			internal set { mElapsedGameTime = value; }
 		}
-
-		public bool IsRunningSlowly
-		{
-			get { return false; }
-		}
 	}
 }

@@ -35,14 +35,6 @@ namespace Microsoft.Xna.Framework
 			set { mPreferredHeight = value; }
 		}
 
-		public void ApplyChanges()
-		{
-			if (mDevice != null)
-			{
-				mDevice.Reset(mPreferredWidth, mPreferredHeight);
-			}
-		}
-
 		internal void CreateDevice()
 		{
 			if (mDevice == null)

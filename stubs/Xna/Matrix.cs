@@ -43,37 +43,21 @@ namespace Microsoft.Xna.Framework
 		public Vector3 Right
 		{
 			get { return new Vector3(M11, M12, M13); }
-			set { M11 = value.X; M12 = value.Y; M13 = value.Z; }
-		}
-
-		public Vector3 Left
-		{
-			get { return new Vector3(-M11, -M12, -M13); }
-			set { M11 = -value.X; M12 = -value.Y; M13 = -value.Z; }
 		}
 
 		public Vector3 Up
 		{
 			get { return new Vector3(M21, M22, M23); }
-			set { M21 = value.X; M22 = value.Y; M23 = value.Z; }
-		}
-
-		public Vector3 Down
-		{
-			get { return new Vector3(-M21, -M22, -M23); }
-			set { M21 = -value.X; M22 = -value.Y; M23 = -value.Z; }
 		}
 
 		public Vector3 Backward
 		{
 			get { return new Vector3(M31, M32, M33); }
-			set { M31 = value.X; M32 = value.Y; M33 = value.Z; }
 		}
 
 		public Vector3 Forward
 		{
 			get { return new Vector3(-M31, -M32, -M33); }
-			set { M31 = -value.X; M32 = -value.Y; M33 = -value.Z; }
 		}
 
 		public Vector3 Translation
@@ -96,11 +80,6 @@ namespace Microsoft.Xna.Framework
 			return result;
 		}
 
-		public static Matrix CreateScale(float scale)
-		{
-			return CreateScale(scale, scale, scale);
-		}
-
 		public static Matrix CreateScale(Vector3 scales)
 		{
 			return CreateScale(scales.X, scales.Y, scales.Z);
@@ -112,42 +91,6 @@ namespace Microsoft.Xna.Framework
 			result.M11 = xScale;
 			result.M22 = yScale;
 			result.M33 = zScale;
-			return result;
-		}
-
-		public static Matrix CreateRotationX(float radians)
-		{
-			float c = (float)Math.Cos(radians);
-			float s = (float)Math.Sin(radians);
-			Matrix result = Identity;
-			result.M22 = c;
-			result.M23 = s;
-			result.M32 = -s;
-			result.M33 = c;
-			return result;
-		}
-
-		public static Matrix CreateRotationY(float radians)
-		{
-			float c = (float)Math.Cos(radians);
-			float s = (float)Math.Sin(radians);
-			Matrix result = Identity;
-			result.M11 = c;
-			result.M13 = -s;
-			result.M31 = s;
-			result.M33 = c;
-			return result;
-		}
-
-		public static Matrix CreateRotationZ(float radians)
-		{
-			float c = (float)Math.Cos(radians);
-			float s = (float)Math.Sin(radians);
-			Matrix result = Identity;
-			result.M11 = c;
-			result.M12 = s;
-			result.M21 = -s;
-			result.M22 = c;
 			return result;
 		}
 
@@ -338,13 +281,6 @@ namespace Microsoft.Xna.Framework
 			result.M44 = (m11 * p - m12 * r + m13 * s) * inv;
 		}
 
-		public static Matrix Multiply(Matrix matrix1, Matrix matrix2)
-		{
-			Matrix result;
-			Multiply(ref matrix1, ref matrix2, out result);
-			return result;
-		}
-
 		public static void Multiply(ref Matrix matrix1, ref Matrix matrix2, out Matrix result)
 		{
 			Matrix a = matrix1;
@@ -428,27 +364,6 @@ namespace Microsoft.Xna.Framework
 			Matrix result;
 			Multiply(ref matrix1, ref matrix2, out result);
 			return result;
-		}
-
-		public static Matrix operator *(Matrix matrix, float scaleFactor)
-		{
-			return new Matrix(matrix.M11 * scaleFactor, matrix.M12 * scaleFactor, matrix.M13 * scaleFactor, matrix.M14 * scaleFactor,
-				matrix.M21 * scaleFactor, matrix.M22 * scaleFactor, matrix.M23 * scaleFactor, matrix.M24 * scaleFactor,
-				matrix.M31 * scaleFactor, matrix.M32 * scaleFactor, matrix.M33 * scaleFactor, matrix.M34 * scaleFactor,
-				matrix.M41 * scaleFactor, matrix.M42 * scaleFactor, matrix.M43 * scaleFactor, matrix.M44 * scaleFactor);
-		}
-
-		public static Matrix operator +(Matrix matrix1, Matrix matrix2)
-		{
-			return new Matrix(matrix1.M11 + matrix2.M11, matrix1.M12 + matrix2.M12, matrix1.M13 + matrix2.M13, matrix1.M14 + matrix2.M14,
-				matrix1.M21 + matrix2.M21, matrix1.M22 + matrix2.M22, matrix1.M23 + matrix2.M23, matrix1.M24 + matrix2.M24,
-				matrix1.M31 + matrix2.M31, matrix1.M32 + matrix2.M32, matrix1.M33 + matrix2.M33, matrix1.M34 + matrix2.M34,
-				matrix1.M41 + matrix2.M41, matrix1.M42 + matrix2.M42, matrix1.M43 + matrix2.M43, matrix1.M44 + matrix2.M44);
-		}
-
-		public static Matrix operator -(Matrix matrix1, Matrix matrix2)
-		{
-			return matrix1 + matrix2 * -1f;
 		}
 
 		public static bool operator ==(Matrix matrix1, Matrix matrix2)

@@ -22,14 +22,6 @@ namespace Microsoft.Xna.Framework
 			W = w;
 		}
 
-		public Quaternion(Vector3 vectorPart, float scalarPart)
-		{
-			X = vectorPart.X;
-			Y = vectorPart.Y;
-			Z = vectorPart.Z;
-			W = scalarPart;
-		}
-
 		public static Quaternion Identity
 		{
 			get { return new Quaternion(0f, 0f, 0f, 1f); }
@@ -52,42 +44,6 @@ namespace Microsoft.Xna.Framework
 			Y *= inv;
 			Z *= inv;
 			W *= inv;
-		}
-
-		public static Quaternion Normalize(Quaternion quaternion)
-		{
-			quaternion.Normalize();
-			return quaternion;
-		}
-
-		public void Conjugate()
-		{
-			X = -X;
-			Y = -Y;
-			Z = -Z;
-		}
-
-		public static Quaternion Conjugate(Quaternion value)
-		{
-			return new Quaternion(-value.X, -value.Y, -value.Z, value.W);
-		}
-
-		public static Quaternion Inverse(Quaternion quaternion)
-		{
-			float inv = 1f / quaternion.LengthSquared();
-			return new Quaternion(-quaternion.X * inv, -quaternion.Y * inv, -quaternion.Z * inv, quaternion.W * inv);
-		}
-
-		public static float Dot(Quaternion quaternion1, Quaternion quaternion2)
-		{
-			return quaternion1.X * quaternion2.X + quaternion1.Y * quaternion2.Y + quaternion1.Z * quaternion2.Z + quaternion1.W * quaternion2.W;
-		}
-
-		public static Quaternion CreateFromAxisAngle(Vector3 axis, float angle)
-		{
-			float half = angle * 0.5f;
-			float s = (float)Math.Sin(half);
-			return new Quaternion(axis.X * s, axis.Y * s, axis.Z * s, (float)Math.Cos(half));
 		}
 
 		/// <summary>
@@ -151,46 +107,6 @@ namespace Microsoft.Xna.Framework
 			return result;
 		}
 
-		/// <summary>
-		/// The rotation value1 followed by the rotation value2 (value2 * value1).
-		/// </summary>
-		public static Quaternion Concatenate(Quaternion value1, Quaternion value2)
-		{
-			return value2 * value1;
-		}
-
-		public static Quaternion Multiply(Quaternion quaternion1, Quaternion quaternion2)
-		{
-			return quaternion1 * quaternion2;
-		}
-
-		public static Quaternion Slerp(Quaternion quaternion1, Quaternion quaternion2, float amount)
-		{
-			float cos = Dot(quaternion1, quaternion2);
-			bool flip = false;
-			if (cos < 0f)
-			{
-				flip = true;
-				cos = -cos;
-			}
-			float s1;
-			float s2;
-			if (cos > 0.999999f)
-			{
-				s1 = 1f - amount;
-				s2 = flip ? -amount : amount;
-			}
-			else
-			{
-				float angle = (float)Math.Acos(cos);
-				float inv = (float)(1.0 / Math.Sin(angle));
-				s1 = (float)Math.Sin((1f - amount) * angle) * inv;
-				s2 = flip ? (float)-Math.Sin(amount * angle) * inv : (float)Math.Sin(amount * angle) * inv;
-			}
-			return new Quaternion(s1 * quaternion1.X + s2 * quaternion2.X, s1 * quaternion1.Y + s2 * quaternion2.Y,
-				s1 * quaternion1.Z + s2 * quaternion2.Z, s1 * quaternion1.W + s2 * quaternion2.W);
-		}
-
 		public bool Equals(Quaternion other)
 		{
 			return X == other.X && Y == other.Y && Z == other.Z && W == other.W;
@@ -220,26 +136,6 @@ namespace Microsoft.Xna.Framework
 				y1 * w2 + y2 * w1 + (z1 * x2 - x1 * z2),
 				z1 * w2 + z2 * w1 + (x1 * y2 - y1 * x2),
 				w1 * w2 - (x1 * x2 + y1 * y2 + z1 * z2));
-		}
-
-		public static Quaternion operator *(Quaternion quaternion, float scaleFactor)
-		{
-			return new Quaternion(quaternion.X * scaleFactor, quaternion.Y * scaleFactor, quaternion.Z * scaleFactor, quaternion.W * scaleFactor);
-		}
-
-		public static Quaternion operator +(Quaternion quaternion1, Quaternion quaternion2)
-		{
-			return new Quaternion(quaternion1.X + quaternion2.X, quaternion1.Y + quaternion2.Y, quaternion1.Z + quaternion2.Z, quaternion1.W + quaternion2.W);
-		}
-
-		public static Quaternion operator -(Quaternion quaternion1, Quaternion quaternion2)
-		{
-			return new Quaternion(quaternion1.X - quaternion2.X, quaternion1.Y - quaternion2.Y, quaternion1.Z - quaternion2.Z, quaternion1.W - quaternion2.W);
-		}
-
-		public static Quaternion operator -(Quaternion quaternion)
-		{
-			return new Quaternion(-quaternion.X, -quaternion.Y, -quaternion.Z, -quaternion.W);
 		}
 
 		public static bool operator ==(Quaternion quaternion1, Quaternion quaternion2)

@@ -22,61 +22,9 @@ namespace Microsoft.Xna.Framework
 			Height = height;
 		}
 
-		public static Rectangle Empty
-		{
-			get { return new Rectangle(); }
-		}
-
-		public int Left
-		{
-			get { return X; }
-		}
-
-		public int Right
-		{
-			get { return X + Width; }
-		}
-
-		public int Top
-		{
-			get { return Y; }
-		}
-
 		public int Bottom
 		{
 			get { return Y + Height; }
-		}
-
-		public Point Location
-		{
-			get { return new Point(X, Y); }
-			set { X = value.X; Y = value.Y; }
-		}
-
-		public Point Center
-		{
-			get { return new Point(X + Width / 2, Y + Height / 2); }
-		}
-
-		public bool Contains(int x, int y)
-		{
-			return X <= x && x < X + Width && Y <= y && y < Y + Height;
-		}
-
-		public bool Contains(Point value)
-		{
-			return Contains(value.X, value.Y);
-		}
-
-		public bool Intersects(Rectangle value)
-		{
-			return value.X < X + Width && X < value.X + value.Width && value.Y < Y + Height && Y < value.Y + value.Height;
-		}
-
-		public void Offset(int offsetX, int offsetY)
-		{
-			X += offsetX;
-			Y += offsetY;
 		}
 
 		public bool Equals(Rectangle other)

@@ -18,12 +18,6 @@ namespace Microsoft.Xna.Framework
 			Y = y;
 		}
 
-		public Vector2(float value)
-		{
-			X = value;
-			Y = value;
-		}
-
 		public static Vector2 Zero
 		{
 			get { return new Vector2(); }
@@ -32,54 +26,6 @@ namespace Microsoft.Xna.Framework
 		public static Vector2 One
 		{
 			get { return new Vector2(1f, 1f); }
-		}
-
-		public static Vector2 UnitX
-		{
-			get { return new Vector2(1f, 0f); }
-		}
-
-		public static Vector2 UnitY
-		{
-			get { return new Vector2(0f, 1f); }
-		}
-
-		public float Length()
-		{
-			return (float)Math.Sqrt(X * X + Y * Y);
-		}
-
-		public float LengthSquared()
-		{
-			return X * X + Y * Y;
-		}
-
-		public void Normalize()
-		{
-			float inv = 1f / (float)Math.Sqrt(X * X + Y * Y);
-			X *= inv;
-			Y *= inv;
-		}
-
-		public static Vector2 Normalize(Vector2 value)
-		{
-			value.Normalize();
-			return value;
-		}
-
-		public static float Dot(Vector2 value1, Vector2 value2)
-		{
-			return value1.X * value2.X + value1.Y * value2.Y;
-		}
-
-		public static float Distance(Vector2 value1, Vector2 value2)
-		{
-			return (value1 - value2).Length();
-		}
-
-		public static Vector2 Lerp(Vector2 value1, Vector2 value2, float amount)
-		{
-			return new Vector2(value1.X + (value2.X - value1.X) * amount, value1.Y + (value2.Y - value1.Y) * amount);
 		}
 
 		public bool Equals(Vector2 other)
@@ -117,25 +63,9 @@ namespace Microsoft.Xna.Framework
 			return new Vector2(value1.X - value2.X, value1.Y - value2.Y);
 		}
 
-		public static Vector2 operator *(Vector2 value1, Vector2 value2)
-		{
-			return new Vector2(value1.X * value2.X, value1.Y * value2.Y);
-		}
-
 		public static Vector2 operator *(Vector2 value, float scaleFactor)
 		{
 			return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
-		}
-
-		public static Vector2 operator *(float scaleFactor, Vector2 value)
-		{
-			return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
-		}
-
-		public static Vector2 operator /(Vector2 value, float divider)
-		{
-			float inv = 1f / divider;
-			return new Vector2(value.X * inv, value.Y * inv);
 		}
 
 		public static bool operator ==(Vector2 value1, Vector2 value2)

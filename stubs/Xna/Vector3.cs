@@ -27,13 +27,6 @@ namespace Microsoft.Xna.Framework
 			Z = value;
 		}
 
-		public Vector3(Vector2 value, float z)
-		{
-			X = value.X;
-			Y = value.Y;
-			Z = z;
-		}
-
 		public static Vector3 Zero
 		{
 			get { return new Vector3(); }
@@ -42,21 +35,6 @@ namespace Microsoft.Xna.Framework
 		public static Vector3 One
 		{
 			get { return new Vector3(1f, 1f, 1f); }
-		}
-
-		public static Vector3 UnitX
-		{
-			get { return new Vector3(1f, 0f, 0f); }
-		}
-
-		public static Vector3 UnitY
-		{
-			get { return new Vector3(0f, 1f, 0f); }
-		}
-
-		public static Vector3 UnitZ
-		{
-			get { return new Vector3(0f, 0f, 1f); }
 		}
 
 		public static Vector3 Up
@@ -69,24 +47,9 @@ namespace Microsoft.Xna.Framework
 			get { return new Vector3(0f, -1f, 0f); }
 		}
 
-		public static Vector3 Right
-		{
-			get { return new Vector3(1f, 0f, 0f); }
-		}
-
-		public static Vector3 Left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
-		}
-
 		public static Vector3 Forward
 		{
 			get { return new Vector3(0f, 0f, -1f); }
-		}
-
-		public static Vector3 Backward
-		{
-			get { return new Vector3(0f, 0f, 1f); }
 		}
 
 		public float Length()
@@ -113,20 +76,9 @@ namespace Microsoft.Xna.Framework
 			return value;
 		}
 
-		public static void Normalize(ref Vector3 value, out Vector3 result)
-		{
-			result = value;
-			result.Normalize();
-		}
-
 		public static float Dot(Vector3 vector1, Vector3 vector2)
 		{
 			return vector1.X * vector2.X + vector1.Y * vector2.Y + vector1.Z * vector2.Z;
-		}
-
-		public static void Dot(ref Vector3 vector1, ref Vector3 vector2, out float result)
-		{
-			result = vector1.X * vector2.X + vector1.Y * vector2.Y + vector1.Z * vector2.Z;
 		}
 
 		public static Vector3 Cross(Vector3 vector1, Vector3 vector2)
@@ -164,83 +116,6 @@ namespace Microsoft.Xna.Framework
 		public static Vector3 Max(Vector3 value1, Vector3 value2)
 		{
 			return new Vector3(Math.Max(value1.X, value2.X), Math.Max(value1.Y, value2.Y), Math.Max(value1.Z, value2.Z));
-		}
-
-		public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount)
-		{
-			return value1 + (value2 - value1) * amount;
-		}
-
-		public static Vector3 Negate(Vector3 value)
-		{
-			return -value;
-		}
-
-		public static Vector3 Add(Vector3 value1, Vector3 value2)
-		{
-			return value1 + value2;
-		}
-
-		public static Vector3 Subtract(Vector3 value1, Vector3 value2)
-		{
-			return value1 - value2;
-		}
-
-		public static Vector3 Multiply(Vector3 value, float scaleFactor)
-		{
-			return value * scaleFactor;
-		}
-
-		/// <summary>
-		/// Transforms a position by a matrix (row vector times matrix, translation included).
-		/// </summary>
-		public static Vector3 Transform(Vector3 position, Matrix matrix)
-		{
-			Vector3 result;
-			Transform(ref position, ref matrix, out result);
-			return result;
-		}
-
-		public static void Transform(ref Vector3 position, ref Matrix matrix, out Vector3 result)
-		{
-			float x = position.X * matrix.M11 + position.Y * matrix.M21 + position.Z * matrix.M31 + matrix.M41;
-			float y = position.X * matrix.M12 + position.Y * matrix.M22 + position.Z * matrix.M32 + matrix.M42;
-			float z = position.X * matrix.M13 + position.Y * matrix.M23 + position.Z * matrix.M33 + matrix.M43;
-			result.X = x;
-			result.Y = y;
-			result.Z = z;
-		}
-
-		/// <summary>
-		/// Rotates a vector by a quaternion.
-		/// </summary>
-		public static Vector3 Transform(Vector3 value, Quaternion rotation)
-		{
-			Vector3 result;
-			Transform(ref value, ref rotation, out result);
-			return result;
-		}
-
-		public static void Transform(ref Vector3 value, ref Quaternion rotation, out Vector3 result)
-		{
-			float x2 = rotation.X + rotation.X;
-			float y2 = rotation.Y + rotation.Y;
-			float z2 = rotation.Z + rotation.Z;
-			float wx2 = rotation.W * x2;
-			float wy2 = rotation.W * y2;
-			float wz2 = rotation.W * z2;
-			float xx2 = rotation.X * x2;
-			float xy2 = rotation.X * y2;
-			float xz2 = rotation.X * z2;
-			float yy2 = rotation.Y * y2;
-			float yz2 = rotation.Y * z2;
-			float zz2 = rotation.Z * z2;
-			float x = value.X * (1f - yy2 - zz2) + value.Y * (xy2 - wz2) + value.Z * (xz2 + wy2);
-			float y = value.X * (xy2 + wz2) + value.Y * (1f - xx2 - zz2) + value.Z * (yz2 - wx2);
-			float z = value.X * (xz2 - wy2) + value.Y * (yz2 + wx2) + value.Z * (1f - xx2 - yy2);
-			result.X = x;
-			result.Y = y;
-			result.Z = z;
 		}
 
 		/// <summary>
@@ -306,16 +181,6 @@ namespace Microsoft.Xna.Framework
 		public static Vector3 operator *(Vector3 value, float scaleFactor)
 		{
 			return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor);
-		}
-
-		public static Vector3 operator *(float scaleFactor, Vector3 value)
-		{
-			return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor);
-		}
-
-		public static Vector3 operator /(Vector3 value1, Vector3 value2)
-		{
-			return new Vector3(value1.X / value2.X, value1.Y / value2.Y, value1.Z / value2.Z);
 		}
 
 		public static Vector3 operator /(Vector3 value, float divider)

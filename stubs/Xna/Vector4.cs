@@ -30,21 +30,6 @@ namespace Microsoft.Xna.Framework
 			W = w;
 		}
 
-		public static Vector4 Zero
-		{
-			get { return new Vector4(); }
-		}
-
-		public static Vector4 One
-		{
-			get { return new Vector4(1f, 1f, 1f, 1f); }
-		}
-
-		public static float Dot(Vector4 vector1, Vector4 vector2)
-		{
-			return vector1.X * vector2.X + vector1.Y * vector2.Y + vector1.Z * vector2.Z + vector1.W * vector2.W;
-		}
-
 		/// <summary>
 		/// Transforms the vector by a matrix (row vector times matrix).
 		/// </summary>
@@ -75,26 +60,6 @@ namespace Microsoft.Xna.Framework
 		public override string ToString()
 		{
 			return "{X:" + X + " Y:" + Y + " Z:" + Z + " W:" + W + "}";
-		}
-
-		public static Vector4 operator -(Vector4 value)
-		{
-			return new Vector4(-value.X, -value.Y, -value.Z, -value.W);
-		}
-
-		public static Vector4 operator +(Vector4 value1, Vector4 value2)
-		{
-			return new Vector4(value1.X + value2.X, value1.Y + value2.Y, value1.Z + value2.Z, value1.W + value2.W);
-		}
-
-		public static Vector4 operator -(Vector4 value1, Vector4 value2)
-		{
-			return new Vector4(value1.X - value2.X, value1.Y - value2.Y, value1.Z - value2.Z, value1.W - value2.W);
-		}
-
-		public static Vector4 operator *(Vector4 value, float scaleFactor)
-		{
-			return new Vector4(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor, value.W * scaleFactor);
 		}
 
 		public static bool operator ==(Vector4 value1, Vector4 value2)

@@ -163,11 +163,11 @@ namespace Oops.Xna.Framework.Physics
         /// <summary>
         /// One impulse iteration over the points: non-penetration, then friction.
         /// </summary>
-        internal void Solve()
+        internal void Solve(bool reverse)
         {
-            for (int i = 0; i < Points.Count; ++i)
+            for (int n = 0; n < Points.Count; ++n)
             {
-                CollisionPoint point = Points[i];
+                CollisionPoint point = Points[reverse ? Points.Count - 1 - n : n];
 
                 Vector3 velocity = RelativeVelocity(point);
                 float impulse = point.NormalMass * (point.Bias - Vector3.Dot(velocity, Normal));

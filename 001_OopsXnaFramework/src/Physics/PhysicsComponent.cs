@@ -27,14 +27,14 @@ namespace Oops.Xna.Framework.Physics
         private const float StaticFrictionSpeed = 1.0f;
 
         // Share of the overlap removed per step, and the overlap left alone.
-        private const float PositionCorrection = 0.2f;
+        private const float PositionCorrection = 0.1f;
         private const float AllowedPenetration = 0.05f;
 
         // Simulated seconds a body must stay below its motion thresholds to be frozen.
-        private static readonly float RestTimeToFreeze = float.Parse(System.Environment.GetEnvironmentVariable("RT") ?? "1");
+        private const float RestTimeToFreeze = 3.0f;
 
         // Share of its motion thresholds by which a body's velocities may change over that time.
-        private static readonly float RestChange = float.Parse(System.Environment.GetEnvironmentVariable("RA") ?? "0.25");
+        private const float RestChange = 0.25f;
 
         private SweepAndPruneCollisionSystem mCollisionSystem;
         private ICollisionCallback mCollisionCallback;
@@ -158,7 +158,7 @@ namespace Oops.Xna.Framework.Physics
             {
                 for (int i = 0; i < mResolved.Count; ++i)
                 {
-                    mResolved[i].Solve();
+                    mResolved[i].Solve((iteration & 1) == 1);
                 }
             }
 

@@ -70,11 +70,6 @@ namespace Burst.GUI
         /// </summary>
         internal bool MoveFocus(int deltaX, int deltaY)
         {
-            if (mCurrentFocusButton == null)
-            {
-                return false;
-            }
-
             TButtonGroup group = mButtonGroups[mFocusGroupIndex];
             int along = deltaY;
             int across = deltaX;

@@ -169,7 +169,7 @@ namespace Burst.GUI
                 mHasMoveFocus = mGUILayout.MoveFocus(deltaX, deltaY);
             }
 
-            if (mHasConfirmAction && mGUILayout.CurrentFocusButton != null)
+            if (mHasConfirmAction)
             {
                 mPressedButton = mGUILayout.CurrentFocusButton;
                 mPressedButton.Press(confirmIndex);

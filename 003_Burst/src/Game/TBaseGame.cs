@@ -109,8 +109,7 @@ namespace Burst.Game
 
             // The world stands still while the state turns its update off or is paused.
             TGameState gameState = mGameStateManager.ActiveGameState;
-            if (mWorldManager != null && gameState != null &&
-                gameState.NeedWorldUpdate && !gameState.IsGamePaused)
+            if (mWorldManager != null && gameState.NeedWorldUpdate && !gameState.IsGamePaused)
             {
                 mWorldManager.Update(dt);
             }

@@ -56,11 +56,6 @@ namespace Burst.Game
 
         public void Update(float dt)
         {
-            if (mActiveGameState == null)
-            {
-                return;
-            }
-
             mActiveGameState.Update(dt);
 
             if (mActiveGameState.IsGameExiting)
@@ -93,10 +88,7 @@ namespace Burst.Game
 
         public void Draw(float dt)
         {
-            if (mActiveGameState != null)
-            {
-                mActiveGameState.Draw(dt);
-            }
+            mActiveGameState.Draw(dt);
         }
 
         /// <summary>
@@ -104,11 +96,6 @@ namespace Burst.Game
         /// </summary>
         public void DrawInterface(float dt)
         {
-            if (mActiveGameState == null)
-            {
-                return;
-            }
-
             mActiveGameState.DrawInterface(dt);
 
             if (mFadeAlpha > 0.0f)

@@ -52,8 +52,8 @@ namespace Burst.Graphics
 		}
 
 		/// <summary>
-		/// Sets the shared values on every material's effect. A parameter an effect does not
-		/// declare is skipped, since not every effect uses all of them.
+		/// Sets the shared values on every material's effect. The point-light parameters are
+		/// skipped on effects that do not declare them.
 		/// </summary>
 		public void BindSharedParameters(ref Matrix view, ref Matrix projection, Vector3 cameraPosition,
 			Color ambientColor, Vector3 sunDirection, Color sunColor, TPointLight[] pointLights)
@@ -71,19 +71,18 @@ namespace Burst.Graphics
 			{
 				EffectParameterCollection parameters = effect.Parameters;
 
-				if (parameters["View"] != null) parameters["View"].SetValue(view);
-				if (parameters["Projection"] != null) parameters["Projection"].SetValue(projection);
-				if (parameters["CameraPosition"] != null) parameters["CameraPosition"].SetValue(cameraPosition);
-				if (parameters["AmbientColor"] != null) parameters["AmbientColor"].SetValue(ambientColor.ToVector4());
-				if (parameters["SunDirection"] != null) parameters["SunDirection"].SetValue(sunDirection);
-				if (parameters["SunColor"] != null) parameters["SunColor"].SetValue(sunColor.ToVector4());
-				if (parameters["PointLightCount"] != null) parameters["PointLightCount"].SetValue(pointLights.Length);
+				parameters["View"].SetValue(view);
+				parameters["Projection"].SetValue(projection);
+				parameters["CameraPosition"].SetValue(cameraPosition);
+				parameters["AmbientColor"].SetValue(ambientColor.ToVector4());
+				parameters["SunDirection"].SetValue(sunDirection);
+				parameters["SunColor"].SetValue(sunColor.ToVector4());
 
-				// An empty array is not set: the shader keeps its old values and the count is 0.
-				if (pointLights.Length > 0)
+				if (parameters["PointLightCount"] != null)
 				{
-					if (parameters["PointLightPositions"] != null) parameters["PointLightPositions"].SetValue(lightPositions);
-					if (parameters["PointLightColors"] != null) parameters["PointLightColors"].SetValue(lightColors);
+					parameters["PointLightCount"].SetValue(pointLights.Length);
+					parameters["PointLightPositions"].SetValue(lightPositions);
+					parameters["PointLightColors"].SetValue(lightColors);
 				}
 			}
 		}

@@ -20,9 +20,6 @@ namespace Burst.Graphics
 		/// One texel holding the scene's average luminance.
 		/// </summary>
 		private RenderTarget2D mLuminanceTarget;
-		/// <summary>
-		/// Bright and blurred targets are half the scene size; the sum is full size.
-		/// </summary>
 		private RenderTarget2D mBrightTarget;
 		private RenderTarget2D mBlurTarget;
 		private RenderTarget2D mAddTarget;
@@ -33,13 +30,13 @@ namespace Burst.Graphics
 			SurfaceFormat format = mGraphicsDevice.PresentationParameters.BackBufferFormat;
 
 			mLuminanceTarget = new RenderTarget2D(mGraphicsDevice, 1, 1, 1, format);
-			mBrightTarget = new RenderTarget2D(mGraphicsDevice, width / 2, height / 2, 1, format);
-			mBlurTarget = new RenderTarget2D(mGraphicsDevice, width / 2, height / 2, 1, format);
+			mBrightTarget = new RenderTarget2D(mGraphicsDevice, width, height, 1, format);
+			mBlurTarget = new RenderTarget2D(mGraphicsDevice, width, height, 1, format);
 			mAddTarget = new RenderTarget2D(mGraphicsDevice, width, height, 1, format);
 
 			mLuminancePass = new TLuminancePass(renderManager);
 			mBrightPass = new TBrightPass(renderManager);
-			mGaussianBlur = new TGaussianBlurPass(renderManager, width / 2, height / 2);
+			mGaussianBlur = new TGaussianBlurPass(renderManager, width, height);
 			mAddRGBPass = new TAddRGBPass(renderManager);
 			mToneMapping = new TToneMapping(renderManager);
 		}

@@ -43,16 +43,13 @@ namespace Burst.Graphics
 		}
 
 		/// <summary>
-		/// Copies the surface values into the effect. Parameters the effect does not declare are
-		/// skipped.
+		/// Copies the surface values into the effect.
 		/// </summary>
 		public void BindAllParameters()
 		{
-			EffectParameterCollection parameters = mEffect.Parameters;
-
-			if (parameters["DiffuseTexture"] != null) parameters["DiffuseTexture"].SetValue(mDiffuseTexture);
-			if (parameters["DiffuseColor"] != null) parameters["DiffuseColor"].SetValue(mDiffuseColor.ToVector4());
-			if (parameters["SpecularColor"] != null) parameters["SpecularColor"].SetValue(mSpecularColor.ToVector4());
+			mEffect.Parameters["DiffuseTexture"].SetValue(mDiffuseTexture);
+			mEffect.Parameters["DiffuseColor"].SetValue(mDiffuseColor.ToVector4());
+			mEffect.Parameters["SpecularColor"].SetValue(mSpecularColor.ToVector4());
 		}
 
 		/// <summary>

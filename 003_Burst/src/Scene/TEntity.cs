@@ -48,7 +48,7 @@ namespace Burst.Scene
 
         public Matrix LocalTransform { get { return mLocalTransform; } set { mLocalTransform = value; } }
 
-        public TSceneNode ParentNode { get { return mParentNode; } internal set { mParentNode = value; } }
+        internal TSceneNode ParentNode { set { mParentNode = value; } }
 
         public BoundingSphere BoundingSphereVolume { get { return mBoundingSphere; } }
         public BoundingBox AABB { get { return mAABB; } }

@@ -15,11 +15,6 @@ namespace Microsoft.Xna.Framework.Audio
 			mName = name;
 		}
 
-		public string Name
-		{
-			get { return mName; }
-		}
-
 		public void SetVolume(float volume)
 		{
 			mEngine.SetCategoryVolume(mName, volume);

@@ -21,11 +21,6 @@ namespace Microsoft.Xna.Framework.Audio
 			mName = name;
 		}
 
-		public string Name
-		{
-			get { return mName; }
-		}
-
 		public bool IsPlaying
 		{
 			get { return mIsPlaying; }

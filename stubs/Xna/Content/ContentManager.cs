@@ -26,17 +26,6 @@ namespace Microsoft.Xna.Framework.Content
 			mServiceProvider = serviceProvider;
 		}
 
-		public ContentManager(IServiceProvider serviceProvider, string rootDirectory)
-		{
-			mServiceProvider = serviceProvider;
-			mRootDirectory = rootDirectory;
-		}
-
-		public IServiceProvider ServiceProvider
-		{
-			get { return mServiceProvider; }
-		}
-
 		public string RootDirectory
 		{
 			get { return mRootDirectory; }
@@ -77,7 +66,7 @@ namespace Microsoft.Xna.Framework.Content
 			}
 			else if (typeof(T) == typeof(Effect))
 			{
-				asset = ReadEffect(device, file);
+				asset = ReadEffect(file);
 			}
 			else if (typeof(T) == typeof(SpriteFont))
 			{
@@ -196,13 +185,13 @@ namespace Microsoft.Xna.Framework.Content
 			for (int i = 0; i < names.Count; i++)
 			{
 				List<Vector3> points = positions[i];
-				VertexBuffer vertexBuffer = new VertexBuffer(device, points.Count * 12);
+				VertexBuffer vertexBuffer = new VertexBuffer(points.Count * 12);
 				vertexBuffer.SetData(points.ToArray());
 				BoundingSphere sphere = points.Count > 0 ? BoundingSphere.CreateFromPoints(points) : new BoundingSphere();
 				List<ModelMeshPart> parts = new List<ModelMeshPart>();
 				parts.Add(new ModelMeshPart(0, 12, new VertexDeclaration(device, elements), 0, points.Count, 0, 0,
 					new BasicEffect(device, null)));
-				meshes.Add(new ModelMesh(names[i], sphere, vertexBuffer, new IndexBuffer(device), parts));
+				meshes.Add(new ModelMesh(names[i], sphere, vertexBuffer, new IndexBuffer(), parts));
 			}
 			return new Model(meshes);
 		}
@@ -211,7 +200,7 @@ namespace Microsoft.Xna.Framework.Content
 		/// Every top-level "[shared] TYPE NAME [: SEMANTIC] [= value];" outside {...} blocks declares a parameter;
 		/// "//" comments, preprocessor lines, functions, structs, techniques and static variables declare none.
 		/// </summary>
-		private static Effect ReadEffect(GraphicsDevice device, string file)
+		private static Effect ReadEffect(string file)
 		{
 			List<string> parameterNames = new List<string>();
 			System.Text.StringBuilder statement = new System.Text.StringBuilder();
@@ -253,7 +242,7 @@ namespace Microsoft.Xna.Framework.Content
 					}
 				}
 			}
-			return new Effect(device, parameterNames);
+			return new Effect(parameterNames);
 		}
 
 		private static void AddParameterName(string statement, List<string> parameterNames)

@@ -44,11 +44,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 			return result;
 		}
 
-		public static IAsyncResult BeginShowStorageDeviceSelector(PlayerIndex player, AsyncCallback callback, object state)
-		{
-			return BeginShowStorageDeviceSelector(callback, state);
-		}
-
 		public static StorageDevice EndShowStorageDeviceSelector(IAsyncResult result)
 		{
 			return sStorageDevice;

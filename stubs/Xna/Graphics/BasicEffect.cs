@@ -18,7 +18,7 @@ namespace Microsoft.Xna.Framework.Graphics
 		private bool mVertexColorEnabled;
 		private bool mLightingEnabled;
 
-		public BasicEffect(GraphicsDevice device, EffectPool effectPool) : base(device, new string[0])
+		public BasicEffect(GraphicsDevice device, EffectPool effectPool) : base(new string[0])
 		{
 		}
 
@@ -100,12 +100,6 @@ namespace Microsoft.Xna.Framework.Graphics
 		{
 			get { return mVertexColorEnabled; }
 			set { mVertexColorEnabled = value; }
-		}
-
-		public bool LightingEnabled
-		{
-			get { return mLightingEnabled; }
-			set { mLightingEnabled = value; }
 		}
 
 		/// <summary>

@@ -22,52 +22,12 @@ namespace Microsoft.Xna.Framework.Graphics
 			mA = 255;
 		}
 
-		public Color(byte r, byte g, byte b, byte a)
-		{
-			mR = r;
-			mG = g;
-			mB = b;
-			mA = a;
-		}
-
-		public Color(float r, float g, float b)
-		{
-			mR = Pack(r);
-			mG = Pack(g);
-			mB = Pack(b);
-			mA = 255;
-		}
-
-		public Color(float r, float g, float b, float a)
-		{
-			mR = Pack(r);
-			mG = Pack(g);
-			mB = Pack(b);
-			mA = Pack(a);
-		}
-
 		public Color(Vector3 vector)
 		{
 			mR = Pack(vector.X);
 			mG = Pack(vector.Y);
 			mB = Pack(vector.Z);
 			mA = 255;
-		}
-
-		public Color(Vector4 vector)
-		{
-			mR = Pack(vector.X);
-			mG = Pack(vector.Y);
-			mB = Pack(vector.Z);
-			mA = Pack(vector.W);
-		}
-
-		public Color(Color rgb, byte a)
-		{
-			mR = rgb.mR;
-			mG = rgb.mG;
-			mB = rgb.mB;
-			mA = a;
 		}
 
 		public Color(Color rgb, float a)
@@ -86,55 +46,37 @@ namespace Microsoft.Xna.Framework.Graphics
 		public byte R
 		{
 			get { return mR; }
-			set { mR = value; }
 		}
 
 		public byte G
 		{
 			get { return mG; }
-			set { mG = value; }
 		}
 
 		public byte B
 		{
 			get { return mB; }
-			set { mB = value; }
 		}
 
 		public byte A
 		{
 			get { return mA; }
-			set { mA = value; }
-		}
-
-		public Vector3 ToVector3()
-		{
-			return new Vector3(mR / 255f, mG / 255f, mB / 255f);
 		}
 
 		public Vector4 ToVector4()
 		{
 			return new Vector4(mR / 255f, mG / 255f, mB / 255f, mA / 255f);
 		}
-
-		public static Color TransparentBlack { get { return new Color(0, 0, 0, 0); } }
-		public static Color TransparentWhite { get { return new Color(255, 255, 255, 0); } }
 		public static Color Black { get { return new Color(0, 0, 0); } }
 		public static Color White { get { return new Color(255, 255, 255); } }
 		public static Color Red { get { return new Color(255, 0, 0); } }
-		public static Color Green { get { return new Color(0, 128, 0); } }
-		public static Color Blue { get { return new Color(0, 0, 255); } }
 		public static Color Gray { get { return new Color(128, 128, 128); } }
-		public static Color DarkGray { get { return new Color(169, 169, 169); } }
-		public static Color LightGray { get { return new Color(211, 211, 211); } }
 		public static Color Silver { get { return new Color(192, 192, 192); } }
 		public static Color Tomato { get { return new Color(255, 99, 71); } }
 		public static Color Orange { get { return new Color(255, 165, 0); } }
 		public static Color Yellow { get { return new Color(255, 255, 0); } }
-		public static Color Gold { get { return new Color(255, 215, 0); } }
 		public static Color LawnGreen { get { return new Color(124, 252, 0); } }
 		public static Color SkyBlue { get { return new Color(135, 206, 235); } }
-		public static Color CornflowerBlue { get { return new Color(100, 149, 237); } }
 		public static Color Aquamarine { get { return new Color(127, 255, 212); } }
 		public static Color Violet { get { return new Color(238, 130, 238); } }
 

@@ -2,20 +2,10 @@
 namespace Microsoft.Xna.Framework.Graphics
 {
 	/// <summary>
-	/// A display mode: the stand-in's display is 1280x720, Color format.
+	/// A display mode: the stand-in's display uses the Color format.
 	/// </summary>
 	public struct DisplayMode
 	{
-		public int Width
-		{
-			get { return 1280; }
-		}
-
-		public int Height
-		{
-			get { return 720; }
-		}
-
 		public SurfaceFormat Format
 		{
 			get { return SurfaceFormat.Color; }

@@ -12,7 +12,7 @@ namespace Microsoft.Xna.Framework.Graphics
 		private EffectParameterCollection mParameters;
 		private EffectTechnique mCurrentTechnique = new EffectTechnique("T0");
 
-		internal Effect(GraphicsDevice graphicsDevice, IEnumerable<string> parameterNames) : base(graphicsDevice)
+		internal Effect(IEnumerable<string> parameterNames)
 		{
 			mParameterList = new List<EffectParameter>();
 			foreach (string name in parameterNames)
@@ -25,7 +25,7 @@ namespace Microsoft.Xna.Framework.Graphics
 		/// <summary>
 		/// A copy of cloneSource with its own parameters holding the same values.
 		/// </summary>
-		protected Effect(GraphicsDevice graphicsDevice, Effect cloneSource) : base(graphicsDevice)
+		protected Effect(GraphicsDevice graphicsDevice, Effect cloneSource)
 		{
 			mParameterList = new List<EffectParameter>();
 			foreach (EffectParameter parameter in cloneSource.mParameterList)

@@ -95,26 +95,6 @@ namespace Microsoft.Xna.Framework.Graphics
 			return mValue is float ? (float)mValue : 0f;
 		}
 
-		public Vector2 GetValueVector2()
-		{
-			return mValue is Vector2 ? (Vector2)mValue : Vector2.Zero;
-		}
-
-		public Vector3 GetValueVector3()
-		{
-			return mValue is Vector3 ? (Vector3)mValue : Vector3.Zero;
-		}
-
-		public Vector4 GetValueVector4()
-		{
-			return mValue is Vector4 ? (Vector4)mValue : Vector4.Zero;
-		}
-
-		public Matrix GetValueMatrix()
-		{
-			return mValue is Matrix ? (Matrix)mValue : new Matrix();
-		}
-
 		public Texture2D GetValueTexture2D()
 		{
 			return mValue as Texture2D;

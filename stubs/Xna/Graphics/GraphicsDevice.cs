@@ -16,22 +16,14 @@ namespace Microsoft.Xna.Framework.Graphics
 		private VertexStreamCollection mVertices = new VertexStreamCollection();
 		private VertexDeclaration mVertexDeclaration;
 		private IndexBuffer mIndices;
-		private RenderTarget2D[] mRenderTargets = new RenderTarget2D[4];
 
 		internal GraphicsDevice(int backBufferWidth, int backBufferHeight)
 		{
-			Reset(backBufferWidth, backBufferHeight);
-		}
-
-		internal void Reset(int backBufferWidth, int backBufferHeight)
-		{
 			mPresentationParameters.BackBufferWidth = backBufferWidth;
 			mPresentationParameters.BackBufferHeight = backBufferHeight;
-			mViewport = new Viewport();
 			mViewport.Width = backBufferWidth;
 			mViewport.Height = backBufferHeight;
-			mViewport.MaxDepth = 1f;
-			mDepthStencilBuffer = new DepthStencilBuffer(this, backBufferWidth, backBufferHeight, mPresentationParameters.AutoDepthStencilFormat);
+			mDepthStencilBuffer = new DepthStencilBuffer(this, backBufferWidth, backBufferHeight, DepthFormat.Depth24);
 		}
 
 		public PresentationParameters PresentationParameters
@@ -84,23 +76,16 @@ namespace Microsoft.Xna.Framework.Graphics
 		}
 
 		/// <summary>
-		/// Sets a render target; null at index 0 goes back to the back buffer, and the viewport follows the target.
+		/// Sets a render target (no pixels are drawn); at index 0 the viewport follows the target, or the back buffer for null.
 		/// </summary>
 		public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
 		{
-			mRenderTargets[renderTargetIndex] = renderTarget;
 			if (renderTargetIndex == 0)
 			{
 				mViewport = new Viewport();
 				mViewport.Width = renderTarget != null ? renderTarget.Width : mPresentationParameters.BackBufferWidth;
 				mViewport.Height = renderTarget != null ? renderTarget.Height : mPresentationParameters.BackBufferHeight;
-				mViewport.MaxDepth = 1f;
-			}
-		}
-
-		public RenderTarget GetRenderTarget(int renderTargetIndex)
-		{
-			return mRenderTargets[renderTargetIndex];
+				}
 		}
 
 		public void Clear(Color color)

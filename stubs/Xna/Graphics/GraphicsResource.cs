@@ -4,37 +4,16 @@ using System;
 namespace Microsoft.Xna.Framework.Graphics
 {
 	/// <summary>
-	/// Base of the device resources; the stand-in's resources hold data only.
+	/// Base of the device resources; the stand-in's resources hold data only, so disposing frees nothing.
 	/// </summary>
 	public abstract class GraphicsResource : IDisposable
 	{
-		private GraphicsDevice mGraphicsDevice;
-		private bool mIsDisposed;
-
-		internal GraphicsResource(GraphicsDevice graphicsDevice)
+		internal GraphicsResource()
 		{
-			mGraphicsDevice = graphicsDevice;
-		}
-
-		public GraphicsDevice GraphicsDevice
-		{
-			get { return mGraphicsDevice; }
-		}
-
-		public bool IsDisposed
-		{
-			get { return mIsDisposed; }
 		}
 
 		public void Dispose()
 		{
-			Dispose(true);
-			GC.SuppressFinalize(this);
-		}
-
-		protected virtual void Dispose(bool disposing)
-		{
-			mIsDisposed = true;
 		}
 	}
 }

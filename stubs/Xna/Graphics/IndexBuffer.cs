@@ -6,7 +6,7 @@ namespace Microsoft.Xna.Framework.Graphics
 	/// </summary>
 	public class IndexBuffer : GraphicsResource
 	{
-		internal IndexBuffer(GraphicsDevice graphicsDevice) : base(graphicsDevice)
+		internal IndexBuffer()
 		{
 		}
 	}

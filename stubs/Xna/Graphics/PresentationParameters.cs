@@ -9,7 +9,6 @@ namespace Microsoft.Xna.Framework.Graphics
 		private int mBackBufferWidth;
 		private int mBackBufferHeight;
 		private SurfaceFormat mBackBufferFormat = SurfaceFormat.Color;
-		private DepthFormat mAutoDepthStencilFormat = DepthFormat.Depth24;
 		private MultiSampleType mMultiSampleType = MultiSampleType.None;
 		private int mMultiSampleQuality;
 
@@ -29,12 +28,6 @@ namespace Microsoft.Xna.Framework.Graphics
 		{
 			get { return mBackBufferFormat; }
 			set { mBackBufferFormat = value; }
-		}
-
-		public DepthFormat AutoDepthStencilFormat
-		{
-			get { return mAutoDepthStencilFormat; }
-			set { mAutoDepthStencilFormat = value; }
 		}
 
 		public MultiSampleType MultiSampleType

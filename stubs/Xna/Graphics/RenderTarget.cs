@@ -2,24 +2,17 @@
 namespace Microsoft.Xna.Framework.Graphics
 {
 	/// <summary>
-	/// Base of the render targets.
+	/// Base of the render targets: the stand-in keeps the size.
 	/// </summary>
 	public abstract class RenderTarget : GraphicsResource
 	{
 		private int mWidth;
 		private int mHeight;
-		private SurfaceFormat mFormat;
-		private MultiSampleType mMultiSampleType;
-		private int mMultiSampleQuality;
 
-		internal RenderTarget(GraphicsDevice graphicsDevice, int width, int height, SurfaceFormat format,
-			MultiSampleType multiSampleType, int multiSampleQuality) : base(graphicsDevice)
+		internal RenderTarget(int width, int height)
 		{
 			mWidth = width;
 			mHeight = height;
-			mFormat = format;
-			mMultiSampleType = multiSampleType;
-			mMultiSampleQuality = multiSampleQuality;
 		}
 
 		public int Width
@@ -30,21 +23,6 @@ namespace Microsoft.Xna.Framework.Graphics
 		public int Height
 		{
 			get { return mHeight; }
-		}
-
-		public SurfaceFormat Format
-		{
-			get { return mFormat; }
-		}
-
-		public MultiSampleType MultiSampleType
-		{
-			get { return mMultiSampleType; }
-		}
-
-		public int MultiSampleQuality
-		{
-			get { return mMultiSampleQuality; }
 		}
 	}
 }

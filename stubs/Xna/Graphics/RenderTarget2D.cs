@@ -15,7 +15,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
 		public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, SurfaceFormat format,
 			MultiSampleType multiSampleType, int multiSampleQuality)
-			: base(graphicsDevice, width, height, format, multiSampleType, multiSampleQuality)
+			: base(width, height)
 		{
 			mTexture = new Texture2D(graphicsDevice, width, height);
 		}

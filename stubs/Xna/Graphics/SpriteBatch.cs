@@ -17,7 +17,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
 		private bool mInBeginEnd;
 
-		public SpriteBatch(GraphicsDevice graphicsDevice) : base(graphicsDevice)
+		public SpriteBatch(GraphicsDevice graphicsDevice)
 		{
 		}
 

@@ -24,13 +24,6 @@ namespace Microsoft.Xna.Framework.Graphics
 		public int LineSpacing
 		{
 			get { return mLineSpacing; }
-			set { mLineSpacing = value; }
-		}
-
-		public float Spacing
-		{
-			get { return mSpacing; }
-			set { mSpacing = value; }
 		}
 
 		public Vector2 MeasureString(string text)

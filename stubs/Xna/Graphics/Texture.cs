@@ -6,7 +6,7 @@ namespace Microsoft.Xna.Framework.Graphics
 	/// </summary>
 	public abstract class Texture : GraphicsResource
 	{
-		internal Texture(GraphicsDevice graphicsDevice) : base(graphicsDevice)
+		internal Texture()
 		{
 		}
 	}

@@ -9,7 +9,7 @@ namespace Microsoft.Xna.Framework.Graphics
 		private int mWidth;
 		private int mHeight;
 
-		public Texture2D(GraphicsDevice graphicsDevice, int width, int height) : base(graphicsDevice)
+		public Texture2D(GraphicsDevice graphicsDevice, int width, int height)
 		{
 			mWidth = width;
 			mHeight = height;

@@ -11,14 +11,9 @@ namespace Microsoft.Xna.Framework.Graphics
 	{
 		private byte[] mData;
 
-		public VertexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes) : base(graphicsDevice)
+		internal VertexBuffer(int sizeInBytes)
 		{
 			mData = new byte[sizeInBytes];
-		}
-
-		public int SizeInBytes
-		{
-			get { return mData.Length; }
 		}
 
 		/// <summary>

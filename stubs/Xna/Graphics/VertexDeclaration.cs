@@ -2,20 +2,12 @@
 namespace Microsoft.Xna.Framework.Graphics
 {
 	/// <summary>
-	/// A vertex format made of vertex elements.
+	/// A vertex format made of vertex elements (nothing is read from it in the stand-in).
 	/// </summary>
 	public class VertexDeclaration : GraphicsResource
 	{
-		private VertexElement[] mElements;
-
-		public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements) : base(graphicsDevice)
+		public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements)
 		{
-			mElements = (VertexElement[])elements.Clone();
-		}
-
-		public VertexElement[] GetVertexElements()
-		{
-			return (VertexElement[])mElements.Clone();
 		}
 	}
 }

@@ -20,10 +20,5 @@ namespace Microsoft.Xna.Framework.Graphics
 			Position = position;
 			Color = color;
 		}
-
-		public static int SizeInBytes
-		{
-			get { return 16; }
-		}
 	}
 }

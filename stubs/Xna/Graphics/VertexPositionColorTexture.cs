@@ -23,10 +23,5 @@ namespace Microsoft.Xna.Framework.Graphics
 			Color = color;
 			TextureCoordinate = textureCoordinate;
 		}
-
-		public static int SizeInBytes
-		{
-			get { return 24; }
-		}
 	}
 }

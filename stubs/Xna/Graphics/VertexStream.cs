@@ -2,38 +2,16 @@
 namespace Microsoft.Xna.Framework.Graphics
 {
 	/// <summary>
-	/// One vertex stream of the device.
+	/// One vertex stream of the device (the stand-in draws nothing from it).
 	/// </summary>
 	public sealed class VertexStream
 	{
-		private VertexBuffer mVertexBuffer;
-		private int mOffsetInBytes;
-		private int mVertexStride;
-
 		internal VertexStream()
 		{
 		}
 
-		public VertexBuffer VertexBuffer
-		{
-			get { return mVertexBuffer; }
-		}
-
-		public int OffsetInBytes
-		{
-			get { return mOffsetInBytes; }
-		}
-
-		public int VertexStride
-		{
-			get { return mVertexStride; }
-		}
-
 		public void SetSource(VertexBuffer vertexBuffer, int offsetInBytes, int vertexStride)
 		{
-			mVertexBuffer = vertexBuffer;
-			mOffsetInBytes = offsetInBytes;
-			mVertexStride = vertexStride;
 		}
 	}
 

@@ -10,9 +10,6 @@ namespace Microsoft.Xna.Framework.Graphics
 		private int mY;
 		private int mWidth;
 		private int mHeight;
-		private float mMinDepth;
-		private float mMaxDepth;
-
 		public int X
 		{
 			get { return mX; }
@@ -35,23 +32,6 @@ namespace Microsoft.Xna.Framework.Graphics
 		{
 			get { return mHeight; }
 			set { mHeight = value; }
-		}
-
-		public float MinDepth
-		{
-			get { return mMinDepth; }
-			set { mMinDepth = value; }
-		}
-
-		public float MaxDepth
-		{
-			get { return mMaxDepth; }
-			set { mMaxDepth = value; }
-		}
-
-		public float AspectRatio
-		{
-			get { return mHeight == 0 ? 0f : (float)mWidth / mHeight; }
 		}
 	}
 }

@@ -21,10 +21,5 @@ namespace Microsoft.Xna.Framework.Input
 		{
 			return false;
 		}
-
-		public bool IsButtonUp(Buttons button)
-		{
-			return true;
-		}
 	}
 }

@@ -46,23 +46,5 @@ namespace Microsoft.Xna.Framework.Input
 				default: return (mKeys3 & bit) != 0;
 			}
 		}
-
-		public bool IsKeyUp(Keys key)
-		{
-			return !IsKeyDown(key);
-		}
-
-		public Keys[] GetPressedKeys()
-		{
-			List<Keys> keys = new List<Keys>();
-			for (int i = 1; i < 256; i++)
-			{
-				if (IsKeyDown((Keys)i))
-				{
-					keys.Add((Keys)i);
-				}
-			}
-			return keys.ToArray();
-		}
 	}
 }

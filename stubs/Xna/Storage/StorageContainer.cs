@@ -8,26 +8,11 @@ namespace Microsoft.Xna.Framework.Storage
 	/// </summary>
 	public class StorageContainer : IDisposable
 	{
-		private StorageDevice mStorageDevice;
-		private string mTitleName;
 		private string mPath;
-		private bool mIsDisposed;
 
-		internal StorageContainer(StorageDevice device, string titleName, string path)
+		internal StorageContainer(string path)
 		{
-			mStorageDevice = device;
-			mTitleName = titleName;
 			mPath = path;
-		}
-
-		public StorageDevice StorageDevice
-		{
-			get { return mStorageDevice; }
-		}
-
-		public string TitleName
-		{
-			get { return mTitleName; }
 		}
 
 		public string Path
@@ -35,14 +20,8 @@ namespace Microsoft.Xna.Framework.Storage
 			get { return mPath; }
 		}
 
-		public bool IsDisposed
-		{
-			get { return mIsDisposed; }
-		}
-
 		public void Dispose()
 		{
-			mIsDisposed = true;
 		}
 	}
 }

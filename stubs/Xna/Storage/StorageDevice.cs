@@ -14,11 +14,6 @@ namespace Microsoft.Xna.Framework.Storage
 		{
 		}
 
-		public bool IsConnected
-		{
-			get { return true; }
-		}
-
 		/// <summary>
 		/// Opens (and creates) the container folder of the title.
 		/// </summary>
@@ -27,7 +22,7 @@ namespace Microsoft.Xna.Framework.Storage
 			string program = Assembly.GetEntryAssembly().GetName().Name;
 			string path = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "SavedGames", program, titleName);
 			Directory.CreateDirectory(path);
-			return new StorageContainer(this, titleName, path);
+			return new StorageContainer(path);
 		}
 	}
 }
