@@ -126,6 +126,7 @@ namespace Oops.Xna.Framework.Physics
             Tangent1.Normalize();
             Tangent2 = Vector3.Cross(Normal, Tangent1);
 
+            // The less bouncy shape sets the bounce; friction is the geometric mean.
             float restitution = Math.Min(Shape0.Restitution, Shape1.Restitution);
             float staticFriction = (float)Math.Sqrt(Shape0.StaticFriction * Shape1.StaticFriction);
             float dynamicFriction = (float)Math.Sqrt(Shape0.DynamicFriction * Shape1.DynamicFriction);
@@ -161,7 +162,8 @@ namespace Oops.Xna.Framework.Physics
         }
 
         /// <summary>
-        /// One impulse iteration over the points: non-penetration, then friction.
+        /// One impulse iteration over the points: non-penetration, then friction. Alternate
+        /// iterations go through the points backwards, so no corner of a resting face is favoured.
         /// </summary>
         internal void Solve(bool reverse)
         {
