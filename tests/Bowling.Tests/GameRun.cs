@@ -20,8 +20,8 @@ namespace Bowling.Tests
         private readonly Action<TGameState, int> mOnFrame;
         private int mFrame;
 
-        private GameRun(Action<TGameState, int> onFrame)
-            : base("Bowling")
+        private GameRun(Action<TGameState, int> onFrame, string[] args)
+            : base("Bowling", args)
         {
             mOnFrame = onFrame;
         }
@@ -37,9 +37,10 @@ namespace Bowling.Tests
         }
 
         /// <summary>
-        /// Plays the script; onFrame, if given, sees the active state after each frame's update.
+        /// Plays the script; onFrame, if given, sees the active state after each frame's update;
+        /// args are the program arguments ("physics" opens the sandbox).
         /// </summary>
-        public static string Play(string script, Action<TGameState, int> onFrame = null)
+        public static string Play(string script, Action<TGameState, int> onFrame = null, string[] args = null)
         {
             TextReader oldIn = Console.In;
             TextWriter oldOut = Console.Out;
@@ -48,7 +49,7 @@ namespace Bowling.Tests
             Console.SetOut(output);
             try
             {
-                using (GameRun game = new GameRun(onFrame))
+                using (GameRun game = new GameRun(onFrame, args ?? new string[0]))
                 {
                     game.Run();
                 }

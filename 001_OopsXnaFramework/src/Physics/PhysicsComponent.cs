@@ -130,12 +130,18 @@ namespace Oops.Xna.Framework.Physics
             mCollisionSystem.Detect();
             List<Contact> contacts = mCollisionSystem.Contacts;
 
-            // A frozen body touched by a moving one wakes up.
+            // A frozen body touched by a moving one wakes up. The contacts are then found again,
+            // because those of the woken body with static and frozen bodies were skipped.
+            bool woken = false;
             for (int i = 0; i < contacts.Count; ++i)
             {
                 Contact contact = contacts[i];
-                WakeIfTouched(contact.Body0, contact.Body1);
-                WakeIfTouched(contact.Body1, contact.Body0);
+                woken |= WakeIfTouched(contact.Body0, contact.Body1);
+                woken |= WakeIfTouched(contact.Body1, contact.Body0);
+            }
+            if (woken)
+            {
+                mCollisionSystem.Detect();
             }
 
             mResolved.Clear();
@@ -173,13 +179,15 @@ namespace Oops.Xna.Framework.Physics
             }
         }
 
-        private static void WakeIfTouched(RigidBody body, RigidBody other)
+        private static bool WakeIfTouched(RigidBody body, RigidBody other)
         {
             if ((body.Flags & (RigidBodyFlags.Frozen | RigidBodyFlags.Static)) == RigidBodyFlags.Frozen &&
                 other.IsActive && other.IsMoving)
             {
                 body.Activate();
+                return true;
             }
+            return false;
         }
 
         /// <summary>
