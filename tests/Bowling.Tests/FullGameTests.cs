@@ -50,9 +50,9 @@ namespace Bowling.Tests
         }
 
         /// <summary>
-        /// keys(state, frame) gives the next frame's keys (null ends the run). Every turn is thrown at once, as
-        /// the Controller throws it on releasing P: from the leftmost spot turned fully left into the gutter
-        /// at full power, or straight at the head pin where straight(game) holds.
+        /// keys(state, frame) gives the next frame's keys (null, or frame 5000, ends the run). Every turn is
+        /// thrown at once, as the Controller throws it on releasing P: from the leftmost spot turned fully left
+        /// into the gutter at full power, or straight at the head pin where straight(game) holds.
         /// </summary>
         public static string Play(Func<TGameState, int, string> keys, Func<TBowlingState, bool> straight)
         {
@@ -76,7 +76,7 @@ namespace Bowling.Tests
                     Vector3 direction = Vector3.TransformNormal(Vector3.Forward, Matrix.CreateFromYawPitchRoll(yaw, 0f, 0f));
                     game.ThrowBall(position, direction, 1f, 0f);
                 }
-                hands.Next = keys(state, frame);
+                hands.Next = frame < 5000 ? keys(state, frame) : null;
             });
         }
 

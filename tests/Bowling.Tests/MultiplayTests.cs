@@ -129,7 +129,8 @@ namespace Bowling.Tests
             string tableView = screen.Substring(table, podium - table);
             string podiumView = screen.Substring(podium, screen.IndexOf("--- frame", screen.IndexOf("--- frame", podium) + 1) - podium);
             Assert.Contains("Result #000000\n1 #000000", tableView);
-            Assert.True(tableView.IndexOf("\n2P #000000") < tableView.IndexOf("\n1P #000000"));
+            int winner = tableView.IndexOf("\n2P #000000");
+            Assert.True(winner > 0 && winner < tableView.IndexOf("\n1P #000000"));
             Assert.Contains("Result #000000\n2P #000000\n1P #000000", podiumView);
             Assert.DoesNotContain("10 #000000", podiumView);
             Assert.Contains("music Audio/BGM/fire", screen.Substring(screen.IndexOf("sound SE_8", podium + 1)));
