@@ -11,6 +11,8 @@ namespace Bowling
 	/// </summary>
 	public class MainGame : TBaseGame
 	{
+		private bool mIsPhysicsStart;
+
 		/// <summary>
 		/// Passes the window title through to the base game.
 		/// </summary>
@@ -27,8 +29,6 @@ namespace Bowling
 		{
 			mIsPhysicsStart = args.Length > 0 && args[0] == "physics";
 		}
-
-		private bool mIsPhysicsStart;
 
 		/// <summary>
 		/// Allows the game to perform any initialization it needs to before starting to run.

@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1: Microsoft.Xna.Framework.Game.
 using System;
-using System.Collections.Generic;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -47,7 +46,6 @@ namespace Microsoft.Xna.Framework
 		public ContentManager Content
 		{
 			get { return mContent; }
-			set { mContent = value; }
 		}
 
 		public GraphicsDevice GraphicsDevice
@@ -77,9 +75,6 @@ namespace Microsoft.Xna.Framework
 			{
 				frame++;
 				gameTime.ElapsedGameTime = sFrameTime;
-				gameTime.ElapsedRealTime = sFrameTime;
-				gameTime.TotalGameTime += sFrameTime;
-				gameTime.TotalRealTime += sFrameTime;
 				Update(gameTime);
 				if (mExitRequested)
 				{
@@ -118,32 +113,18 @@ namespace Microsoft.Xna.Framework
 		}
 
 		/// <summary>
-		/// Updates the enabled game components in UpdateOrder.
+		/// Updates the game components.
 		/// </summary>
 		protected virtual void Update(GameTime gameTime)
 		{
-			List<GameComponent> components = new List<GameComponent>();
 			foreach (IGameComponent component in mComponents)
 			{
 				GameComponent updateable = component as GameComponent;
 				if (updateable != null)
 				{
-					components.Add(updateable);
+					updateable.Update(gameTime);
 				}
 			}
-			components.Sort(CompareUpdateOrder);
-			foreach (GameComponent component in components)
-			{
-				if (component.Enabled)
-				{
-					component.Update(gameTime);
-				}
-			}
-		}
-
-		private static int CompareUpdateOrder(GameComponent a, GameComponent b)
-		{
-			return a.UpdateOrder.CompareTo(b.UpdateOrder);
 		}
 
 		protected virtual void Draw(GameTime gameTime)

@@ -4,13 +4,11 @@ using System;
 namespace Microsoft.Xna.Framework
 {
 	/// <summary>
-	/// A component that Game.Update updates while it is Enabled, in UpdateOrder.
+	/// A component that Game.Update updates every frame.
 	/// </summary>
 	public class GameComponent : IGameComponent, IDisposable
 	{
 		private Game mGame;
-		private bool mEnabled = true;
-		private int mUpdateOrder;
 
 		public GameComponent(Game game)
 		{
@@ -20,18 +18,6 @@ namespace Microsoft.Xna.Framework
 		public Game Game
 		{
 			get { return mGame; }
-		}
-
-		public bool Enabled
-		{
-			get { return mEnabled; }
-			set { mEnabled = value; }
-		}
-
-		public int UpdateOrder
-		{
-			get { return mUpdateOrder; }
-			set { mUpdateOrder = value; }
 		}
 
 		public virtual void Initialize()

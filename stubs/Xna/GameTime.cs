@@ -8,40 +8,7 @@ namespace Microsoft.Xna.Framework
 	/// </summary>
 	public class GameTime
 	{
-		private TimeSpan mTotalRealTime;
-		private TimeSpan mElapsedRealTime;
-		private TimeSpan mTotalGameTime;
 		private TimeSpan mElapsedGameTime;
-
-		public GameTime()
-		{
-		}
-
-		public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
-		{
-			mTotalRealTime = totalRealTime;
-			mElapsedRealTime = elapsedRealTime;
-			mTotalGameTime = totalGameTime;
-			mElapsedGameTime = elapsedGameTime;
-		}
-
-		public TimeSpan TotalRealTime
-		{
-			get { return mTotalRealTime; }
-			internal set { mTotalRealTime = value; }
-		}
-
-		public TimeSpan ElapsedRealTime
-		{
-			get { return mElapsedRealTime; }
-			internal set { mElapsedRealTime = value; }
-		}
-
-		public TimeSpan TotalGameTime
-		{
-			get { return mTotalGameTime; }
-			internal set { mTotalGameTime = value; }
-		}
 
 		public TimeSpan ElapsedGameTime
 		{

@@ -94,35 +94,6 @@ namespace Microsoft.Xna.Framework
 			return result;
 		}
 
-		/// <summary>
-		/// Rotation of angle radians about a unit axis.
-		/// </summary>
-		public static Matrix CreateFromAxisAngle(Vector3 axis, float angle)
-		{
-			float x = axis.X;
-			float y = axis.Y;
-			float z = axis.Z;
-			float s = (float)Math.Sin(angle);
-			float c = (float)Math.Cos(angle);
-			float xx = x * x;
-			float yy = y * y;
-			float zz = z * z;
-			float xy = x * y;
-			float xz = x * z;
-			float yz = y * z;
-			Matrix result = Identity;
-			result.M11 = xx + c * (1f - xx);
-			result.M12 = xy - c * xy + s * z;
-			result.M13 = xz - c * xz - s * y;
-			result.M21 = xy - c * xy - s * z;
-			result.M22 = yy + c * (1f - yy);
-			result.M23 = yz - c * yz + s * x;
-			result.M31 = xz - c * xz + s * y;
-			result.M32 = yz - c * yz - s * x;
-			result.M33 = zz + c * (1f - zz);
-			return result;
-		}
-
 		public static Matrix CreateFromQuaternion(Quaternion quaternion)
 		{
 			float xx = quaternion.X * quaternion.X;

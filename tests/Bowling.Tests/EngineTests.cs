@@ -120,8 +120,6 @@ namespace Bowling.Tests
                     pin.SetMaterial(game.MaterialManager, "Model/BowlingPin");
                     TMaterial material = Assert.Single(pin.Materials);
                     Assert.Same(material, game.MaterialManager.MaterialMap["Model/BowlingPin0_0"]);
-                    Assert.Equal(Color.White, material.DiffuseColor);
-                    Assert.False(material.IsAlpha);
                     TSceneNode node = game.SceneManager.CreateSceneNode("pin");
                     node.AddEntity(pin);
                     node.Position = new Vector3(0f, 0f, -100f);

@@ -17,7 +17,6 @@ namespace Bowling.Tests
     internal static class Bowler
     {
         private static readonly FieldInfo sMachine = typeof(TBowlingState).GetField("mStateMachine", BindingFlags.NonPublic | BindingFlags.Instance);
-        private static readonly FieldInfo sLoaded = typeof(TSaveData).GetField("HasLoaded", BindingFlags.NonPublic | BindingFlags.Static);
 
         /// <summary>
         /// Turns trial mode off; the returned action turns it on again and restores TempData and TSaveData.
@@ -36,17 +35,8 @@ namespace Bowling.Tests
                 names.CopyTo(TempData.PlayerNames, 0);
                 pads.CopyTo(TempData.PlayerIndices, 0);
                 colors.CopyTo(TempData.PlayerColor, 0);
-                Forget();
+                GameRun.ResetScores();
             };
-        }
-
-        /// <summary>
-        /// The default table in memory, not yet loaded, as at a new start (HOME is kept).
-        /// </summary>
-        public static void Forget()
-        {
-            TSaveData.ScoreData = TScoreData.CreateSaveData();
-            sLoaded.SetValue(null, false);
         }
 
         /// <summary>
@@ -216,7 +206,7 @@ namespace Bowling.Tests
             Assert.DoesNotContain("Lane", saved.PlayerNames);
 
             // A new run reads the table back from hs.sav.
-            Bowler.Forget();
+            GameRun.ResetScores();
             screen = GameRun.Play("40\nDown\n\nDown\n\nEnter\n70\n");
             Assert.Contains("\nwe #FFFFFF\n" + total + " #FFFFFF", screen);
             Assert.DoesNotContain("Lane", screen);

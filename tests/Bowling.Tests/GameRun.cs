@@ -70,9 +70,17 @@ namespace Bowling.Tests
             string home = Path.Combine(Path.GetTempPath(), "bowling-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
+            ResetScores();
+            return home;
+        }
+
+        /// <summary>
+        /// The default table in memory, not yet loaded, as at a new start (HOME is kept).
+        /// </summary>
+        public static void ResetScores()
+        {
             TSaveData.ScoreData = TScoreData.CreateSaveData();
             typeof(TSaveData).GetField("HasLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            return home;
         }
     }
 }

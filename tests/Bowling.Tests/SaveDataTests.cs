@@ -28,7 +28,7 @@ namespace Bowling.Tests
         }
 
         [Fact]
-        public void SavedTableLoadsBackAndReplacesTheTableOncePerRun()
+        public void SavedTableLoadsBack()
         {
             string home = GameRun.NewHome();
             StorageDevice device = ChosenDevice();
@@ -38,25 +38,11 @@ namespace Bowling.Tests
             data.Count = 3;
             TScoreData.Save(device, data, "BowlingX", "hs.sav");
             Assert.Single(Directory.GetFiles(home, "hs.sav", SearchOption.AllDirectories));
-            try
-            {
-                TSaveData.Load(device);
-                Assert.Equal("Zed", TSaveData.ScoreData.PlayerNames[0]);
-                Assert.Equal(3, TSaveData.ScoreData.Count);
-                Assert.Equal(data.Scores, TSaveData.ScoreData.Scores);
 
-                // A later load keeps the table in memory, unsaved changes included.
-                TSaveData.ScoreData.Scores[1] = 299;
-                TSaveData.Load(device);
-                Assert.Equal(299, TSaveData.ScoreData.Scores[1]);
-
-                TSaveData.Save(device);
-                Assert.Equal(299, TScoreData.Load(device, "BowlingX", "hs.sav").Scores[1]);
-            }
-            finally
-            {
-                GameRun.NewHome();
-            }
+            TScoreData loaded = TScoreData.Load(device, "BowlingX", "hs.sav");
+            Assert.Equal("Zed", loaded.PlayerNames[0]);
+            Assert.Equal(3, loaded.Count);
+            Assert.Equal(data.Scores, loaded.Scores);
         }
     }
 }

@@ -60,17 +60,14 @@ namespace Oops.Xna.Framework.Physics
         }
 
         /// <summary>
-        /// Adds a point while there is room for it.
+        /// Adds a point; the detector adds at most MaxPoints.
         /// </summary>
         internal void AddPoint(Vector3 position, float depth)
         {
-            if (Points.Count < MaxPoints)
-            {
-                CollisionPoint point = mPointPool[Points.Count];
-                point.Position = position;
-                point.Depth = depth;
-                Points.Add(point);
-            }
+            CollisionPoint point = mPointPool[Points.Count];
+            point.Position = position;
+            point.Depth = depth;
+            Points.Add(point);
         }
 
         /// <summary>

@@ -247,9 +247,11 @@ namespace Oops.Xna.Framework.Physics
 
             float mass = 0.0f;
             Vector3 moment = Vector3.Zero;
+            float[] shapeMasses = new float[shapes.Count];
             for (int i = 0; i < shapes.Count; ++i)
             {
                 float shapeMass = density * shapes[i].GetVolume();
+                shapeMasses[i] = shapeMass;
                 mass += shapeMass;
                 moment += shapes[i].OffsetPosition * shapeMass;
             }
@@ -259,7 +261,7 @@ namespace Oops.Xna.Framework.Physics
             Matrix inertia = new Matrix();
             for (int i = 0; i < shapes.Count; ++i)
             {
-                float shapeMass = density * shapes[i].GetVolume();
+                float shapeMass = shapeMasses[i];
                 Vector3 own = shapes[i].GetUnitInertia() * shapeMass;
                 Vector3 d = shapes[i].OffsetPosition - mCenterOfMass;
                 inertia.M11 += own.X + shapeMass * (d.Y * d.Y + d.Z * d.Z);

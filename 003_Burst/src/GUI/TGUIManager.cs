@@ -13,8 +13,6 @@ namespace Burst.GUI
     /// </summary>
     public class TGUIManager
     {
-        private static int sGamePadCount = 4;
-
         private TBaseGame mBaseGame;
         private List<Texture2D> mSkins = new List<Texture2D>();
         private Dictionary<string, Rectangle[]> mButtonBounds = new Dictionary<string, Rectangle[]>();
@@ -123,34 +121,34 @@ namespace Burst.GUI
                 mHasCancelAction = true;
             }
 
-            for (int i = 0; i < sGamePadCount; ++i)
+            if (inputManager.HasButtonPressedForAll(Buttons.DPadUp))
             {
-                PlayerIndex playerIndex = (PlayerIndex)i;
+                deltaY = -1;
+            }
+            if (inputManager.HasButtonPressedForAll(Buttons.DPadDown))
+            {
+                deltaY = 1;
+            }
+            if (inputManager.HasButtonPressedForAll(Buttons.DPadLeft))
+            {
+                deltaX = -1;
+            }
+            if (inputManager.HasButtonPressedForAll(Buttons.DPadRight))
+            {
+                deltaX = 1;
+            }
+            if (inputManager.HasButtonPressedForAll(Buttons.B))
+            {
+                mHasCancelAction = true;
+            }
 
-                if (inputManager.HasButtonPressed(playerIndex, Buttons.DPadUp))
-                {
-                    deltaY = -1;
-                }
-                if (inputManager.HasButtonPressed(playerIndex, Buttons.DPadDown))
-                {
-                    deltaY = 1;
-                }
-                if (inputManager.HasButtonPressed(playerIndex, Buttons.DPadLeft))
-                {
-                    deltaX = -1;
-                }
-                if (inputManager.HasButtonPressed(playerIndex, Buttons.DPadRight))
-                {
-                    deltaX = 1;
-                }
+            // The pad that pressed A presses the button as its player.
+            for (PlayerIndex playerIndex = PlayerIndex.One; playerIndex <= PlayerIndex.Four; ++playerIndex)
+            {
                 if (inputManager.HasButtonPressed(playerIndex, Buttons.A))
                 {
                     mHasConfirmAction = true;
                     confirmIndex = playerIndex;
-                }
-                if (inputManager.HasButtonPressed(playerIndex, Buttons.B))
-                {
-                    mHasCancelAction = true;
                 }
             }
 

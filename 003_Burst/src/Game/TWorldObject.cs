@@ -8,13 +8,11 @@ namespace Burst.Game
     /// </summary>
     public abstract class TWorldObject
     {
-        protected uint mWorldID;
         protected TSceneNode mSceneNode;
         protected bool mIsStatic;
 
         protected TWorldObject(uint worldID, TSceneNode sceneNode)
         {
-            mWorldID = worldID;
             mSceneNode = sceneNode;
         }
 

@@ -23,8 +23,6 @@ namespace Burst.Graphics
 
 		protected ContentManager mContentManager;
 		protected GraphicsDevice mGraphicsDevice;
-		protected TRenderManager mRenderManager;
-		private Dictionary<string, Effect> mEffectMap = new Dictionary<string, Effect>();
 
 		public TEffectManager(ContentManager contentManager, GraphicsDevice graphicsDevice)
 		{
@@ -32,18 +30,9 @@ namespace Burst.Graphics
 			mGraphicsDevice = graphicsDevice;
 		}
 
-		/// <summary>
-		/// The same effect object is returned for the same ID; "Effect//X" and "Effect/X" are two
-		/// IDs.
-		/// </summary>
 		public Effect GetEffect(string effectFileID)
 		{
-			if (!mEffectMap.ContainsKey(effectFileID))
-			{
-				mEffectMap.Add(effectFileID, mContentManager.Load<Effect>(effectFileID));
-			}
-
-			return mEffectMap[effectFileID];
+			return mContentManager.Load<Effect>(effectFileID);
 		}
 
 		internal static void RegisterMaterialEffect(string materialKey, Effect effect)
@@ -91,7 +80,7 @@ namespace Burst.Graphics
 		{
 			set
 			{
-				mRenderManager = value;
+				// Nothing here uses the render manager; TRenderManager still hands itself over.
 			}
 		}
 	}

@@ -34,6 +34,7 @@ namespace Burst.Graphics
 
 			mHorizontalTarget = new RenderTarget2D(mGraphicsDevice, width, height, 1,
 				mGraphicsDevice.PresentationParameters.BackBufferFormat);
+			SetWeights();
 		}
 
 		public void Dispose()
@@ -60,21 +61,27 @@ namespace Burst.Graphics
 		}
 
 		/// <summary>
-		/// Fills the weights and texture-coordinate offsets for one direction; dx and dy are one
-		/// texel of the source.
+		/// Fills the weights of both directions: the centre, then each distance twice.
+		/// </summary>
+		private void SetWeights()
+		{
+			for (int i = 0; i < sSampleCount; ++i)
+			{
+				mSampleWeights[i] = Gaussian((i + 1) / 2);
+			}
+		}
+
+		/// <summary>
+		/// Fills the texture-coordinate offsets for one direction; dx and dy are one texel of the
+		/// source.
 		/// </summary>
 		private void SetBlurStep(float dx, float dy)
 		{
-			mSampleWeights[0] = Gaussian(0);
 			mSampleOffsets[0] = Vector2.Zero;
 
 			for (int i = 0; i < sSampleCount / 2; ++i)
 			{
-				float weight = Gaussian(i + 1);
 				Vector2 offset = new Vector2(dx, dy) * (i + 1);
-
-				mSampleWeights[i * 2 + 1] = weight;
-				mSampleWeights[i * 2 + 2] = weight;
 
 				mSampleOffsets[i * 2 + 1] = offset;
 				mSampleOffsets[i * 2 + 2] = -offset;
@@ -90,12 +97,20 @@ namespace Burst.Graphics
 
 		public float Amplitude
 		{
-			set { mAmplitude = value; }
+			set
+			{
+				mAmplitude = value;
+				SetWeights();
+			}
 		}
 
 		public float StandardDeviation
 		{
-			set { mStandardDeviation = value; }
+			set
+			{
+				mStandardDeviation = value;
+				SetWeights();
+			}
 		}
 	}
 }

@@ -13,8 +13,6 @@ namespace Burst.Graphics
 	/// </summary>
 	public class TMaterial
 	{
-		protected string mKey;
-		protected ContentManager mContentManager;
 		protected TRenderManager mRenderManager;
 		protected Effect mEffect;
 
@@ -33,8 +31,6 @@ namespace Burst.Graphics
 		/// </summary>
 		public TMaterial(string key, ContentManager contentManager, TRenderManager renderManager, Effect effect)
 		{
-			mKey = key;
-			mContentManager = contentManager;
 			mRenderManager = renderManager;
 			mEffect = effect;
 

@@ -17,7 +17,6 @@ namespace Burst.Graphics
 		/// Source of the pass; the base binds it as "SourceTexture".
 		/// </summary>
 		protected Texture2D mSourceTexture;
-		protected RenderTarget2D mRenderTarget;
 
 		public TRenderPass(TRenderManager renderManager)
 		{
@@ -29,7 +28,6 @@ namespace Burst.Graphics
 			: this(renderManager)
 		{
 			mSourceTexture = srcTexture;
-			mRenderTarget = renderTarget;
 		}
 
 		/// <summary>
@@ -47,7 +45,6 @@ namespace Burst.Graphics
 		public virtual void Render(Texture2D srcTexture, RenderTarget2D renderTarget)
 		{
 			mSourceTexture = srcTexture;
-			mRenderTarget = renderTarget;
 
 			mGraphicsDevice.SetRenderTarget(0, renderTarget);
 			mGraphicsDevice.Clear(Color.Black);

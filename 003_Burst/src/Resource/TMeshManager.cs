@@ -1,16 +1,14 @@
-using System.Collections.Generic;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Burst.Resource
 {
     /// <summary>
-    /// Loads models by file ID and keeps them, so every entity of the same file shares one model.
+    /// Loads models by file ID; the content manager keeps them, so every entity of the same file shares one model.
     /// </summary>
     public class TMeshManager
     {
         private ContentManager mContentManager;
-        private Dictionary<string, Model> mModels = new Dictionary<string, Model>();
 
         public TMeshManager(ContentManager contentManager)
         {
@@ -19,12 +17,7 @@ namespace Burst.Resource
 
         public Model GetModel(string fileID)
         {
-            if (!mModels.ContainsKey(fileID))
-            {
-                mModels.Add(fileID, mContentManager.Load<Model>(fileID));
-            }
-
-            return mModels[fileID];
+            return mContentManager.Load<Model>(fileID);
         }
     }
 }

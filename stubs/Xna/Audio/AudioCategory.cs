@@ -6,18 +6,11 @@ namespace Microsoft.Xna.Framework.Audio
 	/// </summary>
 	public struct AudioCategory
 	{
-		private AudioEngine mEngine;
-		private string mName;
-
-		internal AudioCategory(AudioEngine engine, string name)
-		{
-			mEngine = engine;
-			mName = name;
-		}
-
+		/// <summary>
+		/// No sound is made, so the volume is not kept.
+		/// </summary>
 		public void SetVolume(float volume)
 		{
-			mEngine.SetCategoryVolume(mName, volume);
 		}
 	}
 }

@@ -12,14 +12,15 @@ namespace Microsoft.Xna.Framework.Audio
 	public class AudioEngine : IDisposable
 	{
 		private List<Cue> mPlayingCues = new List<Cue>();
-		private Dictionary<string, float> mCategoryVolumes = new Dictionary<string, float>();
 
 		public AudioEngine(string settingsFile)
 		{
 			File.OpenRead(GetPath(settingsFile)).Dispose();
-			mCategoryVolumes.Add("Default", 1f);
 		}
 
+		/// <summary>
+		/// A rooted path as it is, else the path next to the program (content and audio files alike).
+		/// </summary>
 		internal static string GetPath(string file)
 		{
 			return Path.IsPathRooted(file) ? file : Path.Combine(AppContext.BaseDirectory, file);
@@ -30,16 +31,11 @@ namespace Microsoft.Xna.Framework.Audio
 		/// </summary>
 		public AudioCategory GetCategory(string name)
 		{
-			if (!mCategoryVolumes.ContainsKey(name))
+			if (name != "Default")
 			{
 				throw new InvalidOperationException("Invalid category name: " + name);
 			}
-			return new AudioCategory(this, name);
-		}
-
-		internal void SetCategoryVolume(string name, float volume)
-		{
-			mCategoryVolumes[name] = volume;
+			return new AudioCategory();
 		}
 
 		internal void AddPlayingCue(Cue cue)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Xml;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 
@@ -39,7 +40,7 @@ namespace Microsoft.Xna.Framework.Content
 			{
 				throw new ContentLoadException("Error loading \"" + assetName + "\". No reader for type " + typeof(T).Name + ".");
 			}
-			string root = Path.IsPathRooted(mRootDirectory) ? mRootDirectory : Path.Combine(AppContext.BaseDirectory, mRootDirectory);
+			string root = AudioEngine.GetPath(mRootDirectory);
 			string file = root + "/" + assetName.Replace('\\', '/') + extension;
 			while (file.Contains("//"))
 			{

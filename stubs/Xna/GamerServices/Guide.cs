@@ -25,11 +25,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 			set { sSimulateTrialMode = value; }
 		}
 
-		public static bool IsVisible
-		{
-			get { return false; }
-		}
-
 		public static void ShowMarketplace(PlayerIndex player)
 		{
 		}

@@ -28,11 +28,8 @@ namespace Microsoft.Xna.Framework.Graphics
 			foreach (ModelMeshPart part in meshParts)
 			{
 				part.Mesh = this;
-				if (part.Effect != null && !mEffectList.Contains(part.Effect))
-				{
-					mEffectList.Add(part.Effect);
-				}
 			}
+			UpdateEffects();
 		}
 
 		public string Name

@@ -6,7 +6,7 @@ namespace Microsoft.Xna.Framework.Graphics
 {
 	/// <summary>
 	/// A sprite font. The stand-in measures every character as Size * 0.6 wide plus Spacing,
-	/// and a line as LineSpacing high.
+	/// and a line as Size * 1.25 high, rounded.
 	/// </summary>
 	public sealed class SpriteFont
 	{
@@ -19,11 +19,6 @@ namespace Microsoft.Xna.Framework.Graphics
 			mAdvance = size * 0.6f;
 			mSpacing = spacing;
 			mLineSpacing = (int)Math.Round(size * 1.25f);
-		}
-
-		public int LineSpacing
-		{
-			get { return mLineSpacing; }
 		}
 
 		public Vector2 MeasureString(string text)

@@ -6,22 +6,9 @@ namespace Microsoft.Xna.Framework.Graphics
 	/// </summary>
 	public struct VertexElement
 	{
-		public short Stream;
-		public short Offset;
-		public VertexElementFormat VertexElementFormat;
-		public VertexElementMethod VertexElementMethod;
-		public VertexElementUsage VertexElementUsage;
-		public byte UsageIndex;
-
 		public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod,
 			VertexElementUsage elementUsage, byte usageIndex)
 		{
-			Stream = stream;
-			Offset = offset;
-			VertexElementFormat = elementFormat;
-			VertexElementMethod = elementMethod;
-			VertexElementUsage = elementUsage;
-			UsageIndex = usageIndex;
 		}
 	}
 }

@@ -19,11 +19,6 @@ namespace Microsoft.Xna.Framework.Input
 			return sState;
 		}
 
-		public static KeyboardState GetState(PlayerIndex playerIndex)
-		{
-			return sState;
-		}
-
 		/// <summary>
 		/// Starts a run with no key down and no pending line.
 		/// </summary>
