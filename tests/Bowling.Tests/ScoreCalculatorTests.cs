@@ -100,6 +100,8 @@ namespace Bowling.Tests
             Assert.Equal(23, strike.GetTotalScore(8));
             Assert.Equal(new[] { ScoreType.Strike, ScoreType.Number, ScoreType.Spare }, strike.Frames[9].ScoreTypes);
             Assert.Equal(43, strike.GetTotalScore(9));
+            // The third ball's spare takes no bonus, so the frame is final.
+            Assert.True(strike.IsScoreConfirmed(9));
         }
     }
 }

@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Bowling.Game;
 using Burst.Game;
+using Burst.Scene;
 using Xunit;
 
 namespace Bowling.Tests
@@ -147,6 +148,32 @@ namespace Bowling.Tests
             Assert.Equal(-300f, aimZ);
             int second = FrameOf(screen, null, card);
             Assert.InRange(FrameOf(screen, "Frame 2 #", second) - second, 1, 10);
+        }
+
+        [Fact] // job 12
+        public void ReplayShowsRecordedPlacesInTimeForLongStepsAndPastTheTimeLimit()
+        {
+            TSceneNode ball = new TSceneNode("ball");
+            // The ball moves 30 units a second: 1 s recorded in 1/30 s steps, then 21 s in 1/60 s
+            // steps, past the 20 s the buffer holds.
+            foreach (float step in new[] { 1f / 30f, 1f / 60f })
+            {
+                TReplayObjects replay = new TReplayObjects();
+                replay.StartRecord(ball);
+                for (float time = 0f; time < (step > 0.02f ? 1f : 21f); time += step)
+                {
+                    ball.Position = new Vector3(time * 30f, 2f, 3f);
+                    replay.Record(step);
+                }
+                replay.StartReplay();
+                for (float time = 1f / 60f; !replay.IsReplayEnded(); time += 1f / 60f)
+                {
+                    ball.Position = Vector3.Zero;
+                    replay.Replay(1f / 60f);
+                    Assert.True(replay.IsReplayEnded()
+                        || (ball.Position.Y == 2f && Math.Abs(ball.Position.X - Math.Min(time, 20f) * 30f) <= 2f), time + " " + ball.Position);
+                }
+            }
         }
 
         [Fact] // job 18

@@ -94,6 +94,9 @@ namespace Bowling.Game
 		public override void OnExit()
 		{
 			base.OnExit();
+
+			// OnEnter creates a new reflection target on every entry.
+			mReflectionTarget.Dispose();
 		}
 
 		public override void Update(float dt)
@@ -140,7 +143,9 @@ namespace Bowling.Game
 			// reflection; this assumes the reflecting surface lies at height zero.
 			eye.Y *= -1.0f;
 
-			Vector3 target = camera.Position + camera.View.Forward * 100.0f;
+			// The view matrix's Forward is the look direction with its Y negated (exactly so while
+			// the camera does not yaw), so from the mirrored eye it points at the mirrored target.
+			Vector3 target = eye + camera.View.Forward * 100.0f;
 			// An up vector of Down flips the mirrored image upright. The look-at matrix is named
 			// viewProjection but holds only the view, and the identity view passed beside it
 			// leaves this as the only camera transform.

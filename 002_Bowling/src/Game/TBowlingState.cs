@@ -270,6 +270,9 @@ namespace Bowling.Game
         public override void OnExit()
         {
             base.OnExit();
+
+            // OnEnter creates a new reflection target on every entry.
+            mReflectionTarget.Dispose();
         }
         
         /// <summary>
@@ -1073,6 +1076,11 @@ namespace Bowling.Game
                 SetCameraPosition(3);
             }
 
+            if (keyboardState.IsKeyDown(Keys.D5))
+            {
+                SetCameraPosition(4);
+            }
+
             // skip current state
             if (inputManager.HasKeyPressed(Keys.Enter))
             {
@@ -1104,6 +1112,12 @@ namespace Bowling.Game
         /// <param name="index">position index</param>
         public void SetCameraPosition(int index)
         {
+            // An index past the presets (key 5 with four presets) leaves the camera where it is.
+            if (index >= mCameraPositions.Length)
+            {
+                return;
+            }
+
             mCamera.Position = mCameraPositions[index];
             // Every preset camera position looks at the head pin.
             mCamera.LookAt(mPinPositions[0], Vector3.Up);

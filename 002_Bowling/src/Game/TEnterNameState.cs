@@ -126,15 +126,15 @@ namespace Bowling.Game
                 return;
             }
 
-            // Set before the name check, so an empty name plays the error cue once and any later
-            // confirm on this screen is ignored.
-            mHasSaved = true;
-
             if (mEnterNameLayout.CurrentName.Length < 1)
             {
                 TAudioManager.PlayCue2D("SE_14");
                 return;
             }
+
+            // Set after the name check, so an empty name plays the error cue and a later confirm
+            // with a name still saves.
+            mHasSaved = true;
 
             // First slot whose score is strictly lower; a tie does not displace an existing entry,
             // and -1 means the score no longer qualifies.

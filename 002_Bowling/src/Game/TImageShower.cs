@@ -77,6 +77,7 @@ namespace Bowling.Game
                 if ((mSign.X > 0.0f && mLeftTop.X >= mTargetLefTop.X) ||
                     (mSign.X < 0.0f && mLeftTop.X <= mTargetLefTop.X))
                 {
+                    mLeftTop.X = mTargetLefTop.X;
                     mState = TState.Normal;
                 }
             }

@@ -169,9 +169,10 @@ namespace Bowling.Game
                     // The label is 1-based ("1".."4"), while the stored PlayerIndex is 0-based.
                     mChangeControlButton.ButtonText = (i + 1).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 					TempData.PlayerIndices[mChangeControlButton.UserIndex] = (PlayerIndex)i;
-                    // Once cleared, later iterations of this loop would fail if a second pad also
-                    // pressed Y in the same frame.
+                    // The slot is claimed, so the loop stops here and a second pad pressing Y in
+                    // the same frame is ignored.
                     mChangeControlButton = null;
+                    break;
                 }
             }
         }

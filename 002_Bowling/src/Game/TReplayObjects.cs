@@ -77,10 +77,11 @@ namespace Bowling.Game
             // state to Idle.
             if (mTotalDuration < sMaxDuration)
             {
-                if (mCurrentInterval >= mRecordInterval)
+                while (mCurrentInterval >= mRecordInterval)
                 {
                     // The interval is reduced rather than reset, so leftover time carries into the
-                    // next sample.
+                    // next sample, and a step longer than the interval records one sample per
+                    // interval it covers.
                     mCurrentInterval -= mRecordInterval;
                     mPositions[mRecordIndex] = mSceneNode.Position;
                     mRotations[mRecordIndex] = mSceneNode.Rotation;
@@ -105,10 +106,10 @@ namespace Bowling.Game
             mCurrentReplayTime += dt;
             if (!IsReplayEnded())
             {
-                // Playback uses the nearest earlier sample, e.g. 0.51s gives frame 30. The
-                // fractional factor is not applied.
+                // Playback uses the nearest earlier sample, e.g. 0.51s gives frame 30, and holds
+                // the last recorded one past the end. The fractional factor is not applied.
                 float floatIndex = mCurrentReplayTime * sFPS;
-                int frameIndex = (int)floatIndex;
+                int frameIndex = System.Math.Min((int)floatIndex, mRecordIndex - 1);
                 float factor = floatIndex - frameIndex;
 
                 mSceneNode.Rotation = mRotations[frameIndex];

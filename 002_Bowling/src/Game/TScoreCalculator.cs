@@ -55,9 +55,10 @@ namespace Bowling.Game
                     }
                 }
 
-                // Without a bonus pending, the frame is final after its last ball, or in the tenth
-                // frame once the third ball is marked Null.
-                if (index == Scores.Length - 1 && ScoreTypes[index] != TScoreType.Spare || (Scores.Length == 3 && ScoreTypes[2] == TScoreType.Null))
+                // Without a bonus pending, the frame is final after its last ball (the tenth frame's
+                // third ball takes no bonus, even as a spare), or in the tenth frame once the third
+                // ball is marked Null.
+                if (index == Scores.Length - 1 && (ScoreTypes[index] != TScoreType.Spare || Scores.Length == 3) || (Scores.Length == 3 && ScoreTypes[2] == TScoreType.Null))
                 {
                     HasScoreConfirmed = true;
                 }
@@ -174,7 +175,8 @@ namespace Bowling.Game
 
         private void AddScoreToFinalFrame(int score)
         {
-            bool strike = IsStrike(score);
+            // Ten pins after a ball that left pins are a spare, not a strike.
+            bool strike = IsStrike(score) && !IsSpare(score);
             bool spare = IsSpare(score);
 
             if (strike || spare)
@@ -201,8 +203,8 @@ namespace Bowling.Game
             mFrames[mCurrentFrame].AddScore(mCurrentBall, score);
 
             // In the tenth frame a full rack on ball two or three is a strike too, replacing the
-            // Number or Spare type AddScore gave it.
-            if (mCurrentBall >= 1 && score == sStrikePinCount)
+            // Number type AddScore gave it; ten pins after a ball that left pins stay a spare.
+            if (mCurrentBall >= 1 && score == sStrikePinCount && mFrames[CurrentFrame].ScoreTypes[mCurrentBall] != TScoreType.Spare)
             {
                 mFrames[CurrentFrame].ScoreTypes[mCurrentBall] = TScoreType.Strike;
             }

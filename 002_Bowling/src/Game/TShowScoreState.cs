@@ -4,7 +4,7 @@ using Xna = Microsoft.Xna.Framework;
 namespace Bowling.Game
 {
     /// <summary>
-    /// Shown between throws. It resets the pins as needed, then moves on to Adjust after 2 seconds.
+    /// Shown between throws. It resets the pins as needed, then moves on after 2 seconds.
     /// </summary>
     public class TShowScoreState : TState
     {
@@ -78,10 +78,11 @@ namespace Bowling.Game
         {
             base.Update(dt);
 
-            // The timeout always goes to Adjust, even when ToNextState would pick ShowResult.
+            // The timeout moves on as ToNextState does: to ShowResult once no ball is left, else
+            // to Adjust.
             if (mStateDuration > 2f)
             {
-                mGameState.SetState(TBowlingState.TState.Adjust);
+                ToNextState();
             }
         }
     }

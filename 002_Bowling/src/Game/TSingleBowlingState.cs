@@ -49,7 +49,7 @@ namespace Bowling.Game
 			{
 				// Prefers the gamer signed in on this pad. Otherwise it takes the first signed-in
 				// gamer, and otherwise keeps "1P".
-				if((int)mPlayerIndex < gamer.Count && gamer[mPlayerIndex] != null)
+				if(gamer[mPlayerIndex] != null)
 				{
 					playerName = gamer[mPlayerIndex].Gamertag;
 				}

@@ -55,7 +55,9 @@ namespace Bowling.Game
             {
                 factor = 1.0f - state.StateDuration / state.ExitTime;
             }
-            return factor;
+            // Update adds dt after its transition check, so the duration can pass the phase's time
+            // for one frame; the factor is held within 0 to 1.
+            return MathHelper.Clamp(factor, 0.0f, 1.0f);
         }
 
         /// <summary>
