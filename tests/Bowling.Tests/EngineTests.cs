@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using Burst.Audio;
 using Burst.Game;
 using Burst.Graphics;
 using Burst.GUI;
 using Burst.Scene;
+using Burst.System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
@@ -90,7 +93,7 @@ namespace Bowling.Tests
             parent.Position = new Vector3(20f, 0f, 0f);
             parent.SetScale(2f);
             scene.Update();
-            Assert.Equal(new Vector3(20f, 5f, 0f), child.WorldTransform.Translation);
+            Assert.Equal(new Vector3(20f, 10f, 0f), child.WorldTransform.Translation);
             Assert.Equal(2f, child.WorldTransform.M22);
 
             parent.Visible = false;
@@ -101,6 +104,59 @@ namespace Bowling.Tests
             child.SetScale(new Vector3(1f, 3f, 2f));
             Assert.Equal(sphere.Radius * 3f, child.BoundingSphereVolume.Radius, 3);
             Assert.Equal(pinBox, child.AABB);
+        }
+
+        [Fact]
+        public void DeepNodesTakeEveryAncestorsTurnAndScaleAlsoWhenOnlyTheyMove()
+        {
+            TSceneManager scene = new TSceneManager();
+            TSceneNode top = scene.CreateSceneNode("top");
+            TSceneNode middle = new TSceneNode("middle");
+            TSceneNode bottom = new TSceneNode("bottom");
+            top.AddChild(middle);
+            middle.AddChild(bottom);
+            top.Position = new Vector3(5f, 0f, 0f);
+            top.Rotation = Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(90f), 0f, 0f);
+            top.SetScale(2f);
+            middle.Position = new Vector3(0f, 0f, -10f);
+            middle.Rotation = Matrix.CreateFromYawPitchRoll(0f, MathHelper.ToRadians(90f), 0f);
+            for (int move = 0; move < 2; move++)
+            {
+                // The second time only the bottom node moves.
+                bottom.Position = new Vector3(1f, 2f, 3f + move);
+                scene.Update();
+                Matrix expected = Matrix.CreateTranslation(bottom.Position)
+                    * middle.Rotation * Matrix.CreateTranslation(middle.Position)
+                    * Matrix.CreateScale(2f, 2f, 2f) * top.Rotation * Matrix.CreateTranslation(top.Position);
+                Matrix world = bottom.WorldTransform;
+                Assert.True(Vector3.Distance(expected.Translation, world.Translation) < 0.001f, world.Translation.ToString());
+                Assert.True(Vector3.Distance(expected.Right, world.Right) < 0.001f);
+                Assert.True(Vector3.Distance(expected.Up, world.Up) < 0.001f);
+            }
+        }
+
+        [Fact]
+        public void PooledObjectsCountAsActiveAgainWhenReused()
+        {
+            TObjectPool<TCamera> pool = new TObjectPool<TCamera>();
+            TCamera camera = pool.CreateObject();
+            pool.RemoveObject(camera);
+            Assert.Same(camera, pool.CreateObject());
+            Assert.Equal(1, pool.ActiveObjectCount);
+            Assert.Equal(0, pool.FreeObjectCount);
+        }
+
+        [Fact]
+        public void PositionedCueLeavesTheEmitterOfAFinishedCueAlone()
+        {
+            TAudioManager.Init("Content/Audio/", "BowlingX.xgs", "Wave Bank.xwb", "Sound Bank.xsb");
+            AudioEmitter rolling = new AudioEmitter();
+            rolling.Position = new Vector3(1f, 2f, 3f);
+            TAudioManager.PlayCue3D("SE_1", rolling);
+            TAudioManager.Update();
+            TCue3D hit = TAudioManager.PlayCue3D("SE_2j", new Vector3(50f, 0f, 0f));
+            Assert.Equal(new Vector3(1f, 2f, 3f), rolling.Position);
+            Assert.Equal(new Vector3(50f, 0f, 0f), hit.Emitter.Position);
         }
 
         [Fact]

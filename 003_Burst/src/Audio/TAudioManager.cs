@@ -53,6 +53,8 @@ namespace Burst.Audio
 					mActive3DCues[i].Cue.IsDisposed)
 				{
 					mActive3DCues[i].Cue.Dispose();
+					// The emitter may be a caller's, so the pooled wrapper lets go of it.
+					mActive3DCues[i].Emitter = null;
 					m3DCuePool.Push(mActive3DCues[i]);
 					mActive3DCues.RemoveAt(i);
 					continue;
@@ -76,7 +78,7 @@ namespace Burst.Audio
 		}
 
 		/// <summary>
-		/// Pooled wrappers still hold their previous cue and emitter, and callers overwrite them.
+		/// Pooled wrappers still hold their previous cue, and callers overwrite it.
 		/// </summary>
 		private static TCue3D CreateCue3D()
 		{
@@ -114,8 +116,8 @@ namespace Burst.Audio
 		{
 			TCue3D cue = CreateCue3D();
 			cue.Cue = mSoundBank.GetCue(sound);
-			// A pooled wrapper reuses its old emitter, which may be one a caller passed to the
-			// other overload; it is reset in place below.
+			// Pooled wrappers hold no emitter, so this overload never moves one a caller passed to
+			// the other overload.
 			if (cue.Emitter == null)
 			{
 				cue.Emitter = new AudioEmitter();

@@ -77,8 +77,8 @@ namespace Burst.Graphics
 
 		/// <summary>
 		/// Opaque materials are drawn first with depth writes on, then translucent ones with alpha
-		/// blending on top of them; toon before Phong in each group. Translucent materials are not
-		/// sorted by depth.
+		/// blending and no depth writes on top of them; toon before Phong in each group.
+		/// Translucent materials are not sorted by depth.
 		/// </summary>
 		public void DrawAllMaterials()
 		{
@@ -107,6 +107,8 @@ namespace Burst.Graphics
 			mRenderManager.GraphicsDevice.RenderState.AlphaBlendEnable = true;
 			mRenderManager.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
             mRenderManager.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+			// Translucent materials are not sorted, so they test depth but do not write it.
+			mRenderManager.GraphicsDevice.RenderState.DepthBufferWriteEnable = false;
 
 			foreach (TToonMaterial material in mToonMaterialMap.Values)
 			{

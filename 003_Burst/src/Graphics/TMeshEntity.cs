@@ -133,8 +133,8 @@ namespace Burst.Graphics
         }
 
         /// <summary>
-        /// The sphere is merged into the existing value rather than rebuilt, so assigning a new
-        /// model grows the old bounds and never shrinks them.
+        /// The sphere is rebuilt from the first mesh's sphere, so assigning a new model replaces
+        /// the old bounds.
         /// </summary>
         private void UpdateBoundingSphere()
         {
@@ -143,6 +143,7 @@ namespace Burst.Graphics
                 return;
             }
 
+            mBoundingSphere = mModel.Meshes[0].BoundingSphere;
             foreach (ModelMesh mesh in mModel.Meshes)
             {
                 mBoundingSphere = BoundingSphere.CreateMerged(mBoundingSphere, mesh.BoundingSphere);
@@ -170,15 +171,16 @@ namespace Burst.Graphics
                 mMeshFileID = meshFileID;
             }
 
-            // Materials are appended, so calling this twice doubles the list and every part is
-            // queued twice per frame.
+            // The list is rebuilt, so calling this again replaces the materials instead of
+            // queuing every part twice per frame.
+            mMaterials.Clear();
             for (int i = 0; i < mModel.Meshes.Count; ++i)
             {
                 for (int j = 0; j < mModel.Meshes[i].MeshParts.Count; ++j)
                 {
-                    // Effects are indexed by part index, which assumes one effect per mesh part in
-                    // the same order.
-                    BasicEffect baseEffect = mModel.Meshes[i].Effects[j] as BasicEffect;
+                    // Each part's own effect, also where parts share one; null if it is not a
+                    // BasicEffect.
+                    BasicEffect baseEffect = mModel.Meshes[i].MeshParts[j].Effect as BasicEffect;
 
 					StringBuilder materialKey = new StringBuilder(meshFileID);
 					materialKey.Append(i.ToString(CultureInfo.InvariantCulture.NumberFormat));
@@ -189,7 +191,7 @@ namespace Burst.Graphics
 
 					// The key is shared with the manager's cache, so the effect chosen here only
 					// matters the first time a key is seen.
-					if (baseEffect.Alpha < 1.0f)
+					if (baseEffect != null && baseEffect.Alpha < 1.0f)
 					{
 						material = materialManager.GetMaterial(materialKey.ToString(), "Effect//PhongShadeAlpha");
 					}
@@ -216,6 +218,7 @@ namespace Burst.Graphics
                 mMeshFileID = meshFileID;
             }
 
+            mMaterials.Clear();
             for (int i = 0; i < mModel.Meshes.Count; ++i)
             {
                 for (int j = 0; j < mModel.Meshes[i].MeshParts.Count; ++j)
@@ -230,7 +233,7 @@ namespace Burst.Graphics
 
                     material.SetInstanceModel(mModel.Meshes[i], j);
 
-                    BasicEffect baseEffect = mModel.Meshes[i].Effects[j] as BasicEffect;
+                    BasicEffect baseEffect = mModel.Meshes[i].MeshParts[j].Effect as BasicEffect;
                     SetupMaterial(material, baseEffect);
                 }
             }
@@ -248,6 +251,7 @@ namespace Burst.Graphics
                 mMeshFileID = meshFileID;
             }
 
+            mMaterials.Clear();
             for (int i = 0; i < mModel.Meshes.Count; ++i)
             {
                 for (int j = 0; j < mModel.Meshes[i].MeshParts.Count; ++j)
@@ -262,7 +266,7 @@ namespace Burst.Graphics
 
                     material.SetInstanceModel(mModel.Meshes[i], j);
 
-                    BasicEffect baseEffect = mModel.Meshes[i].Effects[j] as BasicEffect;
+                    BasicEffect baseEffect = mModel.Meshes[i].MeshParts[j].Effect as BasicEffect;
                     SetupMaterial(material, baseEffect);
                 }
             }
@@ -275,6 +279,7 @@ namespace Burst.Graphics
                 mMeshFileID = meshFileID;
             }
 
+            mMaterials.Clear();
             for (int i = 0; i < mModel.Meshes.Count; ++i)
             {
                 for (int j = 0; j < mModel.Meshes[i].MeshParts.Count; ++j)
@@ -292,7 +297,7 @@ namespace Burst.Graphics
 
                     material.SetInstanceModel(mModel.Meshes[i], j);
 
-                    BasicEffect baseEffect = mModel.Meshes[i].Effects[j] as BasicEffect;
+                    BasicEffect baseEffect = mModel.Meshes[i].MeshParts[j].Effect as BasicEffect;
                     SetupMaterial(material, baseEffect);
                 }
             }
@@ -305,6 +310,13 @@ namespace Burst.Graphics
 		/// </summary>
 		private void SetupMaterial(TMaterial material, BasicEffect baseEffect)
 		{
+			// A part whose effect is not a BasicEffect has nothing to copy.
+			if (baseEffect == null)
+			{
+				material.BindAllParameters();
+				return;
+			}
+
 			material.DiffuseTexture = baseEffect.Texture;
 			material.DiffuseColor = new Color(baseEffect.DiffuseColor);
 			material.SpecularColor = new Color(baseEffect.SpecularColor);
@@ -376,9 +388,8 @@ namespace Burst.Graphics
         }
 
         /// <summary>
-        /// Reads the position as the first three floats of each vertex. Data is read from the start
-        /// of the vertex buffer, so each part reads the first NumVertices vertices, not its own
-        /// range.
+        /// Reads the position as the first three floats of each vertex. Each part reads its own
+        /// NumVertices vertices, from its stream offset and base vertex on.
         /// </summary>
         public static BoundingBox GetmodelBB(Model model)
         {
@@ -395,7 +406,7 @@ namespace Burst.Graphics
                     int numVertices = part.NumVertices; ;
 
                     byte[] vertexData = new byte[vertexStride * numVertices];
-                    mesh.VertexBuffer.GetData(vertexData);
+                    mesh.VertexBuffer.GetData(part.StreamOffset + part.BaseVertex * vertexStride, vertexData, 0, vertexData.Length, 1);
 
                     for (int i = 0; i < vertexData.Length; i += vertexStride)
                     {

@@ -354,9 +354,14 @@ namespace Burst.Graphics
         {
             SurfaceFormat format = mDevice.PresentationParameters.BackBufferFormat;
 
-            // The old target is not disposed, and the size of the new depth buffer and of the HDR
-            // pass stays the same.
-            mSceneTarget = new RenderTarget2D(mDevice, width, height, 1, format);
+            // The new target and depth buffer keep the back buffer's multisampling, so they still
+            // bind together; the size of the HDR pass stays the same.
+            mSceneTarget.Dispose();
+            mSceneTarget = new RenderTarget2D(mDevice, width, height, 1, format,
+                mDevice.PresentationParameters.MultiSampleType, mDevice.PresentationParameters.MultiSampleQuality);
+            mDepthStencilBuffer.Dispose();
+            mDepthStencilBuffer = new DepthStencilBuffer(mDevice, width, height, DepthFormat.Depth24Stencil8,
+                mDevice.PresentationParameters.MultiSampleType, mDevice.PresentationParameters.MultiSampleQuality);
         }
 
         //-----------------------properties----------------------------

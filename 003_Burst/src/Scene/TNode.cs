@@ -75,8 +75,9 @@ namespace Burst.Scene
 
         public void RemoveChild(TNode node)
         {
-            // The removed node keeps its Parent reference.
             mChildren.Remove(node);
+            // The removed node no longer follows this node's transform.
+            node.Parent = null;
         }
 
         /// <summary>
@@ -111,8 +112,9 @@ namespace Burst.Scene
             {
                 for (int i = 0; i < mChildrenToUpdate.Count; ++i)
                 {
-                    // Only the children that asked are updated; the rest are left as they are.
-                    mChildrenToUpdate[i].Update(true, false);
+                    // Only the children that asked are updated; the rest are left as they are. The
+                    // child passes the call on, as the request may come from one of its children.
+                    mChildrenToUpdate[i].Update(false, true);
                 }
 
                 mChildrenToUpdate.Clear();
@@ -148,9 +150,9 @@ namespace Burst.Scene
                 {
                     if (true == mUseRotationMatrix)
                     {
-                        // The child's matrix is applied after the parent's, so the parent's
-                        // rotation comes first.
-                        mDerivedRotation = mParent.Rotation * mRotation;
+                        // Row vectors: the child's own rotation comes first, then the parent's
+                        // derived one.
+                        mDerivedRotation = mRotation * mParent.mDerivedRotation;
                     }
                     else
                     {
@@ -178,10 +180,10 @@ namespace Burst.Scene
                     mDerivedScale = mScale;
                 }
 
-                // The parent's position is added without its rotation or scale. For example,
-                // parent at (10,0,0) and child at (0,5,0) gives (10,5,0) whatever the parent's
-                // rotation is.
-                mDerivedPosition = mParent.DerivedPosition + mPosition;
+                // The offset is scaled and rotated by the parent before its position is added. For
+                // example, parent at (10,0,0) turned 90 degrees about Z and child at (0,5,0) gives
+                // (5,0,0).
+                mDerivedPosition = mParent.DerivedPosition + Vector3.TransformNormal(mPosition, mParent.WorldTransform);
             }
 
             mNeedUpdateFromParent = false;
@@ -301,13 +303,12 @@ namespace Burst.Scene
 
                     if(mUseRotationMatrix)
                     {
-                        // Scale is applied before rotation on the matrix path. The quaternion path
-                        // below multiplies in the other order.
+                        // Scale is applied before rotation, on both paths.
                         mCachedTransform = Matrix.CreateScale(mDerivedScale) * mDerivedRotation;
                     }
                     else
                     {
-                        mCachedTransform = Matrix.CreateFromQuaternion(mDerivedOrientation) * Matrix.CreateScale(mDerivedScale);
+                        mCachedTransform = Matrix.CreateScale(mDerivedScale) * Matrix.CreateFromQuaternion(mDerivedOrientation);
                     }
 
                     // Translation is set directly, so it is never scaled or rotated.

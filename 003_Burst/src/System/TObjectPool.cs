@@ -21,7 +21,9 @@ namespace Burst.System
             if (mFreeObjects.Count > 0)
             {
                 // A reused object keeps its old state; the caller must reset it.
-                return mFreeObjects.Pop();
+                T freeObject = mFreeObjects.Pop();
+                mObjects.Add(freeObject);
+                return freeObject;
             }
 
             T obj = new T();

@@ -17,12 +17,17 @@ namespace Microsoft.Xna.Framework.Graphics
 		}
 
 		/// <summary>
-		/// Copies the buffer's first bytes into data, as many as data holds.
+		/// Copies elementCount elements into data from startIndex on, the first read at offsetInBytes
+		/// and each next one vertexStride bytes further.
 		/// </summary>
-		public void GetData<T>(T[] data) where T : struct
+		public void GetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount, int vertexStride) where T : struct
 		{
-			Span<byte> target = MemoryMarshal.AsBytes(new Span<T>(data));
-			new ReadOnlySpan<byte>(mData, 0, Math.Min(mData.Length, target.Length)).CopyTo(target);
+			Span<byte> target = MemoryMarshal.AsBytes(new Span<T>(data, startIndex, elementCount));
+			int size = target.Length / elementCount;
+			for (int i = 0; i < elementCount; ++i)
+			{
+				new ReadOnlySpan<byte>(mData, offsetInBytes + i * vertexStride, size).CopyTo(target.Slice(i * size, size));
+			}
 		}
 
 		public void SetData<T>(T[] data) where T : struct
