@@ -175,9 +175,9 @@ namespace Bowling.Game
 
         private void AddScoreToFinalFrame(int score)
         {
-            // Ten pins after a ball that left pins are a spare, not a strike.
-            bool strike = IsStrike(score) && !IsSpare(score);
             bool spare = IsSpare(score);
+            // Ten pins after a ball that left pins are a spare, not a strike.
+            bool strike = IsStrike(score) && !spare;
 
             if (strike || spare)
             {
