@@ -159,7 +159,7 @@ namespace Bowling.Game
 
 			// Switching back to the back buffer must come before reading the target's texture
 			// below.
-			this.mBaseGame.GraphicsDevice.SetRenderTarget(0, (RenderTarget2D) null);
+			this.mBaseGame.GraphicsDevice.SetRenderTarget(0, null);
 			// The row-vector order (view then projection) is the XNA convention the reflection
 			// shaders expect.
 			Matrix m = viewProjection * proj;
@@ -167,10 +167,10 @@ namespace Bowling.Game
 			// Submaterials 3 and 7 are the two set to the reflection effect in SetupScene;
 			// changing those indices means changing both places.
 			mMeshEntity.Materials[3].EffectInstance.Parameters["reflectionViewProjection"].SetValue(m);
-			mMeshEntity.Materials[3].EffectInstance.Parameters["reflectionTexture"].SetValue((Texture) mReflectionTarget.GetTexture());
+			mMeshEntity.Materials[3].EffectInstance.Parameters["reflectionTexture"].SetValue(mReflectionTarget.GetTexture());
 
 			mMeshEntity.Materials[7].EffectInstance.Parameters["reflectionViewProjection"].SetValue(m);
-			mMeshEntity.Materials[7].EffectInstance.Parameters["reflectionTexture"].SetValue((Texture) mReflectionTarget.GetTexture());
+			mMeshEntity.Materials[7].EffectInstance.Parameters["reflectionTexture"].SetValue(mReflectionTarget.GetTexture());
 		}
 
 		private void SetupScene()
