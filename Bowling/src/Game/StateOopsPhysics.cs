@@ -146,30 +146,29 @@ namespace Bowling.Game
 			// The view matrix's Forward is the look direction with its Y negated (exactly so while
 			// the camera does not yaw), so from the mirrored eye it points at the mirrored target.
 			Vector3 target = eye + camera.View.Forward * 100.0f;
-			// An up vector of Down flips the mirrored image upright. The look-at matrix is named
-			// viewProjection but holds only the view, and the identity view passed beside it
-			// leaves this as the only camera transform.
-			Matrix viewProjection = Matrix.CreateLookAt(eye, target, Vector3.Down);
+			// An up vector of Down flips the mirrored image upright. The identity world passed
+			// beside it leaves this as the only camera transform.
+			Matrix reflectionView = Matrix.CreateLookAt(eye, target, Vector3.Down);
 
-			Matrix view = Matrix.Identity;
+			Matrix world = Matrix.Identity;
 			// Aspect 1.0 matches the square 512 by 512 reflection target, not the back buffer.
 			Matrix proj = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), 1.0f, camera.NearPlaneDist, camera.FarPlaneDist);
 
-			baseGame.RenderManager.DrawByCustomWorldViewMatrix(ref view, ref viewProjection, ref proj, ref eye);
+			baseGame.RenderManager.DrawByCustomWorldViewMatrix(ref world, ref reflectionView, ref proj, ref eye);
 
 			// Switching back to the back buffer must come before reading the target's texture
 			// below.
 			this.mBaseGame.GraphicsDevice.SetRenderTarget(0, null);
 			// The row-vector order (view then projection) is the XNA convention the reflection
 			// shaders expect.
-			Matrix m = viewProjection * proj;
+			Matrix reflectionViewProjection = reflectionView * proj;
 
 			// Submaterials 3 and 7 are the two set to the reflection effect in SetupScene;
 			// changing those indices means changing both places.
-			mMeshEntity.Materials[3].EffectInstance.Parameters["reflectionViewProjection"].SetValue(m);
+			mMeshEntity.Materials[3].EffectInstance.Parameters["reflectionViewProjection"].SetValue(reflectionViewProjection);
 			mMeshEntity.Materials[3].EffectInstance.Parameters["reflectionTexture"].SetValue(mReflectionTarget.GetTexture());
 
-			mMeshEntity.Materials[7].EffectInstance.Parameters["reflectionViewProjection"].SetValue(m);
+			mMeshEntity.Materials[7].EffectInstance.Parameters["reflectionViewProjection"].SetValue(reflectionViewProjection);
 			mMeshEntity.Materials[7].EffectInstance.Parameters["reflectionTexture"].SetValue(mReflectionTarget.GetTexture());
 		}
 
@@ -259,11 +258,11 @@ namespace Bowling.Game
 					mPins.Add(pin);
 
 					// modify & adjust pins collision shapes
-					CollisionBox pinCollisionShape1 = pin.Body.CollisionGroup.CollisionShapes[0] as CollisionBox;
+					CollisionBox pinCollisionBox = pin.Body.CollisionGroup.CollisionShapes[0] as CollisionBox;
 					// The box offset is lowered before mass properties are computed, so inertia
 					// comes from this box even though the box is removed just after and the
 					// spheres below do the colliding.
-					pinCollisionShape1.OffsetPosition.Y = -15f;
+					pinCollisionBox.OffsetPosition.Y = -15f;
 					pin.Body.CalculateMassProperties(1.0f);
 					// The pin collides only through four stacked spheres, wide at the base and
 					// narrow at the neck, which roughly follow the pin's outline.
@@ -272,38 +271,38 @@ namespace Bowling.Game
 					float restitution = .5f;
 					float staticFriction = .2f;
 					float dynamicFriction = .2f;
-					CollisionSphere collisionShape2 = new CollisionSphere();
-					collisionShape2.OffsetPosition = new Vector3(0, -12.5f, 0);
-					collisionShape2.Radius = 6;
-					collisionShape2.Restitution = restitution;
-					collisionShape2.StaticFriction = staticFriction;
-					collisionShape2.DynamicFriction = dynamicFriction;
-					pin.Body.CollisionGroup.CollisionShapes.Add(collisionShape2);
+					CollisionSphere collisionSphere = new CollisionSphere();
+					collisionSphere.OffsetPosition = new Vector3(0, -12.5f, 0);
+					collisionSphere.Radius = 6;
+					collisionSphere.Restitution = restitution;
+					collisionSphere.StaticFriction = staticFriction;
+					collisionSphere.DynamicFriction = dynamicFriction;
+					pin.Body.CollisionGroup.CollisionShapes.Add(collisionSphere);
 
-					collisionShape2 = new CollisionSphere();
-					collisionShape2.OffsetPosition = new Vector3(0, -1f, 0);
-					collisionShape2.Radius = 6;
-					collisionShape2.Restitution = restitution;
-					collisionShape2.StaticFriction = staticFriction;
-					collisionShape2.DynamicFriction = dynamicFriction;
-					pin.Body.CollisionGroup.CollisionShapes.Add(collisionShape2);
+					collisionSphere = new CollisionSphere();
+					collisionSphere.OffsetPosition = new Vector3(0, -1f, 0);
+					collisionSphere.Radius = 6;
+					collisionSphere.Restitution = restitution;
+					collisionSphere.StaticFriction = staticFriction;
+					collisionSphere.DynamicFriction = dynamicFriction;
+					pin.Body.CollisionGroup.CollisionShapes.Add(collisionSphere);
 
-					collisionShape2 = new CollisionSphere();
-					collisionShape2.OffsetPosition = new Vector3(0, 7, 0);
-					collisionShape2.Radius = 2.5f;
-					collisionShape2.Restitution = restitution;
-					collisionShape2.StaticFriction = staticFriction;
-					collisionShape2.DynamicFriction = dynamicFriction;
-					pin.Body.CollisionGroup.CollisionShapes.Add(collisionShape2);
+					collisionSphere = new CollisionSphere();
+					collisionSphere.OffsetPosition = new Vector3(0, 7, 0);
+					collisionSphere.Radius = 2.5f;
+					collisionSphere.Restitution = restitution;
+					collisionSphere.StaticFriction = staticFriction;
+					collisionSphere.DynamicFriction = dynamicFriction;
+					pin.Body.CollisionGroup.CollisionShapes.Add(collisionSphere);
 
-					collisionShape2 = new CollisionSphere();
-					collisionShape2.OffsetPosition = new Vector3(0, 15, 0);
-					collisionShape2.Radius = 3.5f;
-					collisionShape2.Restitution = restitution;
-					collisionShape2.StaticFriction = staticFriction;
-					collisionShape2.DynamicFriction = dynamicFriction;
+					collisionSphere = new CollisionSphere();
+					collisionSphere.OffsetPosition = new Vector3(0, 15, 0);
+					collisionSphere.Radius = 3.5f;
+					collisionSphere.Restitution = restitution;
+					collisionSphere.StaticFriction = staticFriction;
+					collisionSphere.DynamicFriction = dynamicFriction;
 
-					pin.Body.CollisionGroup.CollisionShapes.Add(collisionShape2);
+					pin.Body.CollisionGroup.CollisionShapes.Add(collisionSphere);
 
 					pin.Body.LinearDamping = 0.1f;
 					pin.Body.AngularDamping = 0.1f;
@@ -530,7 +529,7 @@ namespace Bowling.Game
 			TInputManager inputManager = mBaseGame.InputManager;
 
 			{
-				GamePadState ks = inputManager.GetGamePadState(0);
+				GamePadState padState = inputManager.GetGamePadState(0);
 
 				// change camera
 				if (inputManager.HasButtonPressed(Buttons.LeftTrigger))
@@ -543,7 +542,7 @@ namespace Bowling.Game
 				}
 
 				// accumulate power
-				if (ks.IsButtonDown(Buttons.A))
+				if (padState.IsButtonDown(Buttons.A))
 				{
 					mPower += dt;
 					mPower = Math.Min(1.0f, mPower);
@@ -557,11 +556,11 @@ namespace Bowling.Game
 				// translate
 				Vector3 ballTranslation = Vector3.Zero;
 				float translationSpeed = dt * 10.0f;
-				if (ks.IsButtonDown(Buttons.DPadLeft))
+				if (padState.IsButtonDown(Buttons.DPadLeft))
 				{
 					ballTranslation.X -= translationSpeed;
 				}
-				if (ks.IsButtonDown(Buttons.DPadRight))
+				if (padState.IsButtonDown(Buttons.DPadRight))
 				{
 					ballTranslation.X += translationSpeed;
 				}
@@ -574,11 +573,11 @@ namespace Bowling.Game
 
 				// rotate
 				float yawSpeed = dt * 0.2f;
-				if (ks.IsButtonDown(Buttons.RightShoulder))
+				if (padState.IsButtonDown(Buttons.RightShoulder))
 				{
 					mThrowYaw -= yawSpeed;
 				}
-				if (ks.IsButtonDown(Buttons.LeftShoulder))
+				if (padState.IsButtonDown(Buttons.LeftShoulder))
 				{
 					mThrowYaw += yawSpeed;
 				}
@@ -588,11 +587,11 @@ namespace Bowling.Game
 
 				// hooking
 				float hookSpeed = dt * 0.5f;
-				if (ks.IsButtonDown(Buttons.X))
+				if (padState.IsButtonDown(Buttons.X))
 				{
 					mHook -= hookSpeed;
 				}
-				if (ks.IsButtonDown(Buttons.Y))
+				if (padState.IsButtonDown(Buttons.Y))
 				{
 					mHook += hookSpeed;
 				}
