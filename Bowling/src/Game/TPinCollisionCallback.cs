@@ -55,12 +55,12 @@ namespace Bowling.Game
 
             // When both shapes are pins, the first becomes pinCollisionShape and the second
             // pin2CollisionShape.
-            if (shape0.UserIndex == 1)
+            if (shape0.UserIndex == (int)TCollisionType.Pin)
             {
                 pinCollisionShape = shape0;
             }
 
-            if (shape1.UserIndex == 1)
+            if (shape1.UserIndex == (int)TCollisionType.Pin)
             {
                 if (pinCollisionShape != null)
                 {
@@ -72,11 +72,11 @@ namespace Bowling.Game
                 }
             }
 
-            if (shape0.UserIndex == 2)
+            if (shape0.UserIndex == (int)TCollisionType.Ball)
             {
                 ballCollisionShape = shape0;
             }
-            else if (shape1.UserIndex == 2)
+            else if (shape1.UserIndex == (int)TCollisionType.Ball)
             {
                 ballCollisionShape = shape1;
             }
@@ -105,7 +105,7 @@ namespace Bowling.Game
                     Math.Abs(ballCollisionShape.Position.X - mGameState.PinPositions[0].X) < 35f &&
                     ballCollisionShape.Position.Y > -5)
                 {
-                    int index = mRandom.Next(0, 3);
+                    int index = mRandom.Next(0, sStrikeSoundNames.Length);
                     // The random pick is overwritten, so the third strike cue is always used.
                     index = 2;
                     TAudioManager.PlayCue2D(sStrikeSoundNames[index]);
