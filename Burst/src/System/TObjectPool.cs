@@ -26,9 +26,9 @@ namespace Burst.System
                 return freeObject;
             }
 
-            T obj = new T();
-            mObjects.Add(obj);
-            return obj;
+            T newObject = new T();
+            mObjects.Add(newObject);
+            return newObject;
         }
 
         public void RemoveObject(T obj)
