@@ -217,7 +217,7 @@ namespace Burst.Graphics
                 // viewport give 600/768 = 0.78, and -(0.78*2-1) = -0.56.
                 if( frameBuffer.Height != mBaseGame.Viewport.Height)
                 {
-                    ySpace = (float)frameBuffer.Height / (float)mBaseGame.Viewport.Height;
+                    ySpace = (float)frameBuffer.Height / mBaseGame.Viewport.Height;
                     ySpace = -(ySpace * 2 - 1);
 
                     DrawQuad(new Vector2(-1, ySpace), Vector2.One, mSceneTarget.GetTexture());
@@ -290,7 +290,7 @@ namespace Burst.Graphics
             mQuadBasicEffect.CurrentTechnique.Passes[0].Begin();
 
             mDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList,
-                                              mQuadVertices, 0, 4, mQuadIndexBuffer, 0, 2);
+                                              mQuadVertices, 0, mQuadVertices.Length, mQuadIndexBuffer, 0, 2);
 
             mQuadBasicEffect.CurrentTechnique.Passes[0].End();
             mQuadBasicEffect.End();
@@ -341,7 +341,7 @@ namespace Burst.Graphics
             mQuadVertices[3].Color = mQuadColor;
 
             mDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList,
-                                              mQuadVertices, 0, 4, mQuadIndexBuffer, 0, 2);
+                                              mQuadVertices, 0, mQuadVertices.Length, mQuadIndexBuffer, 0, 2);
         }
 
         public void AddPostRenderPass(TRenderPass pass)
