@@ -15,7 +15,7 @@ namespace Burst.Graphics
 	public class TEffectManager
 	{
 		/// <summary>
-		/// Effect of every material, by material key. Materials clone the effects handed out here,
+		/// Effect of every material, by material key. Some materials clone the effects handed out here,
 		/// so the clones are registered by the material itself; a material built again under the
 		/// same key replaces the old entry.
 		/// </summary>

@@ -240,7 +240,7 @@ namespace Burst.Graphics
         }
 
         /// <summary>
-        /// Same as the two-argument overload, except the key is built from the given prefix instead
+        /// Same as the three-argument overload, except the key is built from the given prefix instead
         /// of the file ID.
         /// </summary>
         public void SetMaterial(TMaterialManager materialManager, string meshFileID, 

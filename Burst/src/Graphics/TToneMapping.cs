@@ -45,7 +45,6 @@ namespace Burst.Graphics
 		public override void Render(Texture2D srcTexture, RenderTarget2D renderTarget)
 		{
 			SetSourceTexture(srcTexture);
-			// Target size is stored before rendering so Render can use it.
 			GetTargetDimensions(renderTarget, out mTargetDimensions);
 
 			mGraphicsDevice.SetRenderTarget(0, renderTarget);
