@@ -1641,17 +1641,17 @@ namespace Bowling.Game
             UpdatePinValid();
 
             // check if they are all missed
-            bool flag = true;
+            bool allPinsDown = true;
             for (int i = 0; i < mIsPinValid.Length; i++)
             {
                 if (mIsPinValid[i])
                 {
-                    flag = false;
+                    allPinsDown = false;
                 }
             }
 
             // all valid pins are miss
-            if ( flag)
+            if ( allPinsDown)
             {
                 return true;
             }
@@ -2022,13 +2022,13 @@ namespace Bowling.Game
 
             mMusicVolumeButton = AddMenuButton(buttonGroup, builder.ToString(), OnToogleTuneMusicVolume);
 
-            var builder2 = new StringBuilder();
-            int volumeInt2 = (int)(TAudioManager.Volume * 100.0f);
-            builder2.Append(mSoundVolumeText);
-            builder2.Append(volumeInt2);
-            builder2.Append("%");
+            var soundBuilder = new StringBuilder();
+            int soundVolumeInt = (int)(TAudioManager.Volume * 100.0f);
+            soundBuilder.Append(mSoundVolumeText);
+            soundBuilder.Append(soundVolumeInt);
+            soundBuilder.Append("%");
 
-            mSoundVolumeButton = AddMenuButton(buttonGroup, builder2.ToString(), OnToogleTuneSoundEffectVolume);
+            mSoundVolumeButton = AddMenuButton(buttonGroup, soundBuilder.ToString(), OnToogleTuneSoundEffectVolume);
 
             AddMenuButton(buttonGroup, "Exit Game", OnExitGamePressed);
         }
@@ -2039,17 +2039,17 @@ namespace Bowling.Game
         /// </summary>
         protected TButton AddMenuButton(TButtonGroup buttonGroup, string text, TButton.TButtonPressEvent pressEvent)
         {
-            TButton resumeButton = buttonGroup.CreateButtonVertical("WhiteBowlingBar", text);
+            TButton menuButton = buttonGroup.CreateButtonVertical("WhiteBowlingBar", text);
 
-            resumeButton.NormalTextColor = Color.Black;
-            resumeButton.FocusedTextColor = Color.White;
-            resumeButton.PressedTextColor = Color.White;
-            resumeButton.NormalColor = Color.White;
-            resumeButton.FocusEvent += OnButtonFocus;
-            resumeButton.LostFocusEvent += OnButtonLostFocus;
-            resumeButton.PressEvent += pressEvent;
+            menuButton.NormalTextColor = Color.Black;
+            menuButton.FocusedTextColor = Color.White;
+            menuButton.PressedTextColor = Color.White;
+            menuButton.NormalColor = Color.White;
+            menuButton.FocusEvent += OnButtonFocus;
+            menuButton.LostFocusEvent += OnButtonLostFocus;
+            menuButton.PressEvent += pressEvent;
 
-            return resumeButton;
+            return menuButton;
         }
 
         private void OnButtonFocus(TButton button)

@@ -44,18 +44,18 @@ namespace Bowling.Game
 
             // Create Controller.
             String playerName = "1P";
-            var gamer = Gamer.SignedInGamers;
-			if(gamer.Count > 0)
+            var signedInGamers = Gamer.SignedInGamers;
+			if(signedInGamers.Count > 0)
 			{
 				// Prefers the gamer signed in on this pad. Otherwise it takes the first signed-in
 				// gamer, and otherwise keeps "1P".
-				if(gamer[mPlayerIndex] != null)
+				if(signedInGamers[mPlayerIndex] != null)
 				{
-					playerName = gamer[mPlayerIndex].Gamertag;
+					playerName = signedInGamers[mPlayerIndex].Gamertag;
 				}
 				else
 				{
-					foreach(var g in gamer)
+					foreach(var g in signedInGamers)
 					{
 						if(g != null)
 						{
