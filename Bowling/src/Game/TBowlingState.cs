@@ -145,9 +145,8 @@ namespace Bowling.Game
         {
             base.OnEnter(gameStateManager);
 
-            System.DateTime t = System.DateTime.Now;
             // The seed is the tick count truncated to int.
-            mRandom = new Random((int)t.Ticks);
+            mRandom = new Random((int)DateTime.Now.Ticks);
             
             TBaseGame game = GameStateManager.BaseGame;
 
@@ -553,8 +552,6 @@ namespace Bowling.Game
             float topWallHeight = 5.3f;
             float topWallSegment = 10f;
 
-            TSceneManager sceneManager = BaseGame.SceneManager;
-            
             Vector3 position = Vector3.Zero;
 
             //enter door
@@ -1090,8 +1087,7 @@ namespace Bowling.Game
         
         private void ProcessGamePadInput(float dt)
         {
-            TBaseGame game = BaseGame;
-            TInputManager inputManager = game.InputManager;
+            TInputManager inputManager = BaseGame.InputManager;
             TPlayerController controller = ActiveController as TPlayerController;
             if (controller != null)
             {
