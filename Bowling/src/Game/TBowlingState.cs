@@ -238,7 +238,7 @@ namespace Bowling.Game
 
             // create replay objects
             mReplayObjects = new TReplayObjects[11];
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < mReplayObjects.Length; i++)
             {
                 mReplayObjects[i] = new TReplayObjects();
             }
@@ -953,14 +953,14 @@ namespace Bowling.Game
 
             // init points
             Vector2 distance = new Vector2(-20, -20);
-            int width = TRect.sRect[0].Width;
+            int width = TRect.sRect[(int)TRect.TRectType.Circle].Width;
             Point rectSize = new Point(width, width);
             mPinIndicatorPoints = new Vector2[10];
             int index = 0;
             for (int i = 0; i < 4;i++)
             {
                 // The indicators mirror the pin triangle on screen. With distance -20, each step
-                // is TRect.sRect[0].Width - 20, rows move upward as i grows, and each row is
+                // is the Circle rect's width - 20, rows move upward as i grows, and each row is
                 // shifted left by half a step per row so it stays centred.
                 float y = startPoint.Y - (rectSize.Y + distance.Y)*i;
                 for (int j = 0; j < i+1;j++)

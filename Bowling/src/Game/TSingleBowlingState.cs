@@ -197,7 +197,7 @@ namespace Bowling.Game
 
             mPurchaseLayout.AddBackgroundImage(
                 new TBackgroundImage(
-                    TRect.sRect[20] , 
+                    TRect.sRect[(int)TRect.TRectType.GraySquare] , 
                     new Rectangle(
                         windowOffset.X, 
                         windowOffset.Y,
