@@ -38,7 +38,7 @@ namespace Bowling.Game
         
         protected TMeshEntity mSceneMeshEntity;
 
-        // reflection matrix
+        // reflection map
         private RenderTarget2D mReflectionTarget;
         
         // pins
@@ -816,7 +816,7 @@ namespace Bowling.Game
         /// <param name="position">position</param>
         /// <param name="direction">direaction, normalized</param>
         /// <param name="power">power from 0 to 1</param>
-        /// <param name="hook">acceleration factor for hook, left is postive</param>
+        /// <param name="hook">acceleration factor for hook, right is postive</param>
         public void ThrowBall(Vector3 position, Vector3 direction, float power, float hook)
         {
             // remove old ball
@@ -2198,11 +2198,11 @@ namespace Bowling.Game
             mMessenger.AddMessage(TRect.TIconType.SmallLineBackground,
                 3f, new Vector2(-500, 350), new Vector2(mCenter.X, 350), 1, 1, 0, 1, false);
 
-            // add background strip from left
+            // add spare icon from right
             mMessenger.AddMessage(TRect.TIconType.Spare,
                 3f, new Vector2(1500, 350), new Vector2(mCenter.X, 350), 1, 1, 0, 1, false);
 
-            // add shrink in effect for the strike icon
+            // add shrink in effect for the spare icon
             mMessenger.AddMessage(1, TRect.TIconType.Spare,
                 2f, new Vector2(mCenter.X, 350), new Vector2(mCenter.X, 350), 1, 10, 1, 0, true);
 
