@@ -38,7 +38,7 @@ namespace Bowling.Game
         
         protected TMeshEntity mSceneMeshEntity;
 
-        // reflection matrix
+        // reflection map
         private RenderTarget2D mReflectionTarget;
         
         // pins
@@ -145,9 +145,8 @@ namespace Bowling.Game
         {
             base.OnEnter(gameStateManager);
 
-            System.DateTime t = System.DateTime.Now;
             // The seed is the tick count truncated to int.
-            mRandom = new Random((int)t.Ticks);
+            mRandom = new Random((int)DateTime.Now.Ticks);
             
             TBaseGame game = GameStateManager.BaseGame;
 
@@ -239,7 +238,7 @@ namespace Bowling.Game
 
             // create replay objects
             mReplayObjects = new TReplayObjects[11];
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < mReplayObjects.Length; i++)
             {
                 mReplayObjects[i] = new TReplayObjects();
             }
@@ -553,8 +552,6 @@ namespace Bowling.Game
             float topWallHeight = 5.3f;
             float topWallSegment = 10f;
 
-            TSceneManager sceneManager = BaseGame.SceneManager;
-            
             Vector3 position = Vector3.Zero;
 
             //enter door
@@ -819,7 +816,7 @@ namespace Bowling.Game
         /// <param name="position">position</param>
         /// <param name="direction">direaction, normalized</param>
         /// <param name="power">power from 0 to 1</param>
-        /// <param name="hook">acceleration factor for hook, left is postive</param>
+        /// <param name="hook">acceleration factor for hook, right is postive</param>
         public void ThrowBall(Vector3 position, Vector3 direction, float power, float hook)
         {
             // remove old ball
@@ -956,14 +953,14 @@ namespace Bowling.Game
 
             // init points
             Vector2 distance = new Vector2(-20, -20);
-            int width = TRect.sRect[0].Width;
+            int width = TRect.sRect[(int)TRect.TRectType.Circle].Width;
             Point rectSize = new Point(width, width);
             mPinIndicatorPoints = new Vector2[10];
             int index = 0;
             for (int i = 0; i < 4;i++)
             {
                 // The indicators mirror the pin triangle on screen. With distance -20, each step
-                // is TRect.sRect[0].Width - 20, rows move upward as i grows, and each row is
+                // is the Circle rect's width - 20, rows move upward as i grows, and each row is
                 // shifted left by half a step per row so it stays centred.
                 float y = startPoint.Y - (rectSize.Y + distance.Y)*i;
                 for (int j = 0; j < i+1;j++)
@@ -1090,8 +1087,7 @@ namespace Bowling.Game
         
         private void ProcessGamePadInput(float dt)
         {
-            TBaseGame game = BaseGame;
-            TInputManager inputManager = game.InputManager;
+            TInputManager inputManager = BaseGame.InputManager;
             TPlayerController controller = ActiveController as TPlayerController;
             if (controller != null)
             {
@@ -1641,17 +1637,17 @@ namespace Bowling.Game
             UpdatePinValid();
 
             // check if they are all missed
-            bool flag = true;
+            bool allPinsDown = true;
             for (int i = 0; i < mIsPinValid.Length; i++)
             {
                 if (mIsPinValid[i])
                 {
-                    flag = false;
+                    allPinsDown = false;
                 }
             }
 
             // all valid pins are miss
-            if ( flag)
+            if ( allPinsDown)
             {
                 return true;
             }
@@ -2022,13 +2018,13 @@ namespace Bowling.Game
 
             mMusicVolumeButton = AddMenuButton(buttonGroup, builder.ToString(), OnToogleTuneMusicVolume);
 
-            var builder2 = new StringBuilder();
-            int volumeInt2 = (int)(TAudioManager.Volume * 100.0f);
-            builder2.Append(mSoundVolumeText);
-            builder2.Append(volumeInt2);
-            builder2.Append("%");
+            var soundBuilder = new StringBuilder();
+            int soundVolumeInt = (int)(TAudioManager.Volume * 100.0f);
+            soundBuilder.Append(mSoundVolumeText);
+            soundBuilder.Append(soundVolumeInt);
+            soundBuilder.Append("%");
 
-            mSoundVolumeButton = AddMenuButton(buttonGroup, builder2.ToString(), OnToogleTuneSoundEffectVolume);
+            mSoundVolumeButton = AddMenuButton(buttonGroup, soundBuilder.ToString(), OnToogleTuneSoundEffectVolume);
 
             AddMenuButton(buttonGroup, "Exit Game", OnExitGamePressed);
         }
@@ -2039,17 +2035,17 @@ namespace Bowling.Game
         /// </summary>
         protected TButton AddMenuButton(TButtonGroup buttonGroup, string text, TButton.TButtonPressEvent pressEvent)
         {
-            TButton resumeButton = buttonGroup.CreateButtonVertical("WhiteBowlingBar", text);
+            TButton menuButton = buttonGroup.CreateButtonVertical("WhiteBowlingBar", text);
 
-            resumeButton.NormalTextColor = Color.Black;
-            resumeButton.FocusedTextColor = Color.White;
-            resumeButton.PressedTextColor = Color.White;
-            resumeButton.NormalColor = Color.White;
-            resumeButton.FocusEvent += OnButtonFocus;
-            resumeButton.LostFocusEvent += OnButtonLostFocus;
-            resumeButton.PressEvent += pressEvent;
+            menuButton.NormalTextColor = Color.Black;
+            menuButton.FocusedTextColor = Color.White;
+            menuButton.PressedTextColor = Color.White;
+            menuButton.NormalColor = Color.White;
+            menuButton.FocusEvent += OnButtonFocus;
+            menuButton.LostFocusEvent += OnButtonLostFocus;
+            menuButton.PressEvent += pressEvent;
 
-            return resumeButton;
+            return menuButton;
         }
 
         private void OnButtonFocus(TButton button)
@@ -2202,11 +2198,11 @@ namespace Bowling.Game
             mMessenger.AddMessage(TRect.TIconType.SmallLineBackground,
                 3f, new Vector2(-500, 350), new Vector2(mCenter.X, 350), 1, 1, 0, 1, false);
 
-            // add background strip from left
+            // add spare icon from right
             mMessenger.AddMessage(TRect.TIconType.Spare,
                 3f, new Vector2(1500, 350), new Vector2(mCenter.X, 350), 1, 1, 0, 1, false);
 
-            // add shrink in effect for the strike icon
+            // add shrink in effect for the spare icon
             mMessenger.AddMessage(1, TRect.TIconType.Spare,
                 2f, new Vector2(mCenter.X, 350), new Vector2(mCenter.X, 350), 1, 10, 1, 0, true);
 
