@@ -1,3 +1,8 @@
+using System;
+using System.Globalization;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace Bowling.Game
 {
     /// <summary>
@@ -13,22 +18,22 @@ namespace Bowling.Game
         /// <param name="font"></param>
         /// <param name="leftTop"></param>
         /// <param name="alpha"></param>
-        public static void DrawFrameNumbers(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Graphics.SpriteFont font, Microsoft.Xna.Framework.Point leftTop, float alpha)
+        public static void DrawFrameNumbers(SpriteBatch spriteBatch, Texture2D skin, SpriteFont font, Point leftTop, float alpha)
         {
             // Both colours carry the caller's alpha so the bar and its digit fade in and out
             // together.
-            Microsoft.Xna.Framework.Graphics.Color color = new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, alpha);
-            Microsoft.Xna.Framework.Graphics.Color fontColor = new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.Black, alpha);
+            Color color = new Color(Color.White, alpha);
+            Color fontColor = new Color(Color.Black, alpha);
 
 
-            Microsoft.Xna.Framework.Point size = new Microsoft.Xna.Framework.Point(104, 70);
+            Point size = new Point(104, 70);
 
             for (int i = 0; i < 10; ++i)
             {
                 // Adjacent cells step by size.X - 22 = 82 px, so each 104 px bar overlaps the
                 // previous one by 22 px and their edge caps coincide. Frame 1 starts at leftTop.X,
                 // frame 10 at leftTop.X + 738.
-                Microsoft.Xna.Framework.Point lt = new Microsoft.Xna.Framework.Point(leftTop.X + i * (size.X - 22), leftTop.Y);
+                Point lt = new Point(leftTop.X + i * (size.X - 22), leftTop.Y);
 
                 DrawBar(spriteBatch, skin, TRect.TRectsType.WhiteBar, ref lt, ref size, color);
 
@@ -36,11 +41,11 @@ namespace Bowling.Game
                 // (offset 39 instead of 42) to look centred in the cell.
                 if (i == 9)
                 {
-                    spriteBatch.DrawString(font, (i+1).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat), new Microsoft.Xna.Framework.Vector2(lt.X + 23 + 16, lt.Y + 15), fontColor, 0f, Microsoft.Xna.Framework.Vector2.Zero, .8f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0);
+                    spriteBatch.DrawString(font, (i+1).ToString(CultureInfo.InvariantCulture.NumberFormat), new Vector2(lt.X + 23 + 16, lt.Y + 15), fontColor, 0f, Vector2.Zero, .8f, SpriteEffects.None, 0);
                 }
                 else
                 {
-                    spriteBatch.DrawString(font, (i+1).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat), new Microsoft.Xna.Framework.Vector2(lt.X + 23 + 19, lt.Y + 15), fontColor, 0f, Microsoft.Xna.Framework.Vector2.Zero, .8f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0);
+                    spriteBatch.DrawString(font, (i+1).ToString(CultureInfo.InvariantCulture.NumberFormat), new Vector2(lt.X + 23 + 19, lt.Y + 15), fontColor, 0f, Vector2.Zero, .8f, SpriteEffects.None, 0);
                 }
             }
         }
@@ -54,22 +59,22 @@ namespace Bowling.Game
         /// <param name="leftTop"></param>
         /// <param name="alpha"></param>
         /// <param name="controller"></param>
-        public static void DrawScores(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Graphics.SpriteFont font, Microsoft.Xna.Framework.Point leftTop, float alpha, TController controller)
+        public static void DrawScores(SpriteBatch spriteBatch, Texture2D skin, SpriteFont font, Point leftTop, float alpha, TController controller)
         {
-            Microsoft.Xna.Framework.Graphics.Color color = new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, alpha);
-            Microsoft.Xna.Framework.Graphics.Color fontColor = new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.Black, alpha);
+            Color color = new Color(Color.White, alpha);
+            Color fontColor = new Color(Color.Black, alpha);
             // The player's colour swatch sits 20 px left of the name plate and is tinted with
             // controller.Color at the shared alpha.
-            spriteBatch.Draw(skin, new Microsoft.Xna.Framework.Rectangle(leftTop.X - 20, leftTop.Y + 28, 50, 46), TRect.sRect[44], new Microsoft.Xna.Framework.Graphics.Color(controller.Color, alpha));
-            spriteBatch.Draw(skin, new Microsoft.Xna.Framework.Vector2(leftTop.X, leftTop.Y), TRect.sRect[1], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X - 20, leftTop.Y + 28, 50, 46), TRect.sRect[44], new Color(controller.Color, alpha));
+            spriteBatch.Draw(skin, new Vector2(leftTop.X, leftTop.Y), TRect.sRect[1], color);
             // At most four characters of the name are shown. Math.Min keeps Substring in range for
             // names shorter than four, and an empty name draws nothing.
-            int mojiCount = System.Math.Min(4, controller.Name.Length);
+            int mojiCount = Math.Min(4, controller.Name.Length);
             string str = controller.Name.Substring(0, mojiCount);
-            Microsoft.Xna.Framework.Vector2 num = font.MeasureString(str);
+            Vector2 num = font.MeasureString(str);
             // Centres the clipped name on x = 53 within the name plate, using the measured string
             // width.
-            spriteBatch.DrawString(font, str, new Microsoft.Xna.Framework.Vector2(leftTop.X + 53 - num.X / 2, leftTop.Y + 27), fontColor);
+            spriteBatch.DrawString(font, str, new Vector2(leftTop.X + 53 - num.X / 2, leftTop.Y + 27), fontColor);
             // The ten score cells start right after the name plate. leftTop is a by-value Point,
             // so the caller's value is not changed.
             leftTop.X += TRect.sRect[1].Width;
@@ -79,7 +84,7 @@ namespace Bowling.Game
             int spaces = 82;
             for (int i = 0; i < 10; ++i)
             {
-                TDrawHelper.DrawScoreBig(spriteBatch, skin, font, new Microsoft.Xna.Framework.Vector2(leftTop.X + i * spaces, leftTop.Y), score, i, color);
+                TDrawHelper.DrawScoreBig(spriteBatch, skin, font, new Vector2(leftTop.X + i * spaces, leftTop.Y), score, i, color);
             }
         }
         
@@ -93,7 +98,7 @@ namespace Bowling.Game
         /// <param name="score"></param>
         /// <param name="frameIndex"></param>
         /// <param name="color"></param>
-        public static void DrawScoreBig(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBath, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Graphics.SpriteFont font, Microsoft.Xna.Framework.Vector2 leftTop, TScoreCalculator score, int frameIndex, Microsoft.Xna.Framework.Graphics.Color color)
+        public static void DrawScoreBig(SpriteBatch spriteBath, Texture2D skin, SpriteFont font, Vector2 leftTop, TScoreCalculator score, int frameIndex, Color color)
         {
             spriteBath.Draw(skin, leftTop, TRect.sRect[2], color);
             // The tenth frame is the only one that can hold three rolls, so it has three marks 25
@@ -116,20 +121,20 @@ namespace Bowling.Game
                     else if (scoreType == TScoreCalculator.TScoreType.Number)
                     {
                         int num = score.GetScore(frameIndex, j);
-                        str = num.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                        str = num.ToString(CultureInfo.InvariantCulture.NumberFormat);
                     }
                     // An empty string means the roll type was none of Strike, Spare or Number, so
                     // that slot is left blank.
                     if (str.Length > 0)
                     {
-                        spriteBath.DrawString(font, str, leftTop + new Microsoft.Xna.Framework.Vector2(10 + j * spaces, 20), color, 0f, Microsoft.Xna.Framework.Vector2.Zero, 0.8f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBath.DrawString(font, str, leftTop + new Vector2(10 + j * spaces, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
                     }
                 }
                 // The tenth-frame total is shown only once HasNextScore is false. The return skips
                 // the frame 1 to 9 branch either way, because that branch is an else.
                 if (!score.HasNextScore)
                 {
-                    spriteBath.DrawString(font, score.GetTotalScore(frameIndex).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat), leftTop + new Microsoft.Xna.Framework.Vector2(15, 52), color);
+                    spriteBath.DrawString(font, score.GetTotalScore(frameIndex).ToString(CultureInfo.InvariantCulture.NumberFormat), leftTop + new Vector2(15, 52), color);
                     return;
                 }
             }
@@ -139,7 +144,7 @@ namespace Bowling.Game
                 // = 62 is either "/" for a spare or its own count.
                 if (score.GetScoreType(frameIndex, 0) == TScoreCalculator.TScoreType.Number)
                 {
-                    spriteBath.DrawString(font, score.GetScore(frameIndex, 0).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat), leftTop + new Microsoft.Xna.Framework.Vector2(36, 20), color, 0f, Microsoft.Xna.Framework.Vector2.Zero, 0.8f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                    spriteBath.DrawString(font, score.GetScore(frameIndex, 0).ToString(CultureInfo.InvariantCulture.NumberFormat), leftTop + new Vector2(36, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
                     string str2 = string.Empty;
                     TScoreCalculator.TScoreType scoreType2 = score.GetScoreType(frameIndex, 1);
                     if (scoreType2 == TScoreCalculator.TScoreType.Spare)
@@ -149,22 +154,22 @@ namespace Bowling.Game
                     else if (scoreType2 == TScoreCalculator.TScoreType.Number)
                     {
                         int num2 = score.GetScore(frameIndex, 1);
-                        str2 = num2.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                        str2 = num2.ToString(CultureInfo.InvariantCulture.NumberFormat);
                     }
                     if (str2.Length > 0)
                     {
-                        spriteBath.DrawString(font, str2, leftTop + new Microsoft.Xna.Framework.Vector2(62, 20), color, 0f, Microsoft.Xna.Framework.Vector2.Zero, 0.8f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBath.DrawString(font, str2, leftTop + new Vector2(62, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
                     }
                 }
                 else if (score.GetScoreType(frameIndex, 0) == TScoreCalculator.TScoreType.Strike)
                 {
-                    spriteBath.DrawString(font, "X", leftTop + new Microsoft.Xna.Framework.Vector2(36, 20), color, 0f, Microsoft.Xna.Framework.Vector2.Zero, 0.8f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                    spriteBath.DrawString(font, "X", leftTop + new Vector2(36, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
                 }
                 // The running total appears only once IsScoreConfirmed holds, so frames waiting on
                 // strike or spare bonus rolls show marks but no total.
                 if (score.IsScoreConfirmed(frameIndex))
                 {
-                    spriteBath.DrawString(font, score.GetTotalScore(frameIndex).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat), leftTop + new Microsoft.Xna.Framework.Vector2(15, 52), color);
+                    spriteBath.DrawString(font, score.GetTotalScore(frameIndex).ToString(CultureInfo.InvariantCulture.NumberFormat), leftTop + new Vector2(15, 52), color);
                 }
             }
         }
@@ -179,27 +184,27 @@ namespace Bowling.Game
         /// <param name="size"></param>
         /// <param name="text"></param>
         /// <param name="alpha"></param>
-        public static void DrawTitleBar(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Graphics.SpriteFont font, Microsoft.Xna.Framework.Point leftTop, Microsoft.Xna.Framework.Point size, string text, float alpha)
+        public static void DrawTitleBar(SpriteBatch spriteBatch, Texture2D skin, SpriteFont font, Point leftTop, Point size, string text, float alpha)
         {
-            Microsoft.Xna.Framework.Graphics.Color color = new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, alpha);
-            Microsoft.Xna.Framework.Graphics.Color fontColor = new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.Black, alpha);
+            Color color = new Color(Color.White, alpha);
+            Color fontColor = new Color(Color.Black, alpha);
 
             // The height is fixed at 90, matching the source rects, so size.Y is not used here.
             int height = 90;
-            spriteBatch.Draw(skin, new Microsoft.Xna.Framework.Rectangle(leftTop.X, leftTop.Y, TDrawHelper.sTitleBarRect[0].Width, height), TDrawHelper.sTitleBarRect[0], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X, leftTop.Y, TDrawHelper.sTitleBarRect[0].Width, height), TDrawHelper.sTitleBarRect[0], color);
             // The centre piece is stretched to fill size.X minus both caps. With the 160 px left
             // cap and the 30 px right cap, size.X below 190 gives a negative width.
-            spriteBatch.Draw(skin, new Microsoft.Xna.Framework.Rectangle(leftTop.X + TDrawHelper.sTitleBarRect[0].Width, leftTop.Y, size.X - TDrawHelper.sTitleBarRect[0].Width - TDrawHelper.sTitleBarRect[2].Width, height), TDrawHelper.sTitleBarRect[1], color);
-            spriteBatch.Draw(skin, new Microsoft.Xna.Framework.Rectangle(leftTop.X + size.X - TDrawHelper.sTitleBarRect[2].Width, leftTop.Y, TDrawHelper.sTitleBarRect[2].Width, height), TDrawHelper.sTitleBarRect[2], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X + TDrawHelper.sTitleBarRect[0].Width, leftTop.Y, size.X - TDrawHelper.sTitleBarRect[0].Width - TDrawHelper.sTitleBarRect[2].Width, height), TDrawHelper.sTitleBarRect[1], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X + size.X - TDrawHelper.sTitleBarRect[2].Width, leftTop.Y, TDrawHelper.sTitleBarRect[2].Width, height), TDrawHelper.sTitleBarRect[2], color);
             // The decoration piece is placed 80 px right of the bar's middle. Cubing alpha makes
             // it fade faster than the bar itself, for example alpha 0.5 gives 0.125.
-            spriteBatch.Draw(skin, new Microsoft.Xna.Framework.Vector2(leftTop.X + size.X / 2 + 80, leftTop.Y), TDrawHelper.sTitleBarRect[3], new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, alpha * alpha * alpha));
+            spriteBatch.Draw(skin, new Vector2(leftTop.X + size.X / 2 + 80, leftTop.Y), TDrawHelper.sTitleBarRect[3], new Color(Color.White, alpha * alpha * alpha));
             
             if (text.Length > 0)
             {
                 // The text starts 20 px inside the end of the left cap, so it overlaps the cap's
                 // right edge.
-                spriteBatch.DrawString(font, text, new Microsoft.Xna.Framework.Vector2(leftTop.X + TDrawHelper.sTitleBarRect[0].Width - 20, leftTop.Y + 20), fontColor);
+                spriteBatch.DrawString(font, text, new Vector2(leftTop.X + TDrawHelper.sTitleBarRect[0].Width - 20, leftTop.Y + 20), fontColor);
             }
         }
         
@@ -212,17 +217,17 @@ namespace Bowling.Game
         /// <param name="leftTop"></param>
         /// <param name="size"></param>
         /// <param name="color"></param>
-        public static void DrawBar(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, TRect.TRectsType rectType, ref Microsoft.Xna.Framework.Point leftTop, ref Microsoft.Xna.Framework.Point size, Microsoft.Xna.Framework.Graphics.Color color)
+        public static void DrawBar(SpriteBatch spriteBatch, Texture2D skin, TRect.TRectsType rectType, ref Point leftTop, ref Point size, Color color)
         {
-            Microsoft.Xna.Framework.Rectangle dstRectL = new Microsoft.Xna.Framework.Rectangle(leftTop.X, leftTop.Y, TRect.sRects[(int)rectType][0].Width, size.Y);
+            Rectangle dstRectL = new Rectangle(leftTop.X, leftTop.Y, TRect.sRects[(int)rectType][0].Width, size.Y);
             spriteBatch.Draw(skin, dstRectL, TRect.sRects[(int)rectType][0], color);
             
-            Microsoft.Xna.Framework.Rectangle dstRectR = new Microsoft.Xna.Framework.Rectangle(leftTop.X + size.X - TRect.sRects[(int)rectType][2].Width, leftTop.Y, TRect.sRects[(int)rectType][2].Width, size.Y);
+            Rectangle dstRectR = new Rectangle(leftTop.X + size.X - TRect.sRects[(int)rectType][2].Width, leftTop.Y, TRect.sRects[(int)rectType][2].Width, size.Y);
             spriteBatch.Draw(skin, dstRectR, TRect.sRects[(int)rectType][2], color);
 
             // The centre width is size.X minus both cap widths and must not go negative, so size.X
             // should be at least the sum of the two caps.
-            Microsoft.Xna.Framework.Rectangle dstRectCenter = new Microsoft.Xna.Framework.Rectangle(leftTop.X + TRect.sRects[(int)rectType][0].Width, leftTop.Y, size.X - TRect.sRects[(int)rectType][0].Width - TRect.sRects[(int)rectType][2].Width, size.Y);
+            Rectangle dstRectCenter = new Rectangle(leftTop.X + TRect.sRects[(int)rectType][0].Width, leftTop.Y, size.X - TRect.sRects[(int)rectType][0].Width - TRect.sRects[(int)rectType][2].Width, size.Y);
             spriteBatch.Draw(skin, dstRectCenter, TRect.sRects[(int)rectType][1], color);
         }
 
@@ -234,19 +239,19 @@ namespace Bowling.Game
         /// <param name="center"></param>
         /// <param name="color"></param>
         /// <param name="number"></param>
-        public static void DrawNumberBig(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Vector2 center, Microsoft.Xna.Framework.Graphics.Color color, int number)
+        public static void DrawNumberBig(SpriteBatch spriteBatch, Texture2D skin, Vector2 center, Color color, int number)
         {
             // The digits come from the invariant decimal string. A negative number would make
             // int.Parse fail on "-".
-            string text = number.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            string text = number.ToString(CultureInfo.InvariantCulture);
             float halfTextLen = text.Length * 0.5f;
             float width = 63f;
             // Centres the row on center.X with 63 px per digit. For 3 digits the start is center.X
             // - 94.5. The fixed 45 px rise roughly centres it vertically.
-            Microsoft.Xna.Framework.Vector2 lt = new Microsoft.Xna.Framework.Vector2(center.X - halfTextLen * width, center.Y - 45f);
+            Vector2 lt = new Vector2(center.X - halfTextLen * width, center.Y - 45f);
             for (int i = 0; i < text.Length; i++)
             {
-                DrawSingleDigitBigNumber(spriteBatch, skin, new Microsoft.Xna.Framework.Vector2(lt.X + (float)i * width, lt.Y), color, int.Parse(text.Substring(i, 1), System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
+                DrawSingleDigitBigNumber(spriteBatch, skin, new Vector2(lt.X + (float)i * width, lt.Y), color, int.Parse(text.Substring(i, 1), CultureInfo.InvariantCulture.NumberFormat));
             }
         }
 
@@ -258,7 +263,7 @@ namespace Bowling.Game
         /// <param name="leftTop"></param>
         /// <param name="color"></param>
         /// <param name="number"></param>
-        public static void DrawSingleDigitBigNumber(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Vector2 leftTop, Microsoft.Xna.Framework.Graphics.Color color, int number)
+        public static void DrawSingleDigitBigNumber(SpriteBatch spriteBatch, Texture2D skin, Vector2 leftTop, Color color, int number)
         {
             // number indexes sBigNumberRects directly, so it must lie in 0 to 9.
             spriteBatch.Draw(skin, leftTop, TRect.sBigNumberRects[number], color);
@@ -272,17 +277,17 @@ namespace Bowling.Game
         /// <param name="center"></param>
         /// <param name="color"></param>
         /// <param name="number"></param>
-        public static void DrawNumberSmall(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Vector2 center, Microsoft.Xna.Framework.Graphics.Color color, int number)
+        public static void DrawNumberSmall(SpriteBatch spriteBatch, Texture2D skin, Vector2 center, Color color, int number)
         {
-            string text = number.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            string text = number.ToString(CultureInfo.InvariantCulture);
             float haldTextLen = text.Length * 0.5f;
             float width = 48f;
             // This is the same centring as DrawNumberBig but with 48 px digits, and it keeps the
             // same 45 px vertical rise.
-            Microsoft.Xna.Framework.Vector2 lt = new Microsoft.Xna.Framework.Vector2(center.X - haldTextLen * width, center.Y - 45f);
+            Vector2 lt = new Vector2(center.X - haldTextLen * width, center.Y - 45f);
             for (int i = 0; i < text.Length; i++)
             {
-                DrawSingleDigitSmallNumber(spriteBatch, skin, new Microsoft.Xna.Framework.Vector2(lt.X + (float)i * width, lt.Y), color, int.Parse(text.Substring(i, 1), System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
+                DrawSingleDigitSmallNumber(spriteBatch, skin, new Vector2(lt.X + (float)i * width, lt.Y), color, int.Parse(text.Substring(i, 1), CultureInfo.InvariantCulture.NumberFormat));
             }
         }
 
@@ -294,7 +299,7 @@ namespace Bowling.Game
         /// <param name="leftTop"></param>
         /// <param name="color"></param>
         /// <param name="number"></param>
-        public static void DrawSingleDigitSmallNumber(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.Texture2D skin, Microsoft.Xna.Framework.Vector2 leftTop, Microsoft.Xna.Framework.Graphics.Color color, int number)
+        public static void DrawSingleDigitSmallNumber(SpriteBatch spriteBatch, Texture2D skin, Vector2 leftTop, Color color, int number)
         {
             // number indexes sSmallNumberRects directly, so it must lie in 0 to 9.
             spriteBatch.Draw(skin, leftTop, TRect.sSmallNumberRects[number], color);
@@ -308,24 +313,24 @@ namespace Bowling.Game
         /// <param name="leftTop"></param>
         /// <param name="offset"></param>
         /// <param name="text"></param>
-        public static void DrawFont(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch, Microsoft.Xna.Framework.Graphics.SpriteFont font, Microsoft.Xna.Framework.Vector2 leftTop, float offset, string text)
+        public static void DrawFont(SpriteBatch spriteBatch, SpriteFont font, Vector2 leftTop, float offset, string text)
         {
-            spriteBatch.DrawString(font, text, new Microsoft.Xna.Framework.Vector2(leftTop.X - offset, leftTop.Y - offset), Microsoft.Xna.Framework.Graphics.Color.Black);
-            spriteBatch.DrawString(font, text, new Microsoft.Xna.Framework.Vector2(leftTop.X + offset, leftTop.Y - offset), Microsoft.Xna.Framework.Graphics.Color.Black);
-            spriteBatch.DrawString(font, text, new Microsoft.Xna.Framework.Vector2(leftTop.X - offset, leftTop.Y + offset), Microsoft.Xna.Framework.Graphics.Color.Black);
-            spriteBatch.DrawString(font, text, new Microsoft.Xna.Framework.Vector2(leftTop.X + offset, leftTop.Y + offset), Microsoft.Xna.Framework.Graphics.Color.Black);
-            spriteBatch.DrawString(font, text, leftTop, Microsoft.Xna.Framework.Graphics.Color.White);
+            spriteBatch.DrawString(font, text, new Vector2(leftTop.X - offset, leftTop.Y - offset), Color.Black);
+            spriteBatch.DrawString(font, text, new Vector2(leftTop.X + offset, leftTop.Y - offset), Color.Black);
+            spriteBatch.DrawString(font, text, new Vector2(leftTop.X - offset, leftTop.Y + offset), Color.Black);
+            spriteBatch.DrawString(font, text, new Vector2(leftTop.X + offset, leftTop.Y + offset), Color.Black);
+            spriteBatch.DrawString(font, text, leftTop, Color.White);
         }
 
         /// <summary>
         /// Source rects of the title bar: left cap, centre, right cap, and decoration. All are 90
         /// px tall to match the fixed draw height.
         /// </summary>
-        static Microsoft.Xna.Framework.Rectangle[] sTitleBarRect = new Microsoft.Xna.Framework.Rectangle[]{
-						new Microsoft.Xna.Framework.Rectangle(13, 12, 160, 90), 
-						new Microsoft.Xna.Framework.Rectangle(163, 12, 30, 90), 
-						new Microsoft.Xna.Framework.Rectangle(344, 12, 30, 90), 
-						new Microsoft.Xna.Framework.Rectangle(248, 12, 30, 90)};
+        static Rectangle[] sTitleBarRect = new Rectangle[]{
+						new Rectangle(13, 12, 160, 90), 
+						new Rectangle(163, 12, 30, 90), 
+						new Rectangle(344, 12, 30, 90), 
+						new Rectangle(248, 12, 30, 90)};
 
     }
 }
