@@ -65,26 +65,26 @@ namespace Bowling.Game
             Color fontColor = new Color(Color.Black, alpha);
             // The player's colour swatch sits 20 px left of the name plate and is tinted with
             // controller.Color at the shared alpha.
-            spriteBatch.Draw(skin, new Rectangle(leftTop.X - 20, leftTop.Y + 28, 50, 46), TRect.sRect[44], new Color(controller.Color, alpha));
-            spriteBatch.Draw(skin, new Vector2(leftTop.X, leftTop.Y), TRect.sRect[1], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X - 20, leftTop.Y + 28, 50, 46), TRect.sRect[(int)TRect.TRectType.WhiteRect], new Color(controller.Color, alpha));
+            spriteBatch.Draw(skin, new Vector2(leftTop.X, leftTop.Y), TRect.sRect[(int)TRect.TRectType.RoundRect], color);
             // At most four characters of the name are shown. Math.Min keeps Substring in range for
             // names shorter than four, and an empty name draws nothing.
             int mojiCount = Math.Min(4, controller.Name.Length);
-            string str = controller.Name.Substring(0, mojiCount);
-            Vector2 num = font.MeasureString(str);
+            string shownName = controller.Name.Substring(0, mojiCount);
+            Vector2 nameSize = font.MeasureString(shownName);
             // Centres the clipped name on x = 53 within the name plate, using the measured string
             // width.
-            spriteBatch.DrawString(font, str, new Vector2(leftTop.X + 53 - num.X / 2, leftTop.Y + 27), fontColor);
+            spriteBatch.DrawString(font, shownName, new Vector2(leftTop.X + 53 - nameSize.X / 2, leftTop.Y + 27), fontColor);
             // The ten score cells start right after the name plate. leftTop is a by-value Point,
             // so the caller's value is not changed.
-            leftTop.X += TRect.sRect[1].Width;
+            leftTop.X += TRect.sRect[(int)TRect.TRectType.RoundRect].Width;
             TScoreCalculator score = controller.Score;
             // 82 px per frame matches the stride in DrawFrameNumbers (104 - 22), keeping score
             // cells aligned under the frame numbers.
             int spaces = 82;
             for (int i = 0; i < 10; ++i)
             {
-                TDrawHelper.DrawScoreBig(spriteBatch, skin, font, new Vector2(leftTop.X + i * spaces, leftTop.Y), score, i, color);
+                DrawScoreBig(spriteBatch, skin, font, new Vector2(leftTop.X + i * spaces, leftTop.Y), score, i, color);
             }
         }
         
@@ -100,7 +100,7 @@ namespace Bowling.Game
         /// <param name="color"></param>
         public static void DrawScoreBig(SpriteBatch spriteBath, Texture2D skin, SpriteFont font, Vector2 leftTop, TScoreCalculator score, int frameIndex, Color color)
         {
-            spriteBath.Draw(skin, leftTop, TRect.sRect[2], color);
+            spriteBath.Draw(skin, leftTop, TRect.sRect[(int)TRect.TRectType.BigScoreBoard], color);
             // The tenth frame is the only one that can hold three rolls, so it has three marks 25
             // px apart (x = 10, 35, 60) instead of the two-slot layout.
             if (frameIndex == 9)
@@ -108,26 +108,25 @@ namespace Bowling.Game
                 int spaces = 25;
                 for (int j = 0; j < 3; ++j)
                 {
-                    string str = string.Empty;
+                    string mark = string.Empty;
                     TScoreCalculator.TScoreType scoreType = score.GetScoreType(frameIndex, j);
                     if (scoreType == TScoreCalculator.TScoreType.Strike)
                     {
-                        str = "X";
+                        mark = "X";
                     }
                     else if (scoreType == TScoreCalculator.TScoreType.Spare)
                     {
-                        str = "/";
+                        mark = "/";
                     }
                     else if (scoreType == TScoreCalculator.TScoreType.Number)
                     {
-                        int num = score.GetScore(frameIndex, j);
-                        str = num.ToString(CultureInfo.InvariantCulture.NumberFormat);
+                        mark = score.GetScore(frameIndex, j).ToString(CultureInfo.InvariantCulture.NumberFormat);
                     }
                     // An empty string means the roll type was none of Strike, Spare or Number, so
                     // that slot is left blank.
-                    if (str.Length > 0)
+                    if (mark.Length > 0)
                     {
-                        spriteBath.DrawString(font, str, leftTop + new Vector2(10 + j * spaces, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
+                        spriteBath.DrawString(font, mark, leftTop + new Vector2(10 + j * spaces, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
                     }
                 }
                 // The tenth-frame total is shown only once HasNextScore is false. The return skips
@@ -145,20 +144,19 @@ namespace Bowling.Game
                 if (score.GetScoreType(frameIndex, 0) == TScoreCalculator.TScoreType.Number)
                 {
                     spriteBath.DrawString(font, score.GetScore(frameIndex, 0).ToString(CultureInfo.InvariantCulture.NumberFormat), leftTop + new Vector2(36, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
-                    string str2 = string.Empty;
-                    TScoreCalculator.TScoreType scoreType2 = score.GetScoreType(frameIndex, 1);
-                    if (scoreType2 == TScoreCalculator.TScoreType.Spare)
+                    string secondMark = string.Empty;
+                    TScoreCalculator.TScoreType secondScoreType = score.GetScoreType(frameIndex, 1);
+                    if (secondScoreType == TScoreCalculator.TScoreType.Spare)
                     {
-                        str2 = "/";
+                        secondMark = "/";
                     }
-                    else if (scoreType2 == TScoreCalculator.TScoreType.Number)
+                    else if (secondScoreType == TScoreCalculator.TScoreType.Number)
                     {
-                        int num2 = score.GetScore(frameIndex, 1);
-                        str2 = num2.ToString(CultureInfo.InvariantCulture.NumberFormat);
+                        secondMark = score.GetScore(frameIndex, 1).ToString(CultureInfo.InvariantCulture.NumberFormat);
                     }
-                    if (str2.Length > 0)
+                    if (secondMark.Length > 0)
                     {
-                        spriteBath.DrawString(font, str2, leftTop + new Vector2(62, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
+                        spriteBath.DrawString(font, secondMark, leftTop + new Vector2(62, 20), color, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0f);
                     }
                 }
                 else if (score.GetScoreType(frameIndex, 0) == TScoreCalculator.TScoreType.Strike)
@@ -191,20 +189,20 @@ namespace Bowling.Game
 
             // The height is fixed at 90, matching the source rects, so size.Y is not used here.
             int height = 90;
-            spriteBatch.Draw(skin, new Rectangle(leftTop.X, leftTop.Y, TDrawHelper.sTitleBarRect[0].Width, height), TDrawHelper.sTitleBarRect[0], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X, leftTop.Y, sTitleBarRect[0].Width, height), sTitleBarRect[0], color);
             // The centre piece is stretched to fill size.X minus both caps. With the 160 px left
             // cap and the 30 px right cap, size.X below 190 gives a negative width.
-            spriteBatch.Draw(skin, new Rectangle(leftTop.X + TDrawHelper.sTitleBarRect[0].Width, leftTop.Y, size.X - TDrawHelper.sTitleBarRect[0].Width - TDrawHelper.sTitleBarRect[2].Width, height), TDrawHelper.sTitleBarRect[1], color);
-            spriteBatch.Draw(skin, new Rectangle(leftTop.X + size.X - TDrawHelper.sTitleBarRect[2].Width, leftTop.Y, TDrawHelper.sTitleBarRect[2].Width, height), TDrawHelper.sTitleBarRect[2], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X + sTitleBarRect[0].Width, leftTop.Y, size.X - sTitleBarRect[0].Width - sTitleBarRect[2].Width, height), sTitleBarRect[1], color);
+            spriteBatch.Draw(skin, new Rectangle(leftTop.X + size.X - sTitleBarRect[2].Width, leftTop.Y, sTitleBarRect[2].Width, height), sTitleBarRect[2], color);
             // The decoration piece is placed 80 px right of the bar's middle. Cubing alpha makes
             // it fade faster than the bar itself, for example alpha 0.5 gives 0.125.
-            spriteBatch.Draw(skin, new Vector2(leftTop.X + size.X / 2 + 80, leftTop.Y), TDrawHelper.sTitleBarRect[3], new Color(Color.White, alpha * alpha * alpha));
+            spriteBatch.Draw(skin, new Vector2(leftTop.X + size.X / 2 + 80, leftTop.Y), sTitleBarRect[3], new Color(Color.White, alpha * alpha * alpha));
             
             if (text.Length > 0)
             {
                 // The text starts 20 px inside the end of the left cap, so it overlaps the cap's
                 // right edge.
-                spriteBatch.DrawString(font, text, new Vector2(leftTop.X + TDrawHelper.sTitleBarRect[0].Width - 20, leftTop.Y + 20), fontColor);
+                spriteBatch.DrawString(font, text, new Vector2(leftTop.X + sTitleBarRect[0].Width - 20, leftTop.Y + 20), fontColor);
             }
         }
         
@@ -251,7 +249,7 @@ namespace Bowling.Game
             Vector2 lt = new Vector2(center.X - halfTextLen * width, center.Y - 45f);
             for (int i = 0; i < text.Length; i++)
             {
-                DrawSingleDigitBigNumber(spriteBatch, skin, new Vector2(lt.X + (float)i * width, lt.Y), color, int.Parse(text.Substring(i, 1), CultureInfo.InvariantCulture.NumberFormat));
+                DrawSingleDigitBigNumber(spriteBatch, skin, new Vector2(lt.X + i * width, lt.Y), color, int.Parse(text.Substring(i, 1), CultureInfo.InvariantCulture.NumberFormat));
             }
         }
 
@@ -287,7 +285,7 @@ namespace Bowling.Game
             Vector2 lt = new Vector2(center.X - haldTextLen * width, center.Y - 45f);
             for (int i = 0; i < text.Length; i++)
             {
-                DrawSingleDigitSmallNumber(spriteBatch, skin, new Vector2(lt.X + (float)i * width, lt.Y), color, int.Parse(text.Substring(i, 1), CultureInfo.InvariantCulture.NumberFormat));
+                DrawSingleDigitSmallNumber(spriteBatch, skin, new Vector2(lt.X + i * width, lt.Y), color, int.Parse(text.Substring(i, 1), CultureInfo.InvariantCulture.NumberFormat));
             }
         }
 
