@@ -122,7 +122,7 @@ namespace Bowling.Game
 			SpriteBatch spriteBath = BaseGame.SpriteBatch;
 			spriteBath.Begin();
 			spriteBath.Draw(mBackgroundTexture, Vector2.Zero, Color.White);
-			spriteBath.Draw(mInterfaceTexture, mFrameDestRect, TRect.sRect[20], Color.White);
+			spriteBath.Draw(mInterfaceTexture, mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], Color.White);
 			DrawTitleBar(spriteBath);
 			DrawScores(spriteBath);
 			spriteBath.End();
