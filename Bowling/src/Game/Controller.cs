@@ -51,8 +51,8 @@ namespace Bowling.Game
         private Color mColor;
         private TScoreCalculator mScore;
         private static int sControllerCount = 0;
-        private TMaterial mMaterial;
-        private TMaterial mMaterial2;
+        private TMaterial mArrowMaterial;
+        private TMaterial mChamferMaterial;
 
         private Random mRandom;
 
@@ -71,7 +71,7 @@ namespace Bowling.Game
             arrowModel.SetMaterial(baseGame.MaterialManager, modelPath);
             arrowModel.Materials[0].DiffuseColor = color;
             mColor = color;
-            mMaterial = arrowModel.Materials[0];
+            mArrowMaterial = arrowModel.Materials[0];
 
             mIndicator = baseGame.SceneManager.CreateSceneNode("");
             mIndicator.AddEntity(arrowModel);
@@ -82,8 +82,8 @@ namespace Bowling.Game
             // The chamfer is placed 100 units ahead of the arrow on the local forward axis, so it
             // turns along with the indicator node.
             chanferModel.LocalTransform = Matrix.CreateTranslation(Vector3.Forward * 100);
-            mMaterial2 = chanferModel.Materials[0];
-            mMaterial2.DiffuseColor = color;
+            mChamferMaterial = chanferModel.Materials[0];
+            mChamferMaterial.DiffuseColor = color;
 
             mIndicator.AddEntity(chanferModel);
 
@@ -141,15 +141,15 @@ namespace Bowling.Game
             mIndicator.Rotation = rotationMatrix;
 
             // Power & Hook
-            float parameter = dt;
+            float hookDelta = dt;
             if (mIsHookLeft)
             {
-                mHook -= parameter;
+                mHook -= hookDelta;
             }
             
             if (mIsHookRight)
             {
-                mHook += parameter;
+                mHook += hookDelta;
             }
             mHook = MathHelper.Clamp(mHook, -sMaxHook, sMaxHook);
 
@@ -216,8 +216,8 @@ namespace Bowling.Game
             mThrowYaw = ((float)mRandom.NextDouble() - 0.5f) / 10.0f;
             mIsEnabled = true;
             mIndicator.Visible = true;
-            mMaterial.DiffuseColor = mColor;
-            mMaterial2.DiffuseColor = mColor;
+            mArrowMaterial.DiffuseColor = mColor;
+            mChamferMaterial.DiffuseColor = mColor;
 
             mIsPowerStarted = false;
             mIsPowerPressed = false;
