@@ -160,7 +160,7 @@ namespace Bowling.Game
 
             if (mIsPowerPressed)
             {
-                float diffFromMax = (float)Math.Abs(mPower - 1.0f);
+                float diffFromMax = Math.Abs(mPower - 1.0f);
                 // Power grows at a rate of cos(|power - 1|). The rate is 1 at power 1 and falls to
                 // about 0.54 at power 0 and at power 2, so the sweep is fastest around the middle.
                 mPower += dt * (float)Math.Cos(diffFromMax);
@@ -177,7 +177,7 @@ namespace Bowling.Game
                 // throws as 0. Holding past the peak weakens the throw.
                 if (mPower > 1)
                 {
-                    power = 1.0f - (float)Math.Abs(mPower - 1.0f);
+                    power = 1.0f - Math.Abs(mPower - 1.0f);
                 }
 
                 mGameState.ThrowBall(mThrowPosition, mThrowDirection, power, mHook);
