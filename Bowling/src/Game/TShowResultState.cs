@@ -107,7 +107,7 @@ namespace Bowling.Game
             spriteBatch.Draw(skin, new Vector2(center.X - 100, center.Y - 180), TRect.sRect[(int)TRect.TRectType.TotalScore], whiteColor);
             TScoreCalculator scoreCalculator = mGameState.ActiveController.Score;
             int score = scoreCalculator.Frames[scoreCalculator.Frames.Length - 1].TotalScore;
-            TDrawHelper.DrawNumberBig(spriteBatch, skin, new Vector2((float)center.X, (float)center.Y - 80), whiteColor, score);
+            TDrawHelper.DrawNumberBig(spriteBatch, skin, new Vector2(center.X, center.Y - 80), whiteColor, score);
 
             // draw new Record Logo
             if (mIsNewRecord)
