@@ -38,7 +38,7 @@ namespace Bowling
 		/// </summary>
 		protected override void Initialize()
 		{
-			// The base setup has to run first, presumably so mGameStateManager exists before the
+			// The base setup has to run first, so that mGameStateManager exists before the
 			// title state is set.
 			base.Initialize();
 			// Start with title
