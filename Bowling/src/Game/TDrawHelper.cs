@@ -245,7 +245,7 @@ namespace Bowling.Game
             float halfTextLen = text.Length * 0.5f;
             float width = 63f;
             // Centres the row on center.X with 63 px per digit. For 3 digits the start is center.X
-            // - 94.5. The fixed 45 px rise roughly centres it vertically.
+            // - 94.5. The fixed 45 px rise centres the 90 px digits vertically.
             Vector2 lt = new Vector2(center.X - halfTextLen * width, center.Y - 45f);
             for (int i = 0; i < text.Length; i++)
             {
