@@ -27,8 +27,8 @@ namespace Bowling.Game
 		public TEnterNameLayout(TGUIManager guiManager, Point leftTop)
 		{
 			mGuiManager = guiManager;
-			mGuiManager.AddButtonBound(mSmallRoundRectName, new Rectangle[] { TRect.sRect[19] });
-			mGuiManager.AddButtonBound("WhiteBar", TRect.sRects[3]);
+			mGuiManager.AddButtonBound(mSmallRoundRectName, new Rectangle[] { TRect.sRect[(int)TRect.TRectType.SmallRoundRect] });
+			mGuiManager.AddButtonBound("WhiteBar", TRect.sRects[(int)TRect.TRectsType.WhiteBar]);
 			mLeftTop = leftTop;
 			mCurrentName = new StringBuilder();
 			Init();
@@ -85,13 +85,13 @@ namespace Bowling.Game
 			int caplockWidth = 200;
 			// The bar is drawn 7 pixels above the row top, so it overlaps the row above slightly;
 			// Caps Lock is 200 wide and Space starts 5 pixels after it.
-			TButton button = new TButton(mGuiManager, "WhiteBar", new Rectangle(leftTop.X, leftTop.Y-7, caplockWidth, buttonSize.Y), 0, "Caps Lock");
+			TButton button = new TButton(mGuiManager, "WhiteBar", new Rectangle(leftTop.X, leftTop.Y-7, caplockWidth, buttonSize.Y), (int)TBaseGame.ESkinEnum.InterfaceExport, "Caps Lock");
 			SetupButtonColor(button);
 			button.PressEvent += OnCapsLockPressed;
 			buttonGroup.AddButton(button);
 			
 			int spaceWidth = 300;
-			button = new TButton(mGuiManager, "WhiteBar", new Rectangle(leftTop.X+caplockWidth+5, leftTop.Y-7, spaceWidth, buttonSize.Y), 0, "Space");
+			button = new TButton(mGuiManager, "WhiteBar", new Rectangle(leftTop.X+caplockWidth+5, leftTop.Y-7, spaceWidth, buttonSize.Y), (int)TBaseGame.ESkinEnum.InterfaceExport, "Space");
 			SetupButtonColor(button);
 			button.PressEvent += OnSpacePressed;
 			buttonGroup.AddButton(button);
@@ -208,7 +208,7 @@ namespace Bowling.Game
 		public void Draw(float dt, SpriteBatch spriteBatch)
 		{
 			SpriteFont font = mGuiManager.Font;
-			Texture2D tex = mGuiManager.GetSkin(0);
+			Texture2D tex = mGuiManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
 			Vector2 pos = new Vector2(mLeftTop.X+10, mLeftTop.Y-60);
 			
 			spriteBatch.DrawString(font, mCurrentName, new Vector2(pos.X, pos.Y), Color.White);
@@ -234,10 +234,10 @@ namespace Bowling.Game
 			
 			// Button hints
 			spriteBatch.DrawString(font, "Press      Start to confirm", new Vector2(pos.X, pos.Y+300), Color.White);
-			spriteBatch.Draw(tex, new Vector2(pos.X+80, pos.Y+290), TRect.sRect[34], Color.White);
-			spriteBatch.Draw(tex, new Vector2(pos.X, pos.Y+340), TRect.sRect[26], Color.White);
+			spriteBatch.Draw(tex, new Vector2(pos.X+80, pos.Y+290), TRect.sRect[(int)TRect.TRectType.ButtonStart], Color.White);
+			spriteBatch.Draw(tex, new Vector2(pos.X, pos.Y+340), TRect.sRect[(int)TRect.TRectType.ButtonX], Color.White);
 			spriteBatch.DrawString(font, "Delete", new Vector2(pos.X+60, pos.Y+345), Color.White);
-			spriteBatch.Draw(tex, new Vector2(pos.X+200, pos.Y+340), TRect.sRect[24], Color.White);
+			spriteBatch.Draw(tex, new Vector2(pos.X+200, pos.Y+340), TRect.sRect[(int)TRect.TRectType.ButtonA], Color.White);
 			spriteBatch.DrawString(font, "Select", new Vector2(pos.X+260, pos.Y+345), Color.White);
 		}
 		

@@ -94,7 +94,7 @@ namespace Bowling.Game
             spriteBatch.Begin();
 
             spriteBatch.Draw(mBackgroundTexture, Vector2.Zero, Color.White);
-            spriteBatch.Draw(GUIManager.GetSkin(0), mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], Color.Black);
+            spriteBatch.Draw(GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport), mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], Color.Black);
 
             mEnterNameLayout.Draw(dt, spriteBatch);
 

@@ -130,13 +130,13 @@ namespace Bowling.Game
                             ToNextState();
                             // The cue plays after the state change is requested, so the sound
                             // keeps playing during the transition.
-                            TAudioManager.PlayCue2D(TempData.SoundName[1]);
+                            TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Confirm]);
                         }
 
                         if (inputManager.HasButtonPressedForAll(Buttons.B))
                         {
                             ToPreviousState();
-                            TAudioManager.PlayCue2D(TempData.SoundName[2]);
+                            TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Cancel]);
                         }
                     }
                     else
@@ -144,13 +144,13 @@ namespace Bowling.Game
                         if (inputManager.HasKeyPressed(Keys.P))
                         {
                             ToNextState();
-                            TAudioManager.PlayCue2D(TempData.SoundName[1]);
+                            TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Confirm]);
                         }
 
                         if (inputManager.HasKeyPressed(Keys.Escape))
                         {
                             ToPreviousState();
-                            TAudioManager.PlayCue2D(TempData.SoundName[2]);
+                            TAudioManager.PlayCue2D(TempData.SoundName[(int)TempData.SoundType.Cancel]);
                         }
                     }
                 }
@@ -210,13 +210,13 @@ namespace Bowling.Game
 
             var spriteBatch = BaseGame.SpriteBatch;
             var font = GUIManager.Font;
-            var skin = GUIManager.GetSkin(0);
+            var skin = GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
 
             spriteBatch.Begin();
 
             spriteBatch.Draw(mBackgroundTexture, Vector2.Zero, Color.White);
 
-            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[20], Color.Black);
+            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], Color.Black);
 
             TDrawHelper.DrawTitleBar(
                 spriteBatch, skin, font,
@@ -248,15 +248,15 @@ namespace Bowling.Game
 
                 // Draw button.
                 spriteBatch.Draw(skin, 
-                    new Vector2(mCenter.X - 158, mCenter.Y - 5), TRect.sRect[27], Color.White);
+                    new Vector2(mCenter.X - 158, mCenter.Y - 5), TRect.sRect[(int)TRect.TRectType.ButtonY], Color.White);
             }
             else
             {
                 if (!mEnterNameLayout.IsActive)
                 {
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X - 340, mCenter.Y - 215), TRect.sRect[29], Color.White);
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X - 50, mCenter.Y - 215), TRect.sRect[30], Color.White);
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 170, mCenter.Y - 215), TRect.sRect[31], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X - 340, mCenter.Y - 215), TRect.sRect[(int)TRect.TRectType.PlayerNumber], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X - 50, mCenter.Y - 215), TRect.sRect[(int)TRect.TRectType.Name], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 170, mCenter.Y - 215), TRect.sRect[(int)TRect.TRectType.ControlNumber], Color.White);
 
                     var size = new Point(100, 50);
                     var startY2 = mCenter.Y - 170;
@@ -267,7 +267,7 @@ namespace Bowling.Game
                         var pos = new Point(mCenter.X - 320, startY2 + i * size.Y);
                         spriteBatch.Draw(skin, new Rectangle(
                             pos.X + size.X - 14, pos.Y + 9, 20, size.Y - 22), 
-                            TRect.sRect[44], TempData.PlayerColor[i]);
+                            TRect.sRect[(int)TRect.TRectType.WhiteRect], TempData.PlayerColor[i]);
                         TDrawHelper.DrawBar(spriteBatch, skin, TRect.TRectsType.WhiteBar, ref pos, ref size, Color.White);
                         spriteBatch.DrawString(font, (i + 1).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat),
                             new Vector2(pos.X + 40, pos.Y + 3), Color.Black);
@@ -275,19 +275,19 @@ namespace Bowling.Game
 
                     TDrawHelper.DrawFont(spriteBatch, font, new Vector2(mCenter.X - 400, mCenter.Y + 238), 2f, "Press     Start to Start Game");
 
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X - 316, mCenter.Y + 235), TRect.sRect[34], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X - 316, mCenter.Y + 235), TRect.sRect[(int)TRect.TRectType.ButtonStart], Color.White);
 
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 100, mCenter.Y + 230), TRect.sRect[24], Color.White);
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 150, mCenter.Y + 235), TRect.sRect[32], Color.White);
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 250, mCenter.Y + 230), TRect.sRect[25], Color.White);
-                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 300, mCenter.Y + 235), TRect.sRect[33], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 100, mCenter.Y + 230), TRect.sRect[(int)TRect.TRectType.ButtonA], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 150, mCenter.Y + 235), TRect.sRect[(int)TRect.TRectType.Select], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 250, mCenter.Y + 230), TRect.sRect[(int)TRect.TRectType.ButtonB], Color.White);
+                    spriteBatch.Draw(skin, new Vector2(mCenter.X + 300, mCenter.Y + 235), TRect.sRect[(int)TRect.TRectType.Back], Color.White);
 
                     // Pointer drawn 35 pixels left of whichever button has focus.
                     if (GUIManager.GUILayout.CurrentFocusButton != null)
                     {
                         var rect = GUIManager.GUILayout.CurrentFocusButton.DestRect;
                         spriteBatch.Draw(skin, new Vector2(
-                            rect.X - 35, rect.Y + 5), TRect.sRect[38], Color.White);
+                            rect.X - 35, rect.Y + 5), TRect.sRect[(int)TRect.TRectType.RightArrow], Color.White);
                     }
                 }
                 else
@@ -351,9 +351,9 @@ namespace Bowling.Game
             guiManager.AddSkin("Texture/InterfaceExport");
             guiManager.LoadFont("Arial");
 
-            guiManager.AddButtonBound("WhiteBowlingBar", TRect.sRects[0]);
-            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[1]);
-            guiManager.AddButtonBound("SmallBlackFrame", TRect.sRects[5]);
+            guiManager.AddButtonBound("WhiteBowlingBar", TRect.sRects[(int)TRect.TRectsType.WhiteBowlingBar]);
+            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[(int)TRect.TRectsType.BlackBowlingBar]);
+            guiManager.AddButtonBound("SmallBlackFrame", TRect.sRects[(int)TRect.TRectsType.SmallBlackFrame]);
 
             mLayout = new TGUILayout(guiManager);
 

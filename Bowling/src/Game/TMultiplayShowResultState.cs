@@ -113,7 +113,7 @@ namespace Bowling.Game
             float factor = mStateMachine.GetStateFactor();
 
             SpriteBatch spriteBatch = mGameState.BaseGame.SpriteBatch;
-            Texture2D skin = mGameState.GUIManager.GetSkin(0);
+            Texture2D skin = mGameState.GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
             SpriteFont font = mGameState.GUIManager.Font;
 
             Point center = mGameState.Center;
@@ -122,7 +122,7 @@ namespace Bowling.Game
             Color whiteColor = new Color(Color.White, factor);
             Color blackColor = new Color(Color.Black, factor);
 
-            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[20], blackColor);
+            spriteBatch.Draw(skin, mFrameDestRect, TRect.sRect[(int)TRect.TRectType.GraySquare], blackColor);
 
             TDrawHelper.DrawTitleBar(spriteBatch, skin, font, new Point(center.X - 400, center.Y - 280), new Point(800, 50), "", factor);
 
@@ -177,7 +177,7 @@ namespace Bowling.Game
                     spriteBatch.Draw(skin, new Vector2(center.X - 430, topLeft.Y + offsetY * 4 + 10), TRect.sRect[(int)TRect.TRectType.DownArrow], whiteColor);
                 }
 
-                spriteBatch.Draw(skin, new Vector2(center.X + 280, center.Y + 200), TRect.sRect[24], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X + 280, center.Y + 200), TRect.sRect[(int)TRect.TRectType.ButtonA], whiteColor);
 
                 spriteBatch.Draw(skin, new Vector2(center.X + 330, center.Y + 205), TRect.sRect[(int)TRect.TRectType.Next], whiteColor);
             }
@@ -219,15 +219,15 @@ namespace Bowling.Game
 
                 spriteBatch.Draw(skin, new Vector2(center.X - 300, top), TRect.sRect[(int)TRect.TRectType.ButtonX], whiteColor);
 
-                spriteBatch.Draw(skin, new Vector2(center.X - 250, top + 5), TRect.sRect[50], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X - 250, top + 5), TRect.sRect[(int)TRect.TRectType.BackToTitle], whiteColor);
 
-                spriteBatch.Draw(skin, new Vector2(center.X - 40, top), TRect.sRect[24], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X - 40, top), TRect.sRect[(int)TRect.TRectType.ButtonA], whiteColor);
 
-                spriteBatch.Draw(skin, new Vector2(center.X + 10, top + 5), TRect.sRect[49], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X + 10, top + 5), TRect.sRect[(int)TRect.TRectType.PlayAgain], whiteColor);
 
                 spriteBatch.Draw(skin, new Vector2(center.X + 200, top), TRect.sRect[(int)TRect.TRectType.ButtonB], whiteColor);
 
-                spriteBatch.Draw(skin, new Vector2(center.X + 250, top + 5), TRect.sRect[48], whiteColor);
+                spriteBatch.Draw(skin, new Vector2(center.X + 250, top + 5), TRect.sRect[(int)TRect.TRectType.ViewScoreTable], whiteColor);
             }
         }
 

@@ -96,7 +96,7 @@ namespace Bowling.Game
             // that fade.
             float stateFactor = mStateMachine.GetStateFactor();
             SpriteBatch spriteBatch = mGameState.BaseGame.SpriteBatch;
-            Texture2D skin = mGameState.GUIManager.GetSkin(0);
+            Texture2D skin = mGameState.GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
             SpriteFont font = mGameState.GUIManager.Font;
 
             Point center = mGameState.Center;

@@ -73,7 +73,7 @@ namespace Bowling.Game
             Point locate = new Point(mViewport.Width / 2, mViewport.Height / 2 - 5);
             Point backSize = new Point(500, 300);
             // Nine-slice panel of 500 by 300 with corners of 50: three rows of corner, edge,
-            // corner, drawn with the matching TRect.sRects[2] source rectangles. The middle cell
+            // corner, drawn with the matching Frame rectangles of TRect.sRects. The middle cell
             // is 400 by 200.
             mDescriptionRects = new Rectangle[]
             {
@@ -202,13 +202,13 @@ namespace Bowling.Game
             spriteBatch.Begin();
             for (int i = 0; i < mDescriptionRects.Length; i++)
             {
-                spriteBatch.Draw(GUIManager.GetSkin(0), mDescriptionRects[i], TRect.sRects[2][i], Color.White);
+                spriteBatch.Draw(GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport), mDescriptionRects[i], TRect.sRects[(int)TRect.TRectsType.Frame][i], Color.White);
             }
             spriteBatch.DrawString(GUIManager.Font, sDescriptions[mCurrentDescriptionIndex], mDescriptionLeftTop, Color.White, 0.0f, Vector2.Zero, 0.85f, SpriteEffects.None, 0.0f);
             // Index 4 is the credits text, which gets an extra image below it.
             if (mCurrentDescriptionIndex == 4)
             {
-                spriteBatch.Draw(GUIManager.GetSkin(0), new Rectangle((int)mDescriptionLeftTop.X + 85, (int)mDescriptionLeftTop.Y + 144, 100, 30), TRect.sRect[(int)TRect.TRectType.LinYuk], Color.White);
+                spriteBatch.Draw(GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport), new Rectangle((int)mDescriptionLeftTop.X + 85, (int)mDescriptionLeftTop.Y + 144, 100, 30), TRect.sRect[(int)TRect.TRectType.LinYuk], Color.White);
             }
             else if (mCurrentDescriptionIndex == 1 && Guide.IsTrialMode == true)
             {
@@ -265,8 +265,8 @@ namespace Bowling.Game
 
             guiManager.AddSkin("Texture/InterfaceExport");
 
-            guiManager.AddButtonBound("WhiteBowlingBar", TRect.sRects[0]);
-            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[1]);
+            guiManager.AddButtonBound("WhiteBowlingBar", TRect.sRects[(int)TRect.TRectsType.WhiteBowlingBar]);
+            guiManager.AddButtonBound("BlackBowlingBar", TRect.sRects[(int)TRect.TRectsType.BlackBowlingBar]);
 
             // Both layouts share one position, size and margin so the submenu takes the place of
             // the main menu.
