@@ -50,8 +50,8 @@ namespace Bowling.Game
 			buttonGroup.LeftTop = leftTop;
 			buttonGroup.ButtonDirection = TButtonDirection.Horizontal;
 			
-			string[] texts = {"q", "w", "e", "r", "t", "y", "u", "i", "o", "p"};
-			AddKeyButtons(buttonGroup, texts);
+			string[] topRowTexts = {"q", "w", "e", "r", "t", "y", "u", "i", "o", "p"};
+			AddKeyButtons(buttonGroup, topRowTexts);
 			
 			leftTop.Y += buttonSize.Y;
 			
@@ -62,8 +62,8 @@ namespace Bowling.Game
 			buttonGroup.LeftTop = leftTop;
 			buttonGroup.ButtonDirection = TButtonDirection.Horizontal;
 			
-			string[] texts2 = {"a", "s", "d", "f", "g", "h", "j", "k", "l"};
-			AddKeyButtons(buttonGroup, texts2);
+			string[] middleRowTexts = {"a", "s", "d", "f", "g", "h", "j", "k", "l"};
+			AddKeyButtons(buttonGroup, middleRowTexts);
 			
 			leftTop.Y += buttonSize.Y;
 			
@@ -74,8 +74,8 @@ namespace Bowling.Game
 			buttonGroup.LeftTop = leftTop;
 			buttonGroup.ButtonDirection = TButtonDirection.Horizontal;
 			
-			string[] texts3 = {"z", "x", "c", "v", "b", "n", "m", "."};
-			AddKeyButtons(buttonGroup, texts3);
+			string[] bottomRowTexts = {"z", "x", "c", "v", "b", "n", "m", "."};
+			AddKeyButtons(buttonGroup, bottomRowTexts);
 			
 			leftTop.Y += buttonSize.Y;
 			

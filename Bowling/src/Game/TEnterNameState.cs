@@ -43,10 +43,10 @@ namespace Bowling.Game
 
             // The frame is inset by a tenth of the viewport on every side, e.g. 1280x720 gives a
             // 1024x576 rectangle at (128,72).
-            Point frameSize = new Point(game.Viewport.Width / 10, game.Viewport.Height / 10);
-            mFrameDestRect = new Rectangle(frameSize.X, frameSize.Y,
-                                            game.Viewport.Width - frameSize.X * 2,
-                                            game.Viewport.Height - frameSize.Y * 2);
+            Point frameMargin = new Point(game.Viewport.Width / 10, game.Viewport.Height / 10);
+            mFrameDestRect = new Rectangle(frameMargin.X, frameMargin.Y,
+                                            game.Viewport.Width - frameMargin.X * 2,
+                                            game.Viewport.Height - frameMargin.Y * 2);
 
             SetupGUI();
 

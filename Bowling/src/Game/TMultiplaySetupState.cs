@@ -259,12 +259,12 @@ namespace Bowling.Game
                     spriteBatch.Draw(skin, new Vector2(mCenter.X + 170, mCenter.Y - 215), TRect.sRect[(int)TRect.TRectType.ControlNumber], Color.White);
 
                     var size = new Point(100, 50);
-                    var startY2 = mCenter.Y - 170;
+                    var startY = mCenter.Y - 170;
                     // Draws one numbered, coloured row per player. The 50-pixel pitch matches the
                     // button groups' height, so the rows line up with them.
                     for (int i = 0; i < TempData.PlayerNumber; ++i)
                     {
-                        var pos = new Point(mCenter.X - 320, startY2 + i * size.Y);
+                        var pos = new Point(mCenter.X - 320, startY + i * size.Y);
                         spriteBatch.Draw(skin, new Rectangle(
                             pos.X + size.X - 14, pos.Y + 9, 20, size.Y - 22), 
                             TRect.sRect[(int)TRect.TRectType.WhiteRect], TempData.PlayerColor[i]);
@@ -364,30 +364,30 @@ namespace Bowling.Game
             var nameButtonGroup = new TButtonGroup(guiManager);
             mLayout.AddButtonGroup(nameButtonGroup);
 
-            Point buttonSize1 = new Point(300, 50);
+            Point nameButtonSize = new Point(300, 50);
 
-            var buttonGroup1LeftTop = new Point(
-                mCenter.X - buttonSize1.X / 2, 
+            var nameGroupLeftTop = new Point(
+                mCenter.X - nameButtonSize.X / 2, 
                 mCenter.Y - 170);
 
-            nameButtonGroup.ButtonSize = buttonSize1;
-            nameButtonGroup.LeftTop = buttonGroup1LeftTop;
+            nameButtonGroup.ButtonSize = nameButtonSize;
+            nameButtonGroup.LeftTop = nameGroupLeftTop;
 
             var controllerButtonGroup = new TButtonGroup(guiManager);
             mLayout.AddButtonGroup(controllerButtonGroup);
 
-            Point buttonSize2 = new Point(100, 50);
+            Point controllerButtonSize = new Point(100, 50);
 
-            var buttonGroup2LeftTop = new Point(
+            var controllerGroupLeftTop = new Point(
                 mCenter.X + 200,
-                buttonGroup1LeftTop.Y);
+                nameGroupLeftTop.Y);
 
             // The controller column sits 200 pixels right of centre at the same top as the name
             // column, so row i of both groups refers to player i.
             controllerButtonGroup.ButtonSize = new Point(
-                buttonSize2.X,
-                buttonSize2.Y);
-            controllerButtonGroup.LeftTop = buttonGroup2LeftTop;
+                controllerButtonSize.X,
+                controllerButtonSize.Y);
+            controllerButtonGroup.LeftTop = controllerGroupLeftTop;
 
             for (int i = 0; i < TempData.PlayerNumber; ++i)
             {
@@ -412,10 +412,10 @@ namespace Bowling.Game
 
         void AddNameButton(TButtonGroup buttonGroup, int index)
         {
-            var username = buttonGroup.CreateButtonVertical("SmallBlackFrame", TempData.PlayerNames[index]);
-            SetupButtonColor(username);
-            username.PressEvent += OnNameButtonPressed;
-            username.UserIndex = index;
+            var nameButton = buttonGroup.CreateButtonVertical("SmallBlackFrame", TempData.PlayerNames[index]);
+            SetupButtonColor(nameButton);
+            nameButton.PressEvent += OnNameButtonPressed;
+            nameButton.UserIndex = index;
         }
 
         void AddControlButton(TButtonGroup buttonGroup, int index)

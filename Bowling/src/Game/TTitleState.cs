@@ -291,7 +291,7 @@ namespace Bowling.Game
                 AddMenuButton(buttonGroup, "Multi-Play", new TButton.TButtonPressEvent(OnMultiPlayPressed));
                 AddMenuButton(buttonGroup, "Score Ranking", new TButton.TButtonPressEvent(OnHighestScorePlayPressed));
                 AddMenuButton(buttonGroup, "Option", new TButton.TButtonPressEvent(OnOptionPressed));
-                AddMenuButton(buttonGroup, "Credits", new TButton.TButtonPressEvent(OnButtonPressed));
+                AddMenuButton(buttonGroup, "Credits", new TButton.TButtonPressEvent(OnCreditsPressed));
                 AddMenuButton(buttonGroup, "Exit", new TButton.TButtonPressEvent(OnExitPressed));
 
                 mMainMenuLayout.FocusButton(0, 0);
@@ -452,7 +452,7 @@ namespace Bowling.Game
             button.ButtonText = BaseGame.IsMusicEnabled ? "Disable Music" : "Enable Music";
         }
 
-        private void OnButtonPressed(TButton button, PlayerIndex playerIndex)
+        private void OnCreditsPressed(TButton button, PlayerIndex playerIndex)
         {
 
         }
