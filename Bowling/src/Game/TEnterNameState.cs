@@ -69,9 +69,7 @@ namespace Bowling.Game
 
                 ProcessGuiSound();
 
-                TInputManager inputManager = BaseGame.InputManager;
-
-                mEnterNameLayout.Update(dt, inputManager);
+                mEnterNameLayout.Update(dt, BaseGame.InputManager);
                 // Confirm can run on several frames while IsConfirmed stays set; mHasSaved keeps
                 // the table from being changed twice.
                 if (mEnterNameLayout.IsConfirmed)

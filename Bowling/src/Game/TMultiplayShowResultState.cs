@@ -507,7 +507,7 @@ namespace Bowling.Game
             }
         }
 
-        private void DrawChampion(SpriteBatch spriteBatch, SpriteFont font, Microsoft.Xna.Framework.Graphics.Texture2D skin,
+        private void DrawChampion(SpriteBatch spriteBatch, SpriteFont font, Texture2D skin,
             Point centerTop)
         {
             Color whiteColor = Color.White;
@@ -553,7 +553,7 @@ namespace Bowling.Game
             }
         }
 
-        private void DrawFirstRunner(SpriteBatch spriteBatch, SpriteFont font, Microsoft.Xna.Framework.Graphics.Texture2D skin,
+        private void DrawFirstRunner(SpriteBatch spriteBatch, SpriteFont font, Texture2D skin,
             Point centerTop)
         {
             // Both runner places can be empty, so this draws nothing in that case.
@@ -601,7 +601,7 @@ namespace Bowling.Game
             }
         }
 
-        private void DrawSecondRunner(SpriteBatch spriteBatch, SpriteFont font, Microsoft.Xna.Framework.Graphics.Texture2D skin,
+        private void DrawSecondRunner(SpriteBatch spriteBatch, SpriteFont font, Texture2D skin,
             Point centerTop)
         {
             if (mSecondRunners.Count < 1)

@@ -144,9 +144,7 @@ namespace Bowling.Game
             }
             else
             {
-                TInputManager inputManager = BaseGame.InputManager;
-
-                mHowToPlayShower.Update(dt, inputManager);
+                mHowToPlayShower.Update(dt, BaseGame.InputManager);
             }
 
         }
@@ -196,8 +194,7 @@ namespace Bowling.Game
 
         private void DrawDescription()
         {
-            TBaseGame baseGame = BaseGame;
-            SpriteBatch spriteBatch = baseGame.SpriteBatch;
+            SpriteBatch spriteBatch = BaseGame.SpriteBatch;
 
             spriteBatch.Begin();
             for (int i = 0; i < mDescriptionRects.Length; i++)
