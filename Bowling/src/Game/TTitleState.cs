@@ -335,8 +335,8 @@ namespace Bowling.Game
             GUIManager.GUILayout = mMainMenuLayout;
 
             mMainMenuLayout.FocusButton(0, 0);
-            // Returns the description panel to the focused button, since FocusButton may not raise
-            // the focus event.
+            // Returns the description panel to the focused button, since FocusButton raises no
+            // focus event for a button that already has focus.
             mCurrentDescriptionIndex = mMainMenuLayout.CurrentFocusButton.UserIndex;
         }
 
@@ -440,7 +440,7 @@ namespace Bowling.Game
             TBaseGame baseGame = BaseGame;
             baseGame.IsMusicEnabled = !baseGame.IsMusicEnabled;
 
-            // Disabling only clears the flag; no stop call is made here.
+            // Disabling stops the music in the IsMusicEnabled setter; enabling restarts it here.
             if (baseGame.IsMusicEnabled)
             {
                 BaseGame.PlayMusic(mMusicFileName);
