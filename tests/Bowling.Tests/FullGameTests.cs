@@ -131,7 +131,7 @@ namespace Bowling.Tests
             mRestore();
         }
 
-        // Job 14: a gutter game ends on the result screen; Enter with no record leads to the ranking.
+        // A gutter game ends on the result screen; Enter with no record leads to the ranking.
         [Fact]
         public void GutterGameShowsResultThenRanking()
         {
@@ -154,7 +154,7 @@ namespace Bowling.Tests
             Assert.True(screen.IndexOf("Ten Pin Bowling   Score Ranking #000000") > result);
         }
 
-        // Job 15: a record is named on the keyboard, saved to hs.sav and ranked, also in the next run.
+        // A record is named on the keyboard, saved to hs.sav and ranked, also in the next run.
         [Fact]
         public void RecordNameTypedOnKeyboardIsSavedAndRanked()
         {
@@ -212,7 +212,7 @@ namespace Bowling.Tests
             Assert.DoesNotContain("Lane", screen);
         }
 
-        // Job 16: Score Ranking shows the default table; Escape and Enter return to the title.
+        // Score Ranking shows the default table; Escape and Enter return to the title.
         [Fact]
         public void ScoreRankingShowsDefaultTableAndReturnsToTitle()
         {
@@ -231,7 +231,7 @@ namespace Bowling.Tests
             Assert.True(screen.LastIndexOf("music Audio/BGM/fire") > screen.LastIndexOf("Ten Pin Bowling   Score Ranking"));
         }
 
-        // Job 17: the table comes from hs.sav, read once per run.
+        // The table comes from hs.sav, read once per run.
         [Fact]
         public void HighScoresComeFromSaveFileOncePerRun()
         {

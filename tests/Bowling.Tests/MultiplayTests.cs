@@ -27,7 +27,7 @@ namespace Bowling.Tests
             return Bowler.Tap(frame, state is TMultiplaySetupState ? "P" : "Enter");
         }
 
-        // Job 21: the player count wraps within 2..8; Enter opens the setup.
+        // The player count wraps within 2..8; Enter opens the setup.
         [Fact]
         public void PlayerCountWrapsWithinTwoToEightThenSetup()
         {
@@ -50,7 +50,7 @@ namespace Bowling.Tests
             Assert.Contains("Press     Start to Start Game #FFFFFF", screen.Substring(setup));
         }
 
-        // Job 22: the setup rows, a name typed on the keypad, a pad given by P, P starts the match.
+        // The setup rows, a name typed on the keypad, a pad given by P, P starts the match.
         [Fact]
         public void SetupEditsNameAndPadThenStartsMatch()
         {
@@ -74,7 +74,7 @@ namespace Bowling.Tests
             Assert.Equal("q", TempData.PlayerNames[0]);
         }
 
-        // Job 23: players take turns by frame.
+        // Players take turns by frame.
         [Fact]
         public void MatchTakesTurnsByFrame()
         {
@@ -104,7 +104,7 @@ namespace Bowling.Tests
                 "1P #000000Frame 2   Shot 1 #000000" }, turns);
         }
 
-        // Job 24: the result table sorted by total, the podium, then the title.
+        // The result table sorted by total, the podium, then the title.
         [Fact]
         public void ResultTableThenPodiumThenTitle()
         {

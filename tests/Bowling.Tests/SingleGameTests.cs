@@ -72,7 +72,7 @@ namespace Bowling.Tests
             return next < 0 ? block : block.Substring(0, next);
         }
 
-        [Fact] // job 8
+        [Fact]
         public void SinglePlayOpensTheLaneWithTheFirstScoreCard()
         {
             GameRun.NewHome();
@@ -85,7 +85,7 @@ namespace Bowling.Tests
             Assert.DoesNotContain("Single Play", text);
         }
 
-        [Fact] // job 13
+        [Fact]
         public void ScoreCardMovesToAimingAfterTwoSeconds()
         {
             GameRun.NewHome();
@@ -95,7 +95,7 @@ namespace Bowling.Tests
             Assert.InRange(aim - card, 150, 200);
         }
 
-        [Fact] // job 9
+        [Fact]
         public void KeyboardChargeAndReleaseThrowsTheBall()
         {
             GameRun.NewHome();
@@ -107,7 +107,7 @@ namespace Bowling.Tests
             Assert.Equal(174, int.Parse(thrown.Groups[2].Value));
         }
 
-        [Fact] // job 10
+        [Fact]
         public void ThrownBallScattersPinsAndTheyAreCounted()
         {
             GameRun.NewHome();
@@ -118,7 +118,7 @@ namespace Bowling.Tests
             Assert.True(FrameOf(screen, "Frame 1   Shot 2 #000000") > card);
         }
 
-        [Fact] // job 11
+        [Fact]
         public void StrikeCheersAndMarksXWithoutATotalYet()
         {
             GameRun.NewHome();
@@ -129,7 +129,7 @@ namespace Bowling.Tests
             Assert.DoesNotContain("0 #FFFFFF", card);
         }
 
-        [Fact] // job 12
+        [Fact]
         public void ReplayRunsFromAFarCameraAndEnterSkipsIt()
         {
             GameRun.NewHome();
@@ -150,7 +150,7 @@ namespace Bowling.Tests
             Assert.InRange(FrameOf(screen, "Frame 2 #", second) - second, 1, 10);
         }
 
-        [Fact] // job 12
+        [Fact]
         public void ReplayShowsRecordedPlacesInTimeForLongStepsAndPastTheTimeLimit()
         {
             TSceneNode ball = new TSceneNode("ball");
@@ -176,7 +176,7 @@ namespace Bowling.Tests
             }
         }
 
-        [Fact] // job 18
+        [Fact]
         public void PauseFreezesPlayResumesAndExitsToTitle()
         {
             GameRun.NewHome();
@@ -197,7 +197,7 @@ namespace Bowling.Tests
             Assert.Contains("Single Play #FFFFFF", screen.Substring(screen.LastIndexOf("--- frame")));
         }
 
-        [Fact] // job 19
+        [Fact]
         public void MusicVolumeTunesWithLeftAndRight()
         {
             GameRun.NewHome();
@@ -217,7 +217,7 @@ namespace Bowling.Tests
             }
         }
 
-        [Fact] // job 20
+        [Fact]
         public void TrialStopsAfterFiveFramesAndReturnsToTitle()
         {
             GameRun.NewHome();
@@ -248,7 +248,7 @@ namespace Bowling.Tests
             Assert.Equal(2, Regex.Matches(screen, "music Audio/BGM/fire").Count);
         }
 
-        [Fact] // job 25
+        [Fact]
         public void DeveloperKeysMoveTheCameraShowABannerAndRespawnPins()
         {
             GameRun.NewHome();
