@@ -153,7 +153,7 @@ namespace Microsoft.Xna.Framework
 
 		public static Matrix CreatePerspectiveFieldOfView(float fieldOfView, float aspectRatio, float nearPlaneDistance, float farPlaneDistance)
 		{
-			if (fieldOfView <= 0f || fieldOfView >= 3.141593f)
+			if (fieldOfView <= 0f || fieldOfView >= MathHelper.Pi)
 			{
 				throw new ArgumentOutOfRangeException("fieldOfView");
 			}

@@ -139,7 +139,7 @@ namespace Microsoft.Xna.Framework.Content
 			byte[] header = new byte[24];
 			using (FileStream stream = File.OpenRead(file))
 			{
-				if (stream.Read(header, 0, 24) != 24)
+				if (stream.Read(header, 0, header.Length) != header.Length)
 				{
 					throw new ContentLoadException("Error loading \"" + assetName + "\". Not a PNG file.");
 				}
