@@ -179,7 +179,7 @@ namespace Bowling.Tests
                     TSceneNode node = game.SceneManager.CreateSceneNode("pin");
                     node.AddEntity(pin);
                     node.Position = new Vector3(0f, 0f, -100f);
-                    game.SetCamera1(camera);
+                    game.SetActiveCamera(camera);
                 }
                 else if (frame > 2)
                 {

@@ -73,7 +73,7 @@ namespace Bowling.Game
 			}
 			mCamera = new TCamera();
 			mCamera.Position = mCameraPositions[0];
-			baseGame.SetCamera1(mCamera);
+			baseGame.SetActiveCamera(mCamera);
 			mCamera.SetFOV(MathHelper.ToRadians(45.0f), (float)baseGame.Viewport.Width / (float)baseGame.Viewport.Height, 0.5f, 5000f);
 
 			// turn off skybox

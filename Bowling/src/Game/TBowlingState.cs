@@ -170,7 +170,7 @@ namespace Bowling.Game
        
             mCamera = new TCamera();
             mCamera.Position = mCameraPositions[0];            
-            game.SetCamera1(mCamera);
+            game.SetActiveCamera(mCamera);
             mCamera.SetFOV(
                 MathHelper.ToRadians(40.0f),
                 game.Viewport.Width / (float)game.Viewport.Height,
@@ -253,7 +253,7 @@ namespace Bowling.Game
             Texture2D bigWordsSkin = game.ContentManager.Load<Texture2D>("Texture/BigWords");
             mMessenger = new TMessenger(game.SpriteBatch);
             mMessenger.AddSkin(bigWordsSkin);
-            mMessenger.AddSkin(GUIManager.GetSkin(0));
+            mMessenger.AddSkin(GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport));
 
             // init how to play showing animation
             Texture2D howToPlayTex = game.ContentManager.Load<Texture2D>("Texture/HowToPlay");
@@ -1271,7 +1271,7 @@ namespace Bowling.Game
             Color offColor = new Color(Color.Black, factor);
             Color shadowColor = new Color(Color.Gray, factor);
 
-            Texture2D skin = GUIManager.GetSkin(0);
+            Texture2D skin = GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
             SpriteFont font = GUIManager.Font;
 
             Rectangle rect = TRect.sRect[(int)TRect.TRectType.Circle];
@@ -1313,7 +1313,7 @@ namespace Bowling.Game
         public void DrawThrowInfo()
         {
             SpriteBatch batch = BaseGame.SpriteBatch;
-            Texture2D skin = GUIManager.GetSkin(0);
+            Texture2D skin = GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
             SpriteFont font = GUIManager.Font;
 
             float factor = mStateMachine.GetStateFactor();
@@ -1357,7 +1357,7 @@ namespace Bowling.Game
         public void DrawCurrentScores()
         {
             SpriteBatch batch = BaseGame.SpriteBatch;
-            Texture2D skin = GUIManager.GetSkin(0);
+            Texture2D skin = GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
             SpriteFont font = GUIManager.Font;
 
             float factor = mStateMachine.GetStateFactor();
@@ -1411,7 +1411,7 @@ namespace Bowling.Game
         public void DrawControls()
         {
             SpriteBatch batch = BaseGame.SpriteBatch;
-            Texture2D skin = GUIManager.GetSkin(0); 
+            Texture2D skin = GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport); 
             SpriteFont font = GUIManager.Font;
 
             float factor = mStateMachine.GetStateFactor();
@@ -1482,7 +1482,7 @@ namespace Bowling.Game
         public void DrawScoreThumb()
         {
             SpriteBatch batch = BaseGame.SpriteBatch;
-            Texture2D skin = GUIManager.GetSkin(0);
+            Texture2D skin = GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
             SpriteFont font = GUIManager.Font;
 
             float factor = mStateMachine.GetStateFactor();

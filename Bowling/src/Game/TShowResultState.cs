@@ -87,7 +87,7 @@ namespace Bowling.Game
 
         public override void Draw()
         {
-            Texture2D skin = mGameState.GUIManager.GetSkin(0);
+            Texture2D skin = mGameState.GUIManager.GetSkin((int)TBaseGame.ESkinEnum.InterfaceExport);
             SpriteFont font = mGameState.GUIManager.Font;
             SpriteBatch spriteBatch = mGameState.BaseGame.SpriteBatch;
 

@@ -163,7 +163,7 @@ namespace Burst.Game
             base.Draw(gameTime);
         }
 
-        public void SetCamera1(TCamera camera)
+        public void SetActiveCamera(TCamera camera)
         {
             mSceneManager.ActiveCamera = camera;
         }
